@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the seventh tutorial text and refreshes it when the language changes.
+/// </summary>
+public class TutorialMsg7Text : MonoBehaviour {
+
+	void Start () {
+		Localization.Instance.OnChangeLang += UpdateText;
+		UpdateText();
+	}
+
+	public void OnDestroy() {
+		Localization.Instance.OnChangeLang -= UpdateText;
+	}
+
+	void UpdateText() {
+		GetComponent<Text>().text = Localization.GetText("tutorial_msg_7", Language.NULL);
+	}
+}
