@@ -9,6 +9,7 @@ using System;
 public class BaseWeapon : CachedTransform {
 
 	public static bool NEED_PRINT = true;
+	public const int TYPE_COUNT = 39;
 
 	public int m_ammo;
 	public int m_maxAmmo;
@@ -288,6 +289,11 @@ public class BaseWeapon : CachedTransform {
 	protected virtual void UpdateShotAnim()
 	{
 		FollowRagdollPart(false);
+		// A weapon that carries BaseWeapon itself has no shot animation of its own to wait for.
+		if(GetType() == typeof(BaseWeapon))
+		{
+			ChangeState(S_AIM);
+		}
 	}
 	
 	private void UpdateAim()

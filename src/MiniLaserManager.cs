@@ -1,0 +1,56 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Mini lasers work in pairs: the list holds them in the order they were made, so lasers 0 and
+/// 1 are a pair, 2 and 3 the next, and so on.
+/// </summary>
+public static class MiniLaserManager {
+
+	private static List<GameObject> m_lasers = new List<GameObject>();
+
+	public static void AddLaser(GameObject _obj)
+	{
+		m_lasers.Add(_obj);
+	}
+
+	public static void RemoveLaser(GameObject _obj)
+	{
+		m_lasers.Remove(_obj);
+	}
+
+	/// <summary>
+	/// True while the last laser has no partner yet, so a second one must be made.
+	/// </summary>
+	public static bool needLaser()
+	{
+		RemoveMissing();
+		return m_lasers.Count % 2 == 1;
+	}
+
+	/// <summary>
+	/// The laser paired with _obj, or null while it has none.
+	/// </summary>
+	public static GameObject GetPair(GameObject _obj)
+	{
+		RemoveMissing();
+		int index = m_lasers.IndexOf(_obj);
+		if (index < 0)
+		{
+			return null;
+		}
+		int pairIndex = index % 2 == 0 ? index + 1 : index - 1;
+		return pairIndex < m_lasers.Count ? m_lasers[pairIndex] : null;
+	}
+
+	/// <summary>
+	/// Forgets lasers that are destroyed or no longer on the grid (a silent clear, as when a room
+	/// is loaded, does not sell them one by one).
+	/// </summary>
+	private static void RemoveMissing()
+	{
+		GameObject gridObj = GameObject.Find("PlacementGrid");
+		List<GameObject> onGrid = gridObj != null ? gridObj.GetComponent<PlacementGrid>().GetObjects() : null;
+		m_lasers.RemoveAll(o => o == null || (onGrid != null && !onGrid.Contains(o)));
+	}
+}

@@ -1,0 +1,188 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps the teleport pair: the grid takes the first and the second teleport from here, and
+/// selling either one sells its partner too. In a round it carries the ragdoll from one teleport
+/// to the other on a "cube": a carrier body with the rotation script, so the parts move and turn
+/// together and their joints hold.
+/// </summary>
+public class TeleportManager : MonoBehaviour {
+
+	public const int MAX_TELEPORTS = 2;
+	/// <summary>
+	/// After a jump the ragdoll is not taken again for this long, so it is not sent straight back.
+	/// </summary>
+	const float TELEPORT_DELAY = 0.5f;
+	/// <summary>
+	/// The carrier lets the parts go once it has reached the exit, or after this long at most.
+	/// </summary>
+	const float MAX_CARRY_TIME = 0.2f;
+
+	private List<GameObject> m_teleports = new List<GameObject>();
+
+	private GameObject m_cube;
+	private List<Transform> m_carriedParts = new List<Transform>();
+	private List<Transform> m_carriedPartsParents = new List<Transform>();
+	private float m_lastTeleportTime = -TELEPORT_DELAY;
+
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	/// <summary>
+	/// A new teleport from the grid's teleport prefab; the first one made is the pair's first.
+	/// </summary>
+	public GameObject GetTeleport()
+	{
+		RemoveMissing();
+		PlacementGrid grid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
+		GameObject teleport = Instantiate<GameObject>(grid.teleport_pefab);
+		teleport.SetActive(true);
+		teleport.GetComponent<Teleport>().SetFirst(m_teleports.Count == 0);
+		m_teleports.Add(teleport);
+		return teleport;
+	}
+
+	public bool IsTeleportAvailable()
+	{
+		RemoveMissing();
+		return m_teleports.Count < MAX_TELEPORTS;
+	}
+
+	public bool IsTeleportExist()
+	{
+		RemoveMissing();
+		return m_teleports.Count > 0;
+	}
+
+	/// <summary>
+	/// Called by the grid when a teleport is sold. The partner is sold with it, through the grid,
+	/// so it leaves the grid's lists and its price is settled there.
+	/// </summary>
+	public void RemoveTeleport(GameObject _teleport)
+	{
+		m_teleports.Remove(_teleport);
+		RemoveMissing();
+		if (m_teleports.Count > 0)
+		{
+			GameObject partner = m_teleports[0];
+			GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>().DeleteObject(partner);
+		}
+	}
+
+	/// <summary>
+	/// The other teleport of the pair, or null while the pair is not complete.
+	/// </summary>
+	public Teleport GetPair(Teleport _teleport)
+	{
+		RemoveMissing();
+		if (m_teleports.Count < MAX_TELEPORTS)
+		{
+			return null;
+		}
+		GameObject other = m_teleports[0] == _teleport.gameObject ? m_teleports[1] : m_teleports[0];
+		return other.GetComponent<Teleport>();
+	}
+
+	/// <summary>
+	/// Sends the whole ragdoll from _from to _to. Ignored while a jump is under way or just done.
+	/// </summary>
+	public void TeleportRagdoll(Ragdoll _ragdoll, Teleport _from, Teleport _to)
+	{
+		if (m_cube != null || Time.time - m_lastTeleportTime < TELEPORT_DELAY)
+		{
+			return;
+		}
+		m_lastTeleportTime = Time.time;
+		StartCoroutine(CarryRagdoll(_ragdoll, _from.transform.position, _to.transform.position));
+	}
+
+	/// <summary>
+	/// The carrier is made at the entry and waits a frame, so its rotation script has started;
+	/// then the parts are put on it, rotation.Teleport moves it to the exit and turns it a quarter
+	/// turn, and the parts are handed back to their own parents.
+	/// </summary>
+	private IEnumerator CarryRagdoll(Ragdoll _ragdoll, Vector3 _entry, Vector3 _exit)
+	{
+		m_cube = new GameObject();
+		m_cube.name = "TeleportCube";
+		m_cube.transform.position = new Vector3(_entry.x, _entry.y, 0);
+		Rigidbody2D cubeBody = m_cube.AddComponent<Rigidbody2D>();
+		cubeBody.isKinematic = true;
+		cubeBody.gravityScale = 0;
+		rotation carrier = m_cube.AddComponent<rotation>();
+
+		yield return null;
+
+		List<RagdollPart> parts = _ragdoll != null ? _ragdoll.GetPartsOfRagdoll() : new List<RagdollPart>();
+		for (int i = 0; i < parts.Count; i++)
+		{
+			Transform part = parts[i].transform;
+			m_carriedParts.Add(part);
+			m_carriedPartsParents.Add(part.parent);
+			part.SetParent(m_cube.transform);
+
+			// The parts leave the exit turned as the carrier's own body is in rotation.Teleport.
+			Rigidbody2D body = part.GetComponent<Rigidbody2D>();
+			if (body != null)
+			{
+				body.velocity = new Vector2(-body.velocity.y, -body.velocity.x);
+			}
+		}
+
+		carrier.Teleport(new Vector2(_exit.x, _exit.y), m_cube.transform.position);
+
+		float time = 0;
+		Vector2 exit = new Vector2(_exit.x, _exit.y);
+		while (time < MAX_CARRY_TIME && Vector2.Distance(cubeBody.position, exit) > 0.01f)
+		{
+			yield return null;
+			time += Time.deltaTime;
+		}
+		DestroyCube();
+	}
+
+	/// <summary>
+	/// Ends a jump under way: the parts go back to their parents and the carrier is removed. Also
+	/// called when the round stops.
+	/// </summary>
+	public void DestroyCube()
+	{
+		StopAllCoroutines();
+		for (int i = 0; i < m_carriedParts.Count; i++)
+		{
+			if (m_carriedParts[i] != null)
+			{
+				m_carriedParts[i].SetParent(m_carriedPartsParents[i]);
+			}
+		}
+		m_carriedParts.Clear();
+		m_carriedPartsParents.Clear();
+		if (m_cube != null)
+		{
+			Destroy(m_cube);
+			m_cube = null;
+		}
+		m_lastTeleportTime = Time.time;
+	}
+
+	/// <summary>
+	/// Forgets teleports that are destroyed or no longer on the grid (a silent clear, as when a
+	/// room is loaded, does not sell them one by one).
+	/// </summary>
+	private void RemoveMissing()
+	{
+		GameObject gridObj = GameObject.Find("PlacementGrid");
+		List<GameObject> onGrid = gridObj != null ? gridObj.GetComponent<PlacementGrid>().GetObjects() : null;
+		for (int i = m_teleports.Count - 1; i >= 0; i--)
+		{
+			if (m_teleports[i] == null || (onGrid != null && !onGrid.Contains(m_teleports[i])))
+			{
+				m_teleports.RemoveAt(i);
+			}
+		}
+	}
+}

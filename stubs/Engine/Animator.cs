@@ -1,0 +1,144 @@
+// Stand-in for the Unity engine: Animator (parameters, the current state, and layout clips with a length and events).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	/// An animation event of a layout clip: at `time` seconds `method` is sent to the animator's object.
+	[Serializable]
+	public class AnimEvent
+	{
+		public float time;
+		public string method;
+		public string arg;
+	}
+	/// A clip from an `anim` layout line.
+	[Serializable]
+	public class AnimClip
+	{
+		public string name;
+		public float length;
+		public List<AnimEvent> events = new List<AnimEvent>();
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string m_name;
+		internal float m_normalizedTime, m_length;
+		public float normalizedTime { get { return m_normalizedTime; } }
+		public float length { get { return m_length; } }
+		public bool loop { get { return false; } }
+		public int shortNameHash { get { return Animator.StringToHash(m_name ?? ""); } }
+		public int fullPathHash { get { return shortNameHash; } }
+		public bool IsName(string name) { return m_name == name; }
+	}
+
+	public class StateMachineBehaviour : Object
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+
+	public class Animator : Behaviour
+	{
+		public List<AnimClip> clips = new List<AnimClip>();
+		public float speed = 1f;
+		[NonSerialized] Dictionary<string, float> m_floats = new Dictionary<string, float>();
+		[NonSerialized] Dictionary<string, int> m_ints = new Dictionary<string, int>();
+		[NonSerialized] Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+		[NonSerialized] HashSet<string> m_triggers = new HashSet<string>();
+		[NonSerialized] string m_state;
+		[NonSerialized] AnimClip m_clip;
+		[NonSerialized] float m_time;
+		[NonSerialized] bool m_fresh;
+		/// The names of the states/clips this animator was told to play, in order.
+		[NonSerialized] public List<string> played = new List<string>();
+
+		public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
+
+		public bool GetBool(string name) { return m_bools.TryGetValue(name, out bool v) && v; }
+		public float GetFloat(string name) { return m_floats.TryGetValue(name, out float v) ? v : 0f; }
+		public int GetInteger(string name) { return m_ints.TryGetValue(name, out int v) ? v : 0; }
+		public void SetFloat(string name, float value) { m_floats[name] = value; }
+		public void SetInteger(string name, int value) { m_ints[name] = value; }
+		public void SetBool(string name, bool value)
+		{
+			m_bools[name] = value;
+			if (value && FindClip(name) != null) Start(name);
+		}
+		public void SetTrigger(string name)
+		{
+			if (FindClip(name) != null) Start(name);
+			else m_triggers.Add(name);
+		}
+		public void ResetTrigger(string name) { m_triggers.Remove(name); }
+		public bool IsTriggerSet(string name) { return m_triggers.Contains(name); }
+		public void Play(string stateName) { Start(stateName); }
+		public void Play(string stateName, int layer) { Start(stateName); }
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			Start(stateName);
+			if (m_clip != null && !float.IsNegativeInfinity(normalizedTime)) m_time = normalizedTime * m_clip.length;
+		}
+		public void Rebind() { m_state = null; m_clip = null; m_time = 0f; }
+		public void ForceStateNormalizedTime(float normalizedTime)
+		{
+			if (m_clip != null) m_time = normalizedTime * m_clip.length;
+		}
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+		{
+			float len = m_clip != null ? m_clip.length : 1f;
+			return new AnimatorStateInfo { m_name = m_state, m_length = len, m_normalizedTime = len > 0f ? m_time / len : 1f };
+		}
+		/// The state last played (a clip, trigger or bool name), or null.
+		public string currentState { get { return m_state; } }
+		public bool isClipPlaying { get { return m_clip != null; } }
+
+		AnimClip FindClip(string name)
+		{
+			foreach (AnimClip c in clips) if (c.name == name) return c;
+			return null;
+		}
+		void Start(string name)
+		{
+			m_state = name;
+			played.Add(name);
+			m_clip = FindClip(name);
+			m_time = 0f;
+			m_fresh = true;
+		}
+
+		/// Runs the current clip by dt and sends the events it passes (called by the player loop after Update).
+		internal void Advance(float dt)
+		{
+			AnimClip clip = m_clip;
+			if (clip == null) return;
+			float prev = m_time, now = m_time + dt * speed;
+			bool fresh = m_fresh;
+			m_fresh = false;
+			m_time = now;
+			foreach (AnimEvent e in clip.events.ToArray())
+			{
+				if (!(fresh ? e.time >= prev : e.time > prev) || e.time > now) continue;
+				SendEvent(e);
+				if (!ReferenceEquals(m_clip, clip) || m_destroyed) return; // the event started another state
+			}
+			if (now >= clip.length && ReferenceEquals(m_clip, clip)) m_clip = null;
+		}
+		void SendEvent(AnimEvent e)
+		{
+			foreach (Component c in gameObject.m_components.ToArray())
+			{
+				if (!(c is MonoBehaviour mb) || c.m_destroyed) continue;
+				MethodInfo m = Engine.FindMessage(mb.GetType(), e.method);
+				if (m == null) continue;
+				ParameterInfo[] ps = m.GetParameters();
+				object[] args = null;
+				if (ps.Length == 1) args = new[] { e.arg == null ? null : Layout.ConvertConstant(e.arg, ps[0].ParameterType) };
+				Engine.Call(m, mb, args);
+			}
+		}
+	}
+}
