@@ -27,6 +27,22 @@ public class Teleport : MonoBehaviour {
 		return m_isFirst;
 	}
 
+	/// <summary>
+	/// The middle of its trigger box, where things go in and come out.
+	/// </summary>
+	public Vector3 GetCenter()
+	{
+		Collider2D[] colliders = gameObject.GetComponents<Collider2D>();
+		for (int i = 0; i < colliders.Length; i++)
+		{
+			if (colliders[i].isTrigger)
+			{
+				return colliders[i].bounds.center;
+			}
+		}
+		return transform.position;
+	}
+
 	void OnTriggerEnter2D(Collider2D _collider)
 	{
 		if (Game.state != Game.PLAY_MODE || m_manager == null)
@@ -67,7 +83,7 @@ public class Teleport : MonoBehaviour {
 		_bullet.SetIgnoreTeleport(true);
 
 		Transform bulletTransform = _bullet.transform;
-		Vector3 exitPos = _exit.transform.position;
+		Vector3 exitPos = _exit.GetCenter();
 		bulletTransform.position = new Vector3(exitPos.x, exitPos.y, bulletTransform.position.z);
 
 		Rigidbody2D body = _bullet.GetComponent<Rigidbody2D>();

@@ -97,7 +97,7 @@ public class TeleportManager : MonoBehaviour {
 			return;
 		}
 		m_lastTeleportTime = Time.time;
-		StartCoroutine(CarryRagdoll(_ragdoll, _from.transform.position, _to.transform.position));
+		StartCoroutine(CarryRagdoll(_ragdoll, _from.GetCenter(), _to.GetCenter()));
 	}
 
 	/// <summary>

@@ -36,7 +36,7 @@ namespace UnityEngine
 			Layout.Reset(layoutDir);
 			Application.Reset();
 			Application.SetDataPath(dataPath);
-			Application.QuitHandler = Engine.Quit;
+			Application.QuitHandler = () => Engine.s_quitRequested = true;
 			RenderTexture.ResetActive();
 			Random.InitState(Random.DefaultSeed);
 			Purchasing.StandInStore.Reset();

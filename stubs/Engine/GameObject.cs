@@ -44,6 +44,11 @@ namespace UnityEngine
 			}
 		}
 		public bool CompareTag(string t) { return tag == t; }
+		/// Active by its own and its parents' flags (prefab templates count, though they are outside the scene).
+		internal bool activeInTree
+		{
+			get { return m_activeSelf && !m_destroyed && (ReferenceEquals(m_transform.m_parent, null) || m_transform.m_parent.m_go.activeInTree); }
+		}
 
 		public void SetActive(bool value)
 		{
@@ -75,7 +80,7 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			if (!includeInactive && !activeInHierarchy) return default(T);
+			if (!includeInactive && !activeInTree) return default(T);
 			T t = GetComponent<T>();
 			if (t != null) return t;
 			foreach (Transform ch in m_transform.m_children)
@@ -93,7 +98,7 @@ namespace UnityEngine
 		}
 		void CollectInChildren<T>(List<T> list, bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy) return;
+			if (!includeInactive && !activeInTree) return;
 			list.AddRange(GetComponents<T>());
 			foreach (Transform ch in m_transform.m_children) ch.m_go.CollectInChildren(list, includeInactive);
 		}
@@ -123,11 +128,26 @@ namespace UnityEngine
 		/// Adds a component without running its Awake/OnEnable (the layout loader and Instantiate run them later).
 		internal Component AddComponentSilently(Type type)
 		{
+			if (!(m_transform is RectTransform) && (typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Selectable).IsAssignableFrom(type) || type == typeof(Canvas)))
+				UseRectTransform();
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_go = this;
 			m_components.Add(c);
 			Engine.Register(c);
 			return c;
+		}
+
+		/// A UI component needs a RectTransform: the plain one is replaced, keeping its place and values.
+		internal void UseRectTransform()
+		{
+			Transform old = m_transform;
+			RectTransform rt = new RectTransform { m_go = this, m_localPosition = old.m_localPosition, m_localRotation = old.m_localRotation, m_localScale = old.m_localScale, m_parent = old.m_parent };
+			rt.m_children.AddRange(old.m_children);
+			foreach (Transform ch in rt.m_children) ch.m_parent = rt;
+			if (!ReferenceEquals(old.m_parent, null)) old.m_parent.m_children[old.m_parent.m_children.IndexOf(old)] = rt;
+			m_components[m_components.IndexOf(old)] = rt;
+			m_transform = rt;
+			old.m_destroyed = true;
 		}
 
 		public void SendMessage(string method, object value = null)

@@ -57,6 +57,7 @@ namespace UnityEngine
 			else if (t == typeof(Material)) a = new Material(name);
 			else if (t == typeof(AudioClip)) a = new AudioClip(name, 1f);
 			else if (t == typeof(Texture2D) || t == typeof(Texture)) a = new Texture2D(2, 2);
+			else if (t == typeof(RenderTexture)) a = new RenderTexture(Screen.width, Screen.height, 24);
 			else
 			{
 				try { a = (Object)Activator.CreateInstance(t, true); }
@@ -126,7 +127,7 @@ namespace UnityEngine
 				string name = slash < 0 ? path : path.Substring(slash + 1);
 				GameObject parent = null;
 				if (slash >= 0 && !ctx.paths.TryGetValue(path.Substring(0, slash), out parent)) { ctx.Error("parent of " + path + " not declared"); continue; }
-				GameObject go = new GameObject(name, opts.ContainsKey("size"), false);
+				GameObject go = new GameObject(name, opts.ContainsKey("size") || parent != null && parent.m_transform is RectTransform, false);
 				try { ApplyGoOptions(go, opts); } catch (Exception e) { ctx.Error(e.Message); }
 				if (parent != null) { go.m_transform.m_parent = parent.m_transform; parent.m_transform.m_children.Add(go.m_transform); }
 				else roots.Add(go);
@@ -391,7 +392,7 @@ namespace UnityEngine
 					case "sprite": return Asset(typeof(Sprite), name);
 					case "clip": return Asset(typeof(AudioClip), name);
 					case "material": return Asset(typeof(Material), name);
-					case "texture": return Asset(typeof(Texture2D), name);
+					case "texture": return Asset(typeof(Texture).IsAssignableFrom(t) && t != typeof(Texture) ? t : typeof(Texture2D), name);
 				}
 			}
 			if (typeof(Object).IsAssignableFrom(t) && (t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Material) || typeof(Texture).IsAssignableFrom(t)))

@@ -30,7 +30,7 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && m_destroyed); }
+		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && m_destroyed); }
 		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 

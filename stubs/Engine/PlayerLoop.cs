@@ -40,13 +40,13 @@ namespace UnityEngine
 		static List<KeyValuePair<string, bool>> s_sceneLoads = new List<KeyValuePair<string, bool>>();
 		static List<(MonoBehaviour, string, double)> s_invokes = new List<(MonoBehaviour, string, double)>();
 		static Dictionary<(Type, string), MethodInfo> s_messages = new Dictionary<(Type, string), MethodInfo>();
-		internal static bool s_quitting;
+		internal static bool s_quitting, s_quitRequested;
 
 		internal static void Reset()
 		{
 			s_roots.Clear(); s_behaviours.Clear(); s_animators.Clear(); s_cameras.Clear();
 			s_colliders.Clear(); s_bodies.Clear(); s_coroutines.Clear(); s_destroyQueue.Clear();
-			s_sceneLoads.Clear(); s_invokes.Clear(); s_quitting = false;
+			s_sceneLoads.Clear(); s_invokes.Clear(); s_quitting = false; s_quitRequested = false;
 			Physics2D.Reset();
 		}
 
@@ -158,7 +158,10 @@ namespace UnityEngine
 		}
 		internal static void LogException(Exception e)
 		{
-			string line = e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace;
+			List<string> frames = new List<string>();
+			foreach (string f in (e.StackTrace ?? "").Split('\n'))
+				if (!f.Contains(" System.Reflection.") && !f.Contains("InvokeStub_") && !f.Contains(" UnityEngine.Engine.")) frames.Add(f.TrimEnd());
+			string line = e.GetType().FullName + ": " + e.Message + "\n" + string.Join("\n", frames);
 			EngineHost.Write(line, true);
 		}
 
@@ -241,6 +244,12 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(obj, null) || obj.m_destroyed) return;
 			if (!(obj is GameObject) && !(obj is Component)) return; // assets stay
+			GameObject go = obj as GameObject ?? ((Component)obj).m_go;
+			if (!go.m_transform.root.m_go.m_inScene)
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss (" + go.m_name + ").");
+				return;
+			}
 			if (delay <= 0f) obj.m_destroyQueued = true;
 			s_destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.s_time + delay));
 		}
@@ -361,6 +370,7 @@ namespace UnityEngine
 			RunDestroys();
 			RunSceneLoads();
 			Input.EndFrame();
+			if (s_quitRequested) Quit();
 		}
 
 		internal static void Quit()

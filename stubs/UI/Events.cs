@@ -29,7 +29,7 @@ namespace UnityEngine.Events
 			object obj = typeName == "GameObject" ? (object)go : go.GetComponent(typeName);
 			if (obj == null) { Debug.LogError("UnityEvent: no " + typeName + " on " + go.name + " for " + method); return; }
 			MethodInfo chosen = null;
-			foreach (MethodInfo m in obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			foreach (MethodInfo m in obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				if (m.Name != method) continue;
 				int n = m.GetParameters().Length;
@@ -45,7 +45,7 @@ namespace UnityEngine.Events
 				if (hasArg) args = new[] { argObject != null ? Layout.ObjectAs(argObject, t) : Layout.ConvertConstant(arg, t) };
 				else args = new[] { dynamicArg };
 			}
-			Engine.Call(chosen, obj, args);
+			Engine.Call(chosen, chosen.IsStatic ? null : obj, args);
 		}
 	}
 
