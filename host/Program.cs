@@ -38,7 +38,11 @@ static class Program
 		switch (command)
 		{
 			case "frames": EngineHost.Frames(int.Parse(rest)); break;
-			case "click": EngineHost.Click(rest); EngineHost.Frame(); break;
+			case "click":
+				if (!EngineHost.Click(rest))
+					Console.WriteLine("nothing took the click: " + rest);
+				EngineHost.Frame();
+				break;
 			case "set":
 				int space = rest.LastIndexOf(' ');
 				EngineHost.Set(rest.Substring(0, space), rest.Substring(space + 1));

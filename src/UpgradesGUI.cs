@@ -3,20 +3,23 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
-/// Weapon levels (0 = base, MAX_LEVEL = fully upgraded), indexed by PlacementGrid weapon type, and
-/// the upgrade buttons: each child with a WeaponButton upgrades that weapon for UPGRADE_COST
+/// Weapon upgrades bought (0 = none, MAX_LEVEL = fully upgraded), indexed by PlacementGrid weapon
+/// type, and the upgrade buttons: each child with a WeaponButton upgrades that weapon for UPGRADE_COST
 /// euros; its "level" Text child shows the level.
 /// </summary>
 public class UpgradesGUI : MonoBehaviour
 {
-	public const int MAX_LEVEL = 2;
+	public const int MAX_LEVEL = 1;
 	public const int UPGRADE_COST = 1;
 
 	private int[] m_levels = new int[BaseWeapon.TYPE_COUNT];
 
+	/// <summary>
+	/// The level a weapon plays at: 1 as bought, 2 upgraded (the levels InitLevel knows).
+	/// </summary>
 	public int GetWeaponLevel(int _weaponType)
 	{
-		return m_levels[_weaponType];
+		return m_levels[_weaponType] + 1;
 	}
 
 	public int[] GetWeaponLevels()
@@ -65,7 +68,7 @@ public class UpgradesGUI : MonoBehaviour
 		}
 		PlayerMoney.IncEuros(-UPGRADE_COST);
 		m_levels[_weaponType]++;
-		GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>().UpdateWeaponslevel(_weaponType, m_levels[_weaponType]);
+		GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>().UpdateWeaponslevel(_weaponType, GetWeaponLevel(_weaponType));
 		GameSave.SetUpgrades(m_levels);
 		GameSave.Save();
 		UISounds.UpgradeWeapon();

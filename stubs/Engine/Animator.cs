@@ -83,6 +83,8 @@ namespace UnityEngine
 			if (m_clip != null && !float.IsNegativeInfinity(normalizedTime)) m_time = normalizedTime * m_clip.length;
 		}
 		public void Rebind() { m_state = null; m_clip = null; m_time = 0f; }
+		/// The default state: a clip named "default" starts when the animator first runs.
+		internal override void EngineEnable() { if (m_state == null && FindClip("default") != null) Start("default"); }
 		public void ForceStateNormalizedTime(float normalizedTime)
 		{
 			if (m_clip != null) m_time = normalizedTime * m_clip.length;

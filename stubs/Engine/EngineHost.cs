@@ -18,6 +18,8 @@ namespace UnityEngine
 		public static List<string> Sounds = new List<string>();
 		/// Also write log lines to Console.Out.
 		public static bool Echo;
+		/// A development build (Debug.isDebugBuild, whose debug keys open skins and helmets): env GAME_DEBUG_BUILD=1 at Start.
+		public static bool DebugBuild;
 
 		internal static void Write(string line, bool error)
 		{
@@ -42,6 +44,7 @@ namespace UnityEngine
 			Purchasing.StandInStore.Reset();
 			Heyzap.HZInterstitialAd.Reset();
 			Log.Clear(); Errors.Clear(); Sounds.Clear();
+			DebugBuild = Environment.GetEnvironmentVariable("GAME_DEBUG_BUILD") == "1";
 			Engine.LoadSceneNow("base", false);
 		}
 

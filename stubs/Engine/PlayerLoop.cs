@@ -346,7 +346,14 @@ namespace UnityEngine
 		static void RunMessage(string name)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
-				if (mb.m_started && mb.m_enabledSent && !mb.m_destroyed) Send(mb, name, null);
+				if (mb.m_started && mb.m_enabledSent && !mb.m_destroyed && !Doomed(mb)) Send(mb, name, null);
+		}
+		// A script whose object is to be destroyed at the end of this frame gets no more updates.
+		static bool Doomed(Component c)
+		{
+			for (Transform t = c.m_go.m_transform; t != null; t = t.m_parent)
+				if (t.m_go.m_destroyQueued) return true;
+			return c.m_destroyQueued;
 		}
 
 		internal static void Frame()

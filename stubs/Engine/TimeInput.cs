@@ -131,7 +131,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
+		public static bool isDebugBuild { get { return EngineHost.DebugBuild; } }
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { EngineHost.Write(Text(message), false); }
 		public static void Log(object message, Object context) { Log(message); }
