@@ -44,7 +44,7 @@ static class Program
 				EngineHost.Frame();
 				break;
 			case "set":
-				int space = rest.LastIndexOf(' ');
+				int space = rest.IndexOf(' ');
 				EngineHost.Set(rest.Substring(0, space), rest.Substring(space + 1));
 				EngineHost.Frame();
 				break;
