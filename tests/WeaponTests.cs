@@ -1,0 +1,113 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// Job 6: each weapon's own action in a sandbox round. The ragdoll drops from the door (0, 1.8) straight to the floor.
+public class WeaponTests : GameTest
+{
+	const string Gui = "Canvas/BuildingGUI_mobile/";
+
+	static void Sandbox() { Click("Canvas/sandbox_lab"); Frames(30); }
+
+	/// Opens the weapon's tab through the category buttons, takes the weapon and drops it at world point x, y.
+	static void Place(string tab, string button, float x, float y)
+	{
+		string[] categories = { "b_exposives", "b_fireguns", "b_meleeweapons", "b_other", "b_other2" };
+		for (int i = 0; i < 6 && !Find(Gui + tab).activeInHierarchy; i++)
+			Click(Gui + categories.First(c => Find(Gui + c).activeInHierarchy));
+		Click(Gui + tab + "/" + button);
+		Drop(x, y);
+	}
+
+	static void Drop(float x, float y)
+	{
+		Mouse(x + 0.3f, y + 0.3f);
+		Mouse(x, y);
+		Frames(2);
+		Press();
+		Frames(1);
+		Release();
+		Frames(2);
+	}
+
+	/// Starts the round; a locked weapon needs a free start, which the test's own ad gives.
+	static void StartRound(int frames)
+	{
+		Click(Gui + "b_StartGame");
+		if (EngineHost.Find("Canvas/end_starts_dialog(Clone)") != null)
+		{
+			Heyzap.HZInterstitialAd.StandInSupplyAd();
+			Click("Canvas/end_starts_dialog(Clone)/adsHolder/ads");
+			Click(Gui + "b_StartGame");
+		}
+		Frames(frames);
+	}
+
+	static T Weapon<T>() where T : BaseWeapon
+	{
+		T w = Object.FindObjectsOfType<T>().FirstOrDefault(x => x.GetType() == typeof(T));
+		Assert.True(w != null, "no " + typeof(T).Name + " in the round");
+		return w;
+	}
+
+	static float Health() { return Object.FindObjectsOfType<RagdollPart>().Sum(p => p.GetHealth()); }
+
+	static void AssertFired(BaseWeapon w, string what) { Assert.True(w.m_ammo < w.m_maxAmmo, what + " spent no ammo"); }
+
+	[Fact]
+	public void AimedWeaponsShootTheRagdoll()
+	{
+		Sandbox();
+		Place("fireguns", "b_crossbow", -8.5f, -1f);
+		Place("fireguns", "b_minigun", 8.5f, -3f);
+		Place("fireguns", "b_icegun", -3f, -3f);
+		Place("fireguns", "b_acid", -8.5f, -3.2f);
+		Place("explosives", "b_rocket", -8.5f, -2.1f);
+		float before = Health();
+		StartRound(150);
+
+		AssertFired(Weapon<Crossbow>(), "crossbow");
+		AssertFired(Weapon<BaseWeapon>(), "minigun");
+		AssertFired(Weapon<icegun>(), "ice gun");
+		AssertFired(Weapon<Poison>(), "acid gun");
+		AssertFired(Weapon<Rocket>(), "rocket launcher");
+		Assert.True(Health() < before);
+		AssertNoErrors();
+	}
+
+	/// A trap set under the door catches the falling ragdoll.
+	[Theory]
+	[InlineData("other", "b_monstro", typeof(Monstro))]
+	[InlineData("meleeweapons", "b_axe", typeof(AxeHolder))]
+	[InlineData("meleeweapons", "b_hook", typeof(BaseWeapon))]
+	[InlineData("explosives", "b_barrel", typeof(BarrelHolder))]
+	[InlineData("meleeweapons", "b_saw", typeof(Saw))]
+	[InlineData("explosives", "b_blackhole", typeof(Blackhole))]
+	[InlineData("other_2", "b_waterPool", typeof(WaterPool))]
+	public void TrapsCatchTheFallingRagdoll(string tab, string button, System.Type type)
+	{
+		Sandbox();
+		Place(tab, button, 0f, -3f);
+		StartRound(300);
+
+		BaseWeapon trap = Object.FindObjectsOfType<BaseWeapon>().Single(w => w.GetType() == type );
+		if (trap is Blackhole)
+			Assert.Contains(EngineHost.Sounds, s => s.StartsWith("blackhole(Clone)") && s.Contains("blackhole_start"));
+		else
+			AssertFired(trap, button);
+		AssertNoErrors();
+	}
+
+	/// The field charges a second into the round: a crossbow knocks the lying ragdoll into it.
+	[Fact]
+	public void ZeroGravityFieldLiftsTheRagdoll()
+	{
+		Sandbox();
+		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
+		Place("other_2", "b_zeroGravity", 4f, -3.2f);
+		StartRound(300);
+
+		AssertFired(Weapon<ZeroGravity>(), "zero gravity");
+		AssertNoErrors();
+	}
+}
