@@ -24,21 +24,14 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal string m_name;
-		internal float m_normalizedTime, m_length;
-		public float normalizedTime { get { return m_normalizedTime; } }
+		internal float m_length;
 		public float length { get { return m_length; } }
 		public bool loop { get { return false; } }
-		public int shortNameHash { get { return Animator.StringToHash(m_name ?? ""); } }
-		public int fullPathHash { get { return shortNameHash; } }
-		public bool IsName(string name) { return m_name == name; }
 	}
 
 	public class StateMachineBehaviour : Object
 	{
-		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
 	public class Animator : Behaviour
@@ -56,11 +49,8 @@ namespace UnityEngine
 		/// The names of the states/clips this animator was told to play, in order.
 		[NonSerialized] public List<string> played = new List<string>();
 
-		public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
-
 		public bool GetBool(string name) { return m_bools.TryGetValue(name, out bool v) && v; }
 		public float GetFloat(string name) { return m_floats.TryGetValue(name, out float v) ? v : 0f; }
-		public int GetInteger(string name) { return m_ints.TryGetValue(name, out int v) ? v : 0; }
 		public void SetFloat(string name, float value) { m_floats[name] = value; }
 		public void SetInteger(string name, int value) { m_ints[name] = value; }
 		public void SetBool(string name, bool value)
@@ -73,7 +63,6 @@ namespace UnityEngine
 			if (FindClip(name) != null) Start(name);
 			else m_triggers.Add(name);
 		}
-		public void ResetTrigger(string name) { m_triggers.Remove(name); }
 		public bool IsTriggerSet(string name) { return m_triggers.Contains(name); }
 		public void Play(string stateName) { Start(stateName); }
 		public void Play(string stateName, int layer) { Start(stateName); }
@@ -82,21 +71,14 @@ namespace UnityEngine
 			Start(stateName);
 			if (m_clip != null && !float.IsNegativeInfinity(normalizedTime)) m_time = normalizedTime * m_clip.length;
 		}
-		public void Rebind() { m_state = null; m_clip = null; m_time = 0f; }
 		/// The default state: a clip named "default" starts when the animator first runs.
 		internal override void EngineEnable() { if (m_state == null && FindClip("default") != null) Start("default"); }
 		public void ForceStateNormalizedTime(float normalizedTime)
 		{
 			if (m_clip != null) m_time = normalizedTime * m_clip.length;
 		}
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
-		{
-			float len = m_clip != null ? m_clip.length : 1f;
-			return new AnimatorStateInfo { m_name = m_state, m_length = len, m_normalizedTime = len > 0f ? m_time / len : 1f };
-		}
 		/// The state last played (a clip, trigger or bool name), or null.
 		public string currentState { get { return m_state; } }
-		public bool isClipPlaying { get { return m_clip != null; } }
 
 		AnimClip FindClip(string name)
 		{

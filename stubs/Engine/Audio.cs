@@ -12,8 +12,6 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		public float pitch = 1f;
 		public float volume = 1f;
-		public float spatialBlend;
-		public int priority = 128;
 		/// What this source played, in order: clip names (one-shots as "oneshot:NAME").
 		[NonSerialized] public List<string> plays = new List<string>();
 		[NonSerialized] bool m_playing, m_paused;
@@ -41,10 +39,8 @@ namespace UnityEngine
 			Record(clip == null ? "(none)" : clip.name);
 		}
 		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void Stop() { m_playing = false; m_paused = false; m_oneShotEnd = 0; }
 		public void Pause() { if (isPlaying) m_paused = true; }
-		public void UnPause() { m_paused = false; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 		public void PlayOneShot(AudioClip c, float volumeScale)
 		{
@@ -52,7 +48,6 @@ namespace UnityEngine
 			m_oneShotEnd = Math.Max(m_oneShotEnd, Now + Length(c, pitch));
 			Record("oneshot:" + c.name);
 		}
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { if (c != null) EngineHost.Sounds.Add("(point): " + c.name); }
 		void Record(string what)
 		{
 			plays.Add(what);
@@ -65,11 +60,5 @@ namespace UnityEngine
 
 	public class AudioReverbZone : Behaviour
 	{
-		public float minDistance = 10f, maxDistance = 15f;
-	}
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 }

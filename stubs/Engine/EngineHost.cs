@@ -53,7 +53,6 @@ namespace UnityEngine
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 		/// Sends OnApplicationQuit to every script and unloads everything.
 		public static void Quit() { Engine.Quit(); }
-		public static bool HasQuit { get { return Engine.s_quitting; } }
 
 		/// An object by its path from a root ("Canvas/Menu/b_play"), inactive ones included.
 		public static GameObject Find(string path)

@@ -43,7 +43,6 @@ namespace UnityEngine
 				return ReferenceEquals(p, null) ? m_inScene : p.m_go.activeInHierarchy;
 			}
 		}
-		public bool CompareTag(string t) { return tag == t; }
 		/// Active by its own and its parents' flags (prefab templates count, though they are outside the scene).
 		internal bool activeInTree
 		{
@@ -110,12 +109,6 @@ namespace UnityEngine
 				if (c != null) return c;
 			}
 			return default(T);
-		}
-		public T[] GetComponentsInParent<T>()
-		{
-			List<T> list = new List<T>();
-			for (Transform t = m_transform; !ReferenceEquals(t, null); t = t.m_parent) list.AddRange(t.m_go.GetComponents<T>());
-			return list.ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -196,18 +189,6 @@ namespace UnityEngine
 				if (g != null) return g;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.AllSceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.AllSceneObjects()) if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

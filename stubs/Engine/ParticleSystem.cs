@@ -10,16 +10,7 @@ namespace UnityEngine
 			Color m_color;
 			public MinMaxGradient(Color color) { m_color = color; }
 			public Color color { get { return m_color; } set { m_color = value; } }
-			public Color colorMin { get { return m_color; } set { m_color = value; } }
-			public Color colorMax { get { return m_color; } set { m_color = value; } }
 			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
-		}
-		public struct MinMaxCurve
-		{
-			float m_constant;
-			public MinMaxCurve(float constant) { m_constant = constant; }
-			public float constant { get { return m_constant; } set { m_constant = value; } }
-			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
 		}
 		/// Reads and writes the settings of its particle system.
 		public struct MainModule
@@ -30,10 +21,6 @@ namespace UnityEngine
 			public bool loop { get { return m_ps.m_loop; } set { m_ps.m_loop = value; } }
 			public bool playOnAwake { get { return m_ps.m_playOnAwake; } set { m_ps.m_playOnAwake = value; } }
 			public MinMaxGradient startColor { get { return m_ps.m_startColor; } set { m_ps.m_startColor = value; } }
-			public MinMaxCurve startLifetime { get { return m_ps.m_startLifetime; } set { m_ps.m_startLifetime = value.constant; } }
-			public MinMaxCurve startSize { get { return m_ps.m_startSize; } set { m_ps.m_startSize = value.constant; } }
-			public MinMaxCurve startSpeed { get { return m_ps.m_startSpeed; } set { m_ps.m_startSpeed = value.constant; } }
-			public float simulationSpeed { get { return m_ps.m_simulationSpeed; } set { m_ps.m_simulationSpeed = value; } }
 		}
 		public struct EmissionModule
 		{
@@ -46,7 +33,7 @@ namespace UnityEngine
 		public bool m_loop;
 		public bool m_playOnAwake;
 		public MinMaxGradient m_startColor = new MinMaxGradient(Color.white);
-		public float m_startLifetime = 1f, m_startSize = 1f, m_startSpeed = 5f, m_simulationSpeed = 1f;
+		public float m_simulationSpeed = 1f;
 		public bool m_emission = true;
 		[NonSerialized] bool m_playing, m_paused;
 		[NonSerialized] double m_start;
@@ -58,8 +45,6 @@ namespace UnityEngine
 		public bool loop { get { return m_loop; } set { m_loop = value; } }
 		public bool playOnAwake { get { return m_playOnAwake; } set { m_playOnAwake = value; } }
 		public Color startColor { get { return m_startColor.color; } set { m_startColor = value; } }
-		public float startLifetime { get { return m_startLifetime; } set { m_startLifetime = value; } }
-		public int particleCount { get { return isPlaying ? 1 : 0; } }
 
 		public float time
 		{
@@ -70,9 +55,7 @@ namespace UnityEngine
 		{
 			get { return m_playing && !m_paused && gameObject.activeInHierarchy && (m_loop || (Time.s_time - m_start) * m_simulationSpeed < m_duration); }
 		}
-		public bool isEmitting { get { return isPlaying && m_emission; } }
 		public bool isStopped { get { return !isPlaying && !m_paused; } }
-		public bool isPaused { get { return m_paused; } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
@@ -95,8 +78,6 @@ namespace UnityEngine
 		}
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { }
-		public void Emit(int count) { }
-		public void Simulate(float t) { }
 		public bool IsAlive() { return IsAlive(true); }
 		public bool IsAlive(bool withChildren)
 		{

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public enum ForceMode2D { Force = 0, Impulse = 1 }
 	[Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
-	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
 	public class Rigidbody2D : Component
 	{
@@ -23,11 +22,6 @@ namespace UnityEngine
 		[NonSerialized] Vector2 m_movePos;
 		[NonSerialized] float m_turn;
 
-		public RigidbodyType2D bodyType
-		{
-			get { return isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-			set { isKinematic = value != RigidbodyType2D.Dynamic; }
-		}
 		public bool freezeRotation
 		{
 			get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
@@ -51,9 +45,6 @@ namespace UnityEngine
 			float m = mass > 0f ? mass : 1f;
 			velocity += force / m * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
 		}
-		public void AddForceAtPosition(Vector2 force, Vector2 pos) { AddForce(force, ForceMode2D.Force); }
-		public void AddForceAtPosition(Vector2 force, Vector2 pos, ForceMode2D mode) { AddForce(force, mode); }
-		public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { AddForce((Vector2)transform.TransformDirection(force), mode); }
 		public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
 		public void AddTorque(float torque, ForceMode2D mode)
 		{
@@ -63,9 +54,6 @@ namespace UnityEngine
 		}
 		public void MovePosition(Vector2 p) { m_hasMove = true; m_movePos = p; }
 		public void MoveRotation(float angle) { m_hasTurn = true; m_turn = angle; }
-		public bool IsSleeping() { return false; }
-		public void WakeUp() { }
-		public void Sleep() { }
 
 		internal void Step(float dt)
 		{
@@ -92,8 +80,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 		public Vector2 offset;
-		public bool usedByEffector;
-		public PhysicsMaterial2D sharedMaterial;
 
 		internal virtual Vector2 BoxSize { get { return Vector2.one; } }
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
@@ -113,23 +99,12 @@ namespace UnityEngine
 				return new Bounds(new Vector3((minX + maxX) * 0.5f, (minY + maxY) * 0.5f, z), new Vector3(maxX - minX, maxY - minY, 0f));
 			}
 		}
-		public bool OverlapPoint(Vector2 p)
-		{
-			Bounds b = bounds;
-			return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y;
-		}
-		public bool IsTouching(Collider2D other) { return Physics2D.IsTouching(this, other); }
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
 		internal override Vector2 BoxSize { get { return size; } }
-	}
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		internal override Vector2 BoxSize { get { return new Vector2(radius * 2f, radius * 2f); } }
 	}
 	/// Treated as a box: 1x1 unless size (a stand-in field) or points are set.
 	public class PolygonCollider2D : Collider2D
@@ -147,8 +122,6 @@ namespace UnityEngine
 			}
 		}
 	}
-	public class EdgeCollider2D : Collider2D { }
-	public class PhysicsMaterial2D : Object { public float friction = 0.4f, bounciness; }
 
 	public class Collision2D
 	{
@@ -184,28 +157,16 @@ namespace UnityEngine
 	public class Joint2D : Behaviour
 	{
 		public Rigidbody2D connectedBody;
-		public bool enableCollision;
-		public float breakForce = float.PositiveInfinity;
-		public float breakTorque = float.PositiveInfinity;
 	}
-	public class AnchoredJoint2D : Joint2D
-	{
-		public Vector2 anchor, connectedAnchor;
-		public bool autoConfigureConnectedAnchor = true;
-	}
-	public struct JointMotor2D { public float motorSpeed { get; set; } public float maxMotorTorque { get; set; } }
 	public struct JointAngleLimits2D { public float min { get; set; } public float max { get; set; } }
-	public class HingeJoint2D : AnchoredJoint2D
+	public class HingeJoint2D : Joint2D
 	{
-		public bool useMotor, useLimits;
-		public JointMotor2D motor;
 		public JointAngleLimits2D limits;
 	}
 
 	public static class Physics2D
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		public static bool queriesHitTriggers = true;
 
@@ -280,8 +241,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !c.m_destroyed && c.m_awoken) Engine.SendMessage(mb, message, arg, false);
 		}
 
-		internal static bool IsTouching(Collider2D a, Collider2D b) { return s_contacts.ContainsKey((a, b)) || s_contacts.ContainsKey((b, a)); }
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{ return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
@@ -333,13 +292,5 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-		{
-			foreach (Collider2D c in Engine.s_colliders.ToArray())
-				if (Live(c) && (layerMask & (1 << c.m_go.layer)) != 0 && c.OverlapPoint(point)) return c;
-			return null;
-		}
-		public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
@@ -179,10 +178,6 @@ namespace UnityEngine
 			s_coroutines.Add(co);
 			Step(co);
 			return co;
-		}
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_coroutines) if (co.m_owner == owner && co.m_routine == routine) co.m_done = true;
 		}
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{

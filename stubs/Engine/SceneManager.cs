@@ -9,8 +9,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal string m_name;
 		public string name { get { return m_name; } }
-		public bool isLoaded { get { return m_name != null; } }
-		public bool IsValid() { return m_name != null; }
 	}
 
 	public static class SceneManager
@@ -20,7 +18,6 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive); }
-		public static Scene GetActiveScene() { return new Scene { m_name = s_active }; }
 
 		internal static void OnLoaded(string name, bool additive)
 		{

@@ -16,14 +16,7 @@ namespace UnityEngine
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float deltaTime { get { return s_inFixed ? fixedDeltaTime : s_delta; } }
-		public static float unscaledDeltaTime { get { return s_unscaledDelta; } }
-		public static float smoothDeltaTime { get { return s_delta; } }
 		public static float time { get { return (float)(s_inFixed ? s_fixedTime : s_time); } }
-		public static float fixedTime { get { return (float)s_fixedTime; } }
-		public static float unscaledTime { get { return (float)s_unscaledTime; } }
-		public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)s_time; } }
-		public static int frameCount { get { return s_frameCount; } }
 
 		internal static void Reset()
 		{
@@ -60,19 +53,13 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; internal set; }
 		public static string inputString { get; private set; } = "";
 		public static bool anyKeyDown { get; private set; }
-		public static bool anyKey { get { return anyKeyDown || s_held.Count > 0 || s_mouseHeld[0] || s_mouseHeld[1] || s_mouseHeld[2]; } }
-		public static bool mousePresent { get { return true; } }
-		public static int touchCount { get { return 0; } }
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetKey(string name) { int b = MouseName(name); return b >= 0 ? GetMouseButton(b) : GetKey(ParseKey(name)); }
 		public static bool GetKeyDown(string name) { int b = MouseName(name); return b >= 0 ? GetMouseButtonDown(b) : GetKeyDown(ParseKey(name)); }
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_mouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_mouseDown[button]; }
-		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_mouseUp[button]; }
-		public static float GetAxis(string axis) { return 0f; }
 
 		static int MouseName(string name)
 		{
@@ -124,9 +111,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1920; } }
 		public static int height { get { return 1080; } }
-		public static bool fullScreen { get; set; } = true;
-		public static float dpi { get { return 96f; } }
-		public static void SetResolution(int w, int h, bool full) { fullScreen = full; }
 	}
 
 	public static class Debug
@@ -135,7 +119,6 @@ namespace UnityEngine
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { EngineHost.Write(Text(message), false); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { EngineHost.Write("Warning: " + Text(message), false); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { EngineHost.Write("Error: " + Text(message), true); }
@@ -144,7 +127,5 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 }

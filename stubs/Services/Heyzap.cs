@@ -5,10 +5,6 @@ namespace Heyzap
 	public static class HeyzapAds
 	{
 		public const int FLAG_NO_OPTIONS = 0;
-		public const int FLAG_DISABLE_AUTOMATIC_FETCHING = 1 << 0;
-		public const int FLAG_INSTALL_TRACKING_ONLY = 1 << 1;
-		public const int FLAG_AMAZON = 1 << 2;
-		public const int FLAG_DISABLE_MEDIATION = 1 << 3;
 
 		internal static bool s_started;
 

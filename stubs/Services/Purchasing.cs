@@ -135,11 +135,6 @@ namespace UnityEngine.Purchasing
 			return null;
 		}
 
-		public Product WithStoreSpecificID(string id)
-		{
-			foreach (Product p in m_products) if (p.definition.storeSpecificId == id) return p;
-			return null;
-		}
 	}
 
 	public class PurchaseEventArgs

@@ -53,8 +53,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		public List<PersistentCall> m_calls = new List<PersistentCall>();
-		public int GetPersistentEventCount() { return m_calls.Count; }
-		public string GetPersistentMethodName(int index) { return m_calls[index].method; }
 		public void AddPersistentCall(PersistentCall call) { m_calls.Add(call); }
 		internal void InvokePersistent(object arg, bool hasArg)
 		{
@@ -73,8 +71,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] List<UnityAction> m_listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { m_listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-		public void RemoveAllListeners() { m_listeners.Clear(); }
 		public void Invoke()
 		{
 			InvokePersistent(null, false);
@@ -87,8 +83,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
-		public void RemoveAllListeners() { m_listeners.Clear(); }
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(arg0, true);

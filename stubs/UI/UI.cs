@@ -11,59 +11,32 @@ namespace UnityEngine.UI
 		public Color color = Color.white;
 		public bool raycastTarget = true;
 		public Material material;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
-		public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
 		public virtual void SetNativeSize() { }
 	}
 	public class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
-	public class Font : Object { }
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
-		public Font font;
-		public TextAnchor alignment;
-		public bool supportRichText = true;
-		public bool resizeTextForBestFit;
-		public float preferredWidth { get { return (text ?? "").Length * fontSize * 0.5f; } }
-		public float preferredHeight { get { return fontSize; } }
 	}
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
 		public Sprite sprite;
-		public Sprite overrideSprite;
 		public Type type;
-		public FillMethod fillMethod = FillMethod.Radial360;
-		public float fillAmount = 1f;
-		public bool fillClockwise = true;
-		public bool preserveAspect;
 		public override void SetNativeSize() { }
 	}
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture;
-	}
 
-	public class Selectable : UIBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
+	public class Selectable : UIBehaviour, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
 	{
-		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
 		bool m_Interactable = true;
 		public Graphic targetGraphic;
-		public Transition transition = Transition.ColorTint;
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 		public virtual bool IsInteractable() { return m_Interactable; }
 		public virtual void Select() { }
-		public virtual void OnPointerEnter(PointerEventData eventData) { }
 		public virtual void OnPointerExit(PointerEventData eventData) { }
 		public virtual void OnPointerDown(PointerEventData eventData) { }
 		public virtual void OnPointerUp(PointerEventData eventData) { }
@@ -101,12 +74,6 @@ namespace UnityEngine.UI
 			get { return m_Value; }
 			set { Set(value, true); }
 		}
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(minValue, maxValue) ? 0f : (m_Value - minValue) / (maxValue - minValue); }
-			set { this.value = minValue + (maxValue - minValue) * value; }
-		}
-		public void SetValueWithoutNotify(float v) { Set(v, false); }
 		void Set(float v, bool notify)
 		{
 			float lo = Math.Min(minValue, maxValue), hi = Math.Max(minValue, maxValue);
@@ -122,15 +89,12 @@ namespace UnityEngine.UI
 	{
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
-		public enum ContentType { Standard = 0, Autocorrected = 1, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Name = 5, EmailAddress = 6, Password = 7, Pin = 8, Custom = 9 }
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public int characterLimit;
-		public ContentType contentType;
 		public Text textComponent;
 		public Graphic placeholder;
 		string m_Text = "";
-		public bool isFocused { get; private set; }
 		public string text
 		{
 			get { return m_Text; }
@@ -144,8 +108,6 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(v);
 			}
 		}
-		public void ActivateInputField() { isFocused = true; }
-		public void DeactivateInputField() { isFocused = false; }
 	}
 
 	public class Dropdown : Selectable
@@ -170,7 +132,6 @@ namespace UnityEngine.UI
 			get { return m_Value; }
 			set { Set(value, true); }
 		}
-		public void SetValueWithoutNotify(int v) { Set(v, false); }
 		void Set(int v, bool notify)
 		{
 			if (options.Count > 0) v = Math.Max(0, Math.Min(options.Count - 1, v));
@@ -183,9 +144,5 @@ namespace UnityEngine.UI
 		{
 			if (captionText != null && m_Value >= 0 && m_Value < options.Count) captionText.text = options[m_Value].text;
 		}
-		public void AddOptions(List<string> list) { foreach (string s in list) options.Add(new OptionData(s)); RefreshShownValue(); }
-		public void AddOptions(List<OptionData> list) { options.AddRange(list); RefreshShownValue(); }
-		public void AddOptions(List<Sprite> list) { foreach (Sprite s in list) options.Add(new OptionData(s)); RefreshShownValue(); }
-		public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
 	}
 }

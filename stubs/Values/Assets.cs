@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Rect textureRect { get { return rect; } }
 		/// <summary>In pixels, as Unity's.</summary>
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100f;
@@ -70,7 +69,6 @@ namespace UnityEngine
 
 		/// <summary>"_Color"; white until set (as a sprite material's).</summary>
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
 		public Color GetColor(string name)
 		{
@@ -92,26 +90,10 @@ namespace UnityEngine
 		public int GetInt(string name) { return (int)GetFloat(name); }
 		public void SetInt(string name, int value) { SetFloat(name, value); }
 
-		public Vector4 GetVector(string name)
-		{
-			Vector4 v;
-			return m_vectors.TryGetValue(name, out v) ? v : Vector4.zero;
-		}
-
 		public void SetVector(string name, Vector4 value) { m_vectors[name] = value; }
-
-		public Texture GetTexture(string name)
-		{
-			Texture t;
-			return m_textures.TryGetValue(name, out t) ? t : null;
-		}
 
 		public void SetTexture(string name, Texture value) { m_textures[name] = value; }
 
-		public bool HasProperty(string name)
-		{
-			return m_colors.ContainsKey(name) || m_floats.ContainsKey(name) || m_vectors.ContainsKey(name) || m_textures.ContainsKey(name);
-		}
 	}
 
 	public class Mesh : Object
@@ -128,7 +110,6 @@ namespace UnityEngine
 		public int[] triangles { get { return (int[])m_triangles.Clone(); } set { m_triangles = value != null ? (int[])value.Clone() : new int[0]; } }
 		public Vector2[] uv { get { return (Vector2[])m_uv.Clone(); } set { m_uv = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
 		public Color[] colors { get { return (Color[])m_colors.Clone(); } set { m_colors = value != null ? (Color[])value.Clone() : new Color[0]; } }
-		public int vertexCount { get { return m_vertices.Length; } }
 		public Bounds bounds { get; set; }
 
 		public void Clear()
@@ -157,7 +138,6 @@ namespace UnityEngine
 			bounds = b;
 		}
 
-		public void RecalculateNormals() { }
 	}
 
 	public class AudioClip : Object
@@ -173,6 +153,5 @@ namespace UnityEngine
 
 		public float length { get; internal set; }
 		public bool UnloadAudioData() { return true; }
-		public bool LoadAudioData() { return true; }
 	}
 }

@@ -71,23 +71,5 @@ namespace UnityEngine
 			return JsonSerializer.Deserialize(json, type, s_options);
 		}
 
-		/// <summary>Sets the fields of objectToOverwrite that the JSON names.</summary>
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-			JsonTypeInfo info = s_options.GetTypeInfo(objectToOverwrite.GetType());
-			using (JsonDocument doc = JsonDocument.Parse(json))
-			{
-				foreach (JsonProperty jp in doc.RootElement.EnumerateObject())
-				{
-					foreach (JsonPropertyInfo p in info.Properties)
-					{
-						if (p.Name != jp.Name) continue;
-						object value = jp.Value.Deserialize(p.PropertyType, s_options);
-						p.Set(objectToOverwrite, value);
-					}
-				}
-			}
-		}
 	}
 }

@@ -34,12 +34,6 @@ namespace UnityEngine
 			return -1;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= s_names.Length) return "";
-			return s_names[layer];
-		}
-
 		public static int GetMask(params string[] layerNames)
 		{
 			if (layerNames == null) throw new ArgumentNullException("layerNames");

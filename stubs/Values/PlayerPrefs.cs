@@ -79,42 +79,6 @@ namespace UnityEngine
 			d.floats[key] = value;
 		}
 
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue)
-		{
-			string v;
-			return Data.strings.TryGetValue(key, out v) ? v : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			Store d = Data;
-			d.ints.Remove(key);
-			d.floats.Remove(key);
-			d.strings[key] = value;
-		}
-
-		public static bool HasKey(string key)
-		{
-			Store d = Data;
-			return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Store d = Data;
-			d.ints.Remove(key);
-			d.floats.Remove(key);
-			d.strings.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Store d = Data;
-			d.ints.Clear();
-			d.floats.Clear();
-			d.strings.Clear();
-		}
 
 		/// <summary>Writes prefs.json.</summary>
 		public static void Save()

@@ -29,14 +29,5 @@ namespace UnityEngine
 			return min;
 		}
 
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double angle = s_random.NextDouble() * Math.PI * 2.0;
-				double radius = Math.Sqrt(s_random.NextDouble());
-				return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-			}
-		}
 	}
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
 		BGRA32 = 14,
 	}
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
 	public class Texture : Object
 	{
@@ -27,8 +25,6 @@ namespace UnityEngine
 
 		public virtual int width { get { return m_width; } set { m_width = value; } }
 		public virtual int height { get { return m_height; } set { m_height = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -52,15 +48,6 @@ namespace UnityEngine
 			m_width = Math.Max(0, w);
 			m_height = Math.Max(0, h);
 			m_pixels = new byte[m_width * m_height * 4];
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, m_width - 1);
-			y = Mathf.Clamp(y, 0, m_height - 1);
-			int i = (y * m_width + x) * 4;
-			if (m_pixels.Length == 0) return Color.clear;
-			return new Color(m_pixels[i] / 255f, m_pixels[i + 1] / 255f, m_pixels[i + 2] / 255f, m_pixels[i + 3] / 255f);
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -315,7 +302,6 @@ namespace UnityEngine
 
 		public bool Create() { return true; }
 		public void Release() { }
-		public bool IsCreated() { return true; }
 
 		/// <summary>Called by the engine stand-in on reset.</summary>
 		internal static void ResetActive() { active = null; }
