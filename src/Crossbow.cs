@@ -16,7 +16,7 @@ public class Crossbow : BaseWeapon {
 	private List<GameObject> m_bolts = new List<GameObject>();
 
 	protected override void Start() {
-		m_weaponObj = transform.Find("crossbow").gameObject;
+		m_weaponObj = transform.Find(GetWeaponPartName()).gameObject;
 		m_shotPos = m_weaponObj.transform.Find("attack_pos").gameObject;
 		base.Start();
 	}
@@ -65,11 +65,19 @@ public class Crossbow : BaseWeapon {
 		}
 
 		GameObject bolt = Instantiate(m_bolt, m_shotPos.transform.position, new Quaternion());
-		bolt.name = "bolt";
 		bolt.transform.eulerAngles = new Vector3(0, 0, angle);
-		bolt.GetComponent<BoltCollision>().SetCrossbow(this);
+		InitBolt(bolt);
 		bolt.GetComponent<Rigidbody2D>().velocity = new Vector2(dir.x, dir.y) * m_boltSpeed;
 		m_bolts.Add(bolt);
+	}
+
+	protected virtual string GetWeaponPartName() {
+		return "crossbow";
+	}
+
+	protected virtual void InitBolt(GameObject _bolt) {
+		_bolt.name = "bolt";
+		_bolt.GetComponent<BoltCollision>().SetCrossbow(this);
 	}
 
 	/// <summary>

@@ -36,7 +36,8 @@ namespace UnityEngine
 
 			Transform rt = root.m_transform, st = srcGo.m_transform;
 			if (!ReferenceEquals(st.m_parent, null)) { rt.m_localPosition = st.position; rt.m_localRotation = st.rotation; rt.m_localScale = st.lossyScale; }
-			if (setPose) { rt.m_localPosition = pos; rt.m_localRotation = rot; }
+			// The engine takes a zero quaternion (new Quaternion()) as no rotation.
+			if (setPose) { rt.m_localPosition = pos; rt.m_localRotation = rot.x == 0 && rot.y == 0 && rot.z == 0 && rot.w == 0 ? Quaternion.identity : rot; }
 			if (parent != null)
 			{
 				Vector3 wp = rt.m_localPosition; Quaternion wr = rt.m_localRotation;
