@@ -110,4 +110,79 @@ public class WeaponTests : GameTest
 		AssertFired(Weapon<ZeroGravity>(), "zero gravity");
 		AssertNoErrors();
 	}
+
+	/// A pair: the second part follows the cursor after the first is set; the beam between them hits the ragdoll falling through it.
+	[Theory]
+	[InlineData("fireguns", "b_minilaser", typeof(MiniLaser))]
+	[InlineData("other", "b_lightning", typeof(Tesla))]
+	public void BeamBetweenAPairHitsTheRagdoll(string tab, string button, System.Type type)
+	{
+		Sandbox();
+		Place(tab, button, -8.5f, -3f);
+		Drop(8.5f, -3f);
+		float before = Health();
+		StartRound(150);
+
+		BaseWeapon[] pair = Object.FindObjectsOfType<BaseWeapon>().Where(w => w.GetType() == type).ToArray();
+		Assert.Equal(2, pair.Length);
+		Assert.Contains(pair, w => w.m_ammo < w.m_maxAmmo);
+		Assert.True(Health() < before);
+		AssertNoErrors();
+	}
+
+	/// The ragdoll falls into a floor teleport and comes out of its pair high on the left wall.
+	[Fact]
+	public void TeleportCarriesTheRagdollToItsPair()
+	{
+		Sandbox();
+		Place("other", "b_teleport", -0.75f, -4f);
+		Drop(-8.5f, 2f);
+		StartRound(40);
+
+		Assert.All(Object.FindObjectsOfType<RagdollPart>(), p => Assert.True(p.transform.position.x < -6f && p.transform.position.y > 2f));
+		AssertNoErrors();
+	}
+
+	/// A bolt shot along the floor enters the floor teleport and sticks by the one high on the right wall.
+	[Fact]
+	public void TeleportSendsABoltToItsPair()
+	{
+		Sandbox();
+		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
+		Place("other", "b_teleport", 3f, -4f);
+		Drop(8.5f, 2f);
+		StartRound(110);
+
+		Assert.Contains(Object.FindObjectsOfType<BulletStat>(), b => b.transform.position.x > 9f && b.transform.position.y > 0f);
+		AssertNoErrors();
+	}
+
+	/// The disco ball on the roof lights the room: its two opposite rays end on the walls, far apart.
+	[Fact]
+	public void DiscoRaysEndOnTheWalls()
+	{
+		Sandbox();
+		Place("other_2", "b_discoBall", 0f, 3f);
+		StartRound(60);
+
+		Vector3[] ends = Object.FindObjectsOfType<BlackholeRay>().Select(r => r.transform.Find("part_holder").position).ToArray();
+		Assert.Equal(2, ends.Length);
+		Assert.True(Vector3.Distance(ends[0], ends[1]) > 10f, ends[0] + " " + ends[1]);
+		AssertNoErrors();
+	}
+
+	class BlockSides : BaseAchievement { public static int Get() { return (int)GetProgress(103, "sides"); } }
+
+	/// The ragdoll lands half on a block: it rests on top, and the top and right side sensors count it.
+	[Fact]
+	public void BlockHoldsTheRagdollAndSensesItsSides()
+	{
+		Sandbox();
+		Place("other", "b_block", -1f, -2.5f);
+		StartRound(90);
+
+		Assert.Contains(Object.FindObjectsOfType<RagdollPart>(), p => p.transform.position.y > -1.5f);
+		Assert.Equal(4 | 8, BlockSides.Get() & (4 | 8));
+		AssertNoErrors();
+	}
 }
