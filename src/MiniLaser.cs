@@ -15,12 +15,24 @@ public class MiniLaser : BaseWeapon {
 
 	private void Awake() {
 		m_ray = transform.Find("ray").gameObject;
-		m_ray.GetComponent<MinilaserRay>().SetLaser(this);
+		SetRayOwner(m_ray);
 		m_ray.SetActive(false);
 	}
 
+	protected virtual void SetRayOwner(GameObject _ray) {
+		_ray.GetComponent<MinilaserRay>().SetLaser(this);
+	}
+
+	protected virtual string GetWeaponPartName() {
+		return "laser";
+	}
+
+	protected virtual GameObject GetPair() {
+		return MiniLaserManager.GetPair(gameObject);
+	}
+
 	protected override void Start() {
-		m_weaponObj = transform.Find("laser").gameObject;
+		m_weaponObj = transform.Find(GetWeaponPartName()).gameObject;
 		base.Start();
 		// The beam hits through MinilaserRay, not by aiming.
 		m_needFollowRagdollParts = false;
@@ -39,12 +51,12 @@ public class MiniLaser : BaseWeapon {
 	}
 
 	/// <summary>
-	/// Links this laser with its pair from MiniLaserManager (lasers pair in the order they are
+	/// Links this laser with its pair from its manager (lasers pair in the order they are
 	/// made). The link is kept here, since the grid asks for it after it has already removed the
 	/// laser from the manager.
 	/// </summary>
 	private void Connect() {
-		GameObject pair = MiniLaserManager.GetPair(gameObject);
+		GameObject pair = GetPair();
 		MiniLaser partner = pair ? pair.GetComponent<MiniLaser>() : null;
 		if(partner == null || partner == m_connected) {
 			return;

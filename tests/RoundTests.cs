@@ -55,7 +55,8 @@ public class RoundTests : GameTest
 	static void StartRound()
 	{
 		Click(GUI + "b_StartGame");
-		Frames(60);
+		for (int i = 0; i < 60 && Game.state != Game.PLAY_MODE; i++)
+			Frames(1);
 		Assert.Equal(Game.PLAY_MODE, Game.state);
 	}
 
@@ -209,9 +210,8 @@ public class RoundTests : GameTest
 		BaseWeapon bow = Find("crossbow(Clone)").GetComponent<BaseWeapon>();
 		Vector3 basePos = bow.transform.position;
 		StartRound();
-		int full = bow.m_ammo;
 		Frames(60);
-		Assert.InRange(bow.m_ammo, 1, full - 1);
+		Assert.InRange(bow.m_ammo, 1, bow.m_maxAmmo - 1);
 		Assert.NotEqual(0f, bow.transform.Find("crossbow").eulerAngles.z);
 
 		for (int i = 0; i < 900 && bow.gameObject.activeSelf; i++)
@@ -223,7 +223,7 @@ public class RoundTests : GameTest
 		Stop();
 		Assert.True(bow.gameObject.activeSelf);
 		Assert.Equal(BaseWeapon.S_IDLE_BUILDING_MODE, bow.GetState());
-		Assert.Equal(full, bow.m_ammo);
+		Assert.Equal(bow.m_maxAmmo, bow.m_ammo);
 		Assert.Equal(basePos, bow.transform.position);
 		AssertNoErrors();
 	}
