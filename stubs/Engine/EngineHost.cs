@@ -41,7 +41,6 @@ namespace UnityEngine
 			Application.QuitHandler = () => Engine.s_quitRequested = true;
 			RenderTexture.ResetActive();
 			Random.InitState(Random.DefaultSeed);
-			Purchasing.StandInStore.Reset();
 			Heyzap.HZInterstitialAd.Reset();
 			Log.Clear(); Errors.Clear(); Sounds.Clear();
 			DebugBuild = Environment.GetEnvironmentVariable("GAME_DEBUG_BUILD") == "1";

@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a local store with no payment. It initialises with the configured
-// products (no receipt); every purchase fails as declined, unless a test has called StandInStore.ApproveNextPurchase().
+// products (no receipt); every purchase fails as declined.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -226,23 +226,10 @@ namespace UnityEngine.Purchasing
 	}
 
 	/// <summary>
-	/// The local store behind the stand-in. Nothing is paid here: a purchase is declined, unless a test has called
-	/// ApproveNextPurchase, which makes the next InitiatePurchase go through ProcessPurchase with a receipt.
+	/// The local store behind the stand-in. Nothing is paid here: a purchase is declined.
 	/// </summary>
 	public static class StandInStore
 	{
-		static bool s_approveNext;
-		static int s_transactions;
-
-		/// <summary>Test hook only: the next purchase succeeds (once).</summary>
-		public static void ApproveNextPurchase() { s_approveNext = true; }
-
-		/// <summary>Engine reset: a pending approval is dropped.</summary>
-		internal static void Reset()
-		{
-			s_approveNext = false;
-		}
-
 		internal static ProductMetadata MetadataFor(ProductDefinition d)
 		{
 			return new ProductMetadata("$2.99", d.id == "full_version" ? "Full version" : d.id, d.id == "full_version" ? "Unlocks every weapon" : "", "USD", 2.99m);
@@ -296,16 +283,7 @@ namespace UnityEngine.Purchasing
 					m_listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
 					return;
 				}
-				if (!s_approveNext)
-				{
-					m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-					return;
-				}
-				s_approveNext = false;
-				s_transactions++;
-				product.transactionID = "standin-" + s_transactions;
-				product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
-				m_listener.ProcessPurchase(new PurchaseEventArgs(product));
+				m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 			}
 
 			public void ConfirmPendingPurchase(Product product) { }
