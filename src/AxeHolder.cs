@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Spinning axe in the centre of the room. In play mode the axe turns at m_rotationSpeed degrees a

@@ -29,32 +29,16 @@ public class BaseAchievement
 	};
 
 	/// <summary>
-	/// Index in ACHIEVEMENTS_ORDER from which the next uncompleted achievement is looked for.
-	/// </summary>
-	static int s_nextID = 0;
-
-	/// <summary>
 	/// Progress of the session, by achievement number and a key of the achievement's choice.
 	/// </summary>
 	static Dictionary<int, Dictionary<object, float>> s_progress = new Dictionary<int, Dictionary<object, float>>();
 
 	/// <summary>
-	/// Called before a game is loaded, so the next save starts from its first achievement and no
-	/// progress of the last session counts.
+	/// Called before a game is loaded, so no progress of the last session counts.
 	/// </summary>
 	public static void ResetNextID()
 	{
-		s_nextID = 0;
 		s_progress.Clear();
-	}
-
-	/// <summary>
-	/// The id of the next achievement to complete, or ACHIEVEMENTS_ORDER.Count when all are done.
-	/// </summary>
-	public static int GetNextID()
-	{
-		s_nextID = GameSave.GetNextAchievementId(s_nextID);
-		return s_nextID;
 	}
 
 	public static int GetId(int number)

@@ -57,4 +57,30 @@ public static class Functions
 			}
 		}
 	}
+
+	/// <summary>
+	/// Forgets the objects that are destroyed or no longer on the grid (a silent clear, as when a
+	/// room is loaded, does not sell them one by one).
+	/// </summary>
+	public static void RemoveMissing(List<GameObject> objects)
+	{
+		GameObject gridObj = GameObject.Find("PlacementGrid");
+		List<GameObject> onGrid = gridObj != null ? gridObj.GetComponent<PlacementGrid>().GetObjects() : null;
+		objects.RemoveAll(o => o == null || (onGrid != null && !onGrid.Contains(o)));
+	}
+
+	/// <summary>
+	/// For objects that work in pairs, listed in the order they were made (0 and 1 are a pair, 2
+	/// and 3 the next, and so on): the partner of obj, or null while it has none.
+	/// </summary>
+	public static GameObject GetPair(List<GameObject> objects, GameObject obj)
+	{
+		int index = objects.IndexOf(obj);
+		if (index < 0)
+		{
+			return null;
+		}
+		int pairIndex = index % 2 == 0 ? index + 1 : index - 1;
+		return pairIndex < objects.Count ? objects[pairIndex] : null;
+	}
 }

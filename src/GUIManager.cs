@@ -8,7 +8,6 @@ using UnityEngine.UI;
 /// </summary>
 public class GUIManager : MonoBehaviour
 {
-	public const int GUI_NONE = 0;
 	public const int GUI_BUILDING = 1;
 	public const int GUI_INGAME = 2;
 
@@ -67,7 +66,7 @@ public class GUIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// GUI_BUILDING shows the building panel, GUI_INGAME the round's panel, GUI_NONE neither.
+	/// GUI_BUILDING shows the building panel, GUI_INGAME the round's panel.
 	/// </summary>
 	public void ShowGUI(int _mode)
 	{
@@ -216,7 +215,7 @@ public class GUIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The next button of the read-only steps (AFTER_FIRST_ROUND to ACHIEVEMENTS_INFO).
+	/// The next button of the read-only steps (5 to ACHIEVEMENTS_INFO).
 	/// </summary>
 	public void NextTutorialStage()
 	{

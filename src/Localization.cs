@@ -82,7 +82,7 @@ public class Localization
 		if (key == null || !GetTexts().TryGetValue(key, out texts))
 		{
 			Debug.LogWarning("Localization: no text for key " + key);
-			return key ?? string.Empty;
+			return key == null ? string.Empty : key;
 		}
 		string text;
 		if (texts.TryGetValue(lang, out text) && text.Length > 0)

@@ -24,7 +24,7 @@ public static class MiniLaserManager {
 	/// </summary>
 	public static bool needLaser()
 	{
-		RemoveMissing();
+		Functions.RemoveMissing(m_lasers);
 		return m_lasers.Count % 2 == 1;
 	}
 
@@ -33,24 +33,7 @@ public static class MiniLaserManager {
 	/// </summary>
 	public static GameObject GetPair(GameObject _obj)
 	{
-		RemoveMissing();
-		int index = m_lasers.IndexOf(_obj);
-		if (index < 0)
-		{
-			return null;
-		}
-		int pairIndex = index % 2 == 0 ? index + 1 : index - 1;
-		return pairIndex < m_lasers.Count ? m_lasers[pairIndex] : null;
-	}
-
-	/// <summary>
-	/// Forgets lasers that are destroyed or no longer on the grid (a silent clear, as when a room
-	/// is loaded, does not sell them one by one).
-	/// </summary>
-	private static void RemoveMissing()
-	{
-		GameObject gridObj = GameObject.Find("PlacementGrid");
-		List<GameObject> onGrid = gridObj != null ? gridObj.GetComponent<PlacementGrid>().GetObjects() : null;
-		m_lasers.RemoveAll(o => o == null || (onGrid != null && !onGrid.Contains(o)));
+		Functions.RemoveMissing(m_lasers);
+		return Functions.GetPair(m_lasers, _obj);
 	}
 }

@@ -37,30 +37,18 @@ public class MusicController : MonoBehaviour
 
 	public static void PlayMenuMusic()
 	{
-		if (_instance == null)
+		if (_instance != null)
 		{
-			return;
+			_instance.Play(_instance._menuMusic, _instance._sandboxMenuMusic);
 		}
-		AudioClip clip = _instance._menuMusic;
-		if (GameMode.GetInSandbox() && _instance._sandboxMenuMusic != null)
-		{
-			clip = _instance._sandboxMenuMusic;
-		}
-		_instance.Play(clip);
 	}
 
 	public static void PlayGameMusic()
 	{
-		if (_instance == null)
+		if (_instance != null)
 		{
-			return;
+			_instance.Play(_instance._gameMusic, _instance._sandboxGameMusic);
 		}
-		AudioClip clip = _instance._gameMusic;
-		if (GameMode.GetInSandbox() && _instance._sandboxGameMusic != null)
-		{
-			clip = _instance._sandboxGameMusic;
-		}
-		_instance.Play(clip);
 	}
 
 	/// <summary>
@@ -75,10 +63,16 @@ public class MusicController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A track that is already playing goes on rather than starting over.
+	/// Plays the story track, or in the sandbox lab the sandbox track when it is set. A track that
+	/// is already playing goes on rather than starting over.
 	/// </summary>
-	void Play(AudioClip clip)
+	void Play(AudioClip storyClip, AudioClip sandboxClip)
 	{
+		AudioClip clip = storyClip;
+		if (GameMode.GetInSandbox() && sandboxClip != null)
+		{
+			clip = sandboxClip;
+		}
 		if (_audioSource == null || clip == null)
 		{
 			return;

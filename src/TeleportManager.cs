@@ -37,7 +37,7 @@ public class TeleportManager : MonoBehaviour {
 	/// </summary>
 	public GameObject GetTeleport()
 	{
-		RemoveMissing();
+		Functions.RemoveMissing(m_teleports);
 		PlacementGrid grid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
 		GameObject teleport = Instantiate<GameObject>(grid.teleport_pefab);
 		teleport.SetActive(true);
@@ -48,13 +48,13 @@ public class TeleportManager : MonoBehaviour {
 
 	public bool IsTeleportAvailable()
 	{
-		RemoveMissing();
+		Functions.RemoveMissing(m_teleports);
 		return m_teleports.Count < MAX_TELEPORTS;
 	}
 
 	public bool IsTeleportExist()
 	{
-		RemoveMissing();
+		Functions.RemoveMissing(m_teleports);
 		return m_teleports.Count > 0;
 	}
 
@@ -65,7 +65,7 @@ public class TeleportManager : MonoBehaviour {
 	public void RemoveTeleport(GameObject _teleport)
 	{
 		m_teleports.Remove(_teleport);
-		RemoveMissing();
+		Functions.RemoveMissing(m_teleports);
 		if (m_teleports.Count > 0)
 		{
 			GameObject partner = m_teleports[0];
@@ -78,7 +78,7 @@ public class TeleportManager : MonoBehaviour {
 	/// </summary>
 	public Teleport GetPair(Teleport _teleport)
 	{
-		RemoveMissing();
+		Functions.RemoveMissing(m_teleports);
 		if (m_teleports.Count < MAX_TELEPORTS)
 		{
 			return null;
@@ -167,22 +167,5 @@ public class TeleportManager : MonoBehaviour {
 			m_cube = null;
 		}
 		m_lastTeleportTime = Time.time;
-	}
-
-	/// <summary>
-	/// Forgets teleports that are destroyed or no longer on the grid (a silent clear, as when a
-	/// room is loaded, does not sell them one by one).
-	/// </summary>
-	private void RemoveMissing()
-	{
-		GameObject gridObj = GameObject.Find("PlacementGrid");
-		List<GameObject> onGrid = gridObj != null ? gridObj.GetComponent<PlacementGrid>().GetObjects() : null;
-		for (int i = m_teleports.Count - 1; i >= 0; i--)
-		{
-			if (m_teleports[i] == null || (onGrid != null && !onGrid.Contains(m_teleports[i])))
-			{
-				m_teleports.RemoveAt(i);
-			}
-		}
 	}
 }

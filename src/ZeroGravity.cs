@@ -46,6 +46,7 @@ public class ZeroGravity : BaseWeapon {
 
 	protected override void OnShot(RagdollPart _part, float distance) {
 		p_game.ZeroG();
+		GameObject.Find("ZeroGEffect").GetComponent<ZeroGEffect>().Play();
 		m_active = true;
 		ChangeState(S_AIM);
 	}
