@@ -401,9 +401,7 @@ public class BaseWeapon : CachedTransform {
 			// Linear scan for the closest part. With no parts the target stays -1 and nothing is
 			// aimed at.
 			for(int i = 0; i < count; i++){
-				if(m_targetId == -1){
-					dummy = m_ragdollParts[i];
-				}
+				dummy = m_ragdollParts[i];
 				
 				float d = Vector2.Distance(_centerTransform.position, dummy.GetPosition());
 
@@ -633,7 +631,7 @@ public class BaseWeapon : CachedTransform {
 		
 		m_cross = Vector3.Cross(m_target, m_curr);
 		// The sign of the cross product's z picks the turn direction.
-		angle = angle * Mathf.Sign(-m_cross.z);
+		angle = angle * Mathf.Sign(-m_cross.z) * Mathf.Sign(m_weaponObj.transform.lossyScale.x);
 		
 		float ri = 0;
 		

@@ -1485,7 +1485,7 @@ public class PlacementGrid : MonoBehaviour
 			if (obj.transform.parent == m_block.transform)
 			{
 				DeleteObject(obj);
-				i -= 2;
+				i -= 1;
 			}
 		}
 	}

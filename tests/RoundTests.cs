@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -49,6 +50,15 @@ public class RoundTests : GameTest
 		Click("Canvas/TutorialHolder/stage_0/place_mine");
 		Place("explosives/b_mine", -0.5f, -3.9f);
 		return Find("mine_mobile(Clone)").GetComponent<BaseWeapon>();
+	}
+
+	/// The sandbox lab with a crossbow low on the left wall.
+	static BaseWeapon SandboxWithCrossbow()
+	{
+		EnterLab("sandbox_lab");
+		Click(GUI + "b_fireguns");
+		Place("fireguns/b_crossbow", -9f, -3.8f);
+		return Find("crossbow(Clone)").GetComponent<BaseWeapon>();
 	}
 
 	/// Starts the round and waits until the doors have closed and the weapons play.
@@ -204,10 +214,7 @@ public class RoundTests : GameTest
 	[Fact]
 	public void Weapon_FiresSpendsAmmoHidesWhenEmpty_AndIsBackForBuilding()
 	{
-		EnterLab("sandbox_lab");
-		Click(GUI + "b_fireguns");
-		Place("fireguns/b_crossbow", -9f, -3.8f);
-		BaseWeapon bow = Find("crossbow(Clone)").GetComponent<BaseWeapon>();
+		BaseWeapon bow = SandboxWithCrossbow();
 		Vector3 basePos = bow.transform.position;
 		StartRound();
 		Frames(60);
@@ -225,6 +232,22 @@ public class RoundTests : GameTest
 		Assert.Equal(BaseWeapon.S_IDLE_BUILDING_MODE, bow.GetState());
 		Assert.Equal(bow.m_maxAmmo, bow.m_ammo);
 		Assert.Equal(basePos, bow.transform.position);
+		AssertNoErrors();
+	}
+
+	/// Low on the wall, a leg is nearer than the head, the first part of the ragdoll's list: the weapon takes the nearest.
+	[Fact]
+	public void Weapon_TargetsTheNearestPart()
+	{
+		BaseWeapon bow = SandboxWithCrossbow();
+		FieldInfo target = typeof(BaseWeapon).GetField("m_dummy", BindingFlags.NonPublic | BindingFlags.Instance);
+		StartRound();
+		for (int i = 0; i < 60 && target.GetValue(bow) == null; i++)
+			Frames(1);
+
+		Vector3 c = bow.transform.Find("radius_renderer").position;
+		float nearest = UnityEngine.Object.FindObjectsOfType<RagdollPart>().Min(p => Vector2.Distance(c, p.GetPosition()));
+		Assert.InRange(Vector2.Distance(c, ((RagdollPart)target.GetValue(bow)).GetPosition()), nearest, nearest + 0.2f);
 		AssertNoErrors();
 	}
 

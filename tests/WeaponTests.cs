@@ -58,11 +58,11 @@ public class WeaponTests : GameTest
 	public void AimedWeaponsShootTheRagdoll()
 	{
 		Sandbox();
-		Place("fireguns", "b_crossbow", -8.5f, -1f);
-		Place("fireguns", "b_minigun", 8.5f, -3f);
+		Place("fireguns", "b_crossbow", 8.5f, -1f);  // the right wall's weapons are mirrored
+		Place("fireguns", "b_minigun", -8.5f, -3f);
 		Place("fireguns", "b_icegun", -3f, -3f);
-		Place("fireguns", "b_acid", -8.5f, -3.2f);
-		Place("explosives", "b_rocket", -8.5f, -2.1f);
+		Place("fireguns", "b_acid", 8.5f, -3.2f);
+		Place("explosives", "b_rocket", 8.5f, -2.1f);
 		float before = Health();
 		StartRound(150);
 
