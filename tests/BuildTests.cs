@@ -29,6 +29,15 @@ public class BuildTests : GameTest
 
 	static int Locks(string tab) { return Find(Panel + tab).GetComponentsInChildren<Transform>(true).Count(t => t.name == "lock"); }
 
+	/// The block at (-5, 0), then the fireguns tab.
+	static void PlaceBlockThenOpenFireguns()
+	{
+		Click(Panel + "b_other");
+		Click(Panel + "other/b_block");
+		Place(-5, 0);
+		Click(Panel + "b_other2"); Click(Panel + "b_exposives"); Click(Panel + "b_fireguns");
+	}
+
 	static bool PlacedGunOnWall()
 	{
 		Click(Panel + "b_fireguns");
@@ -97,10 +106,7 @@ public class BuildTests : GameTest
 		Assert.Equal(75, PlayerMoney.GetDollars());  // free in sandbox
 
 		// The block's side zones: a gun snaps left (mirrored), right and on top.
-		Click(Panel + "b_other");
-		Click(Panel + "other/b_block");
-		Place(-5, 0);
-		Click(Panel + "b_other2"); Click(Panel + "b_exposives"); Click(Panel + "b_fireguns");
+		PlaceBlockThenOpenFireguns();
 		Click(Panel + "fireguns/b_gun");
 		Place(-6.75f, -0.5f);
 		Place(-3.25f, -0.5f);
@@ -242,6 +248,45 @@ public class BuildTests : GameTest
 		Assert.Equal(3, EngineHost.Sounds.Count(x => x == "UISounds: oneshot:no_place_weapon"));
 		Assert.Equal(GridElement.BUILDING_MOVING, Grid().GetObjects().Single().GetComponent<GridElement>().GetState());
 		Assert.Empty(Placed(PlacementGrid.GUN).Concat(Placed(PlacementGrid.SAW)).Concat(Placed(PlacementGrid.MINE)));
+		AssertNoErrors();
+	}
+
+	/// A weapon moved from a block side to the wall stays through the scene load: the round runs and it fires.
+	[Fact]
+	public void Block_AWeaponMovedOffASideStaysForTheRound()
+	{
+		StartLab("sandbox_lab");
+		PlaceBlockThenOpenFireguns();
+		Click(Panel + "fireguns/b_crossbow");
+		Place(-3.25f, -0.5f);
+		Click(Panel + "b_meleeweapons");  // the copy in hand is sold
+		Mouse(-3, -0.5f); Press(); Release();  // picked up from the side
+		Place(-8.5f, -1);
+		Click(Panel + "b_StartGame"); Frames(150);
+		Assert.Equal(Game.PLAY_MODE, Game.state);
+		BaseWeapon bow = Find("crossbow(Clone)").GetComponent<BaseWeapon>();
+		Assert.True(bow.m_ammo < bow.m_maxAmmo);
+		AssertNoErrors();
+	}
+
+	/// A block side takes one weapon; the block sells with the weapons on its sides, even one bought before it.
+	[Fact]
+	public void Block_ASideTakesOneWeaponAndSellsWithTheBlock()
+	{
+		StartLab("sandbox_lab");
+		Click(Panel + "b_fireguns");
+		Click(Panel + "fireguns/b_crossbow");
+		Place(-8.5f, -1);
+		Click(Panel + "b_meleeweapons");  // the copy in hand is sold
+		PlaceBlockThenOpenFireguns();
+		Mouse(-8.7f, -1); Press(); Release();  // the crossbow goes to the block's right side
+		Place(-3.25f, -0.5f);
+		Click(Panel + "fireguns/b_crossbow");
+		Place(-3.25f, -0.5f);  // refused: the side is taken
+		Assert.Single(Placed(PlacementGrid.CROSSBOW));
+		Click(Panel + "b_meleeweapons");
+		Mouse(-5, 0); RightClick();
+		Assert.Empty(Grid().GetObjects());
 		AssertNoErrors();
 	}
 

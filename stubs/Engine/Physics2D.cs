@@ -83,10 +83,12 @@ namespace UnityEngine
 
 		internal virtual Vector2 BoxSize { get { return Vector2.one; } }
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+		/// Empty when the collider is disabled or its object inactive, as in the engine.
 		public Bounds bounds
 		{
 			get
 			{
+				if (!m_enabled || !m_go.activeInHierarchy) return new Bounds();
 				Vector2 h = BoxSize * 0.5f;
 				Transform t = transform;
 				float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;

@@ -50,12 +50,13 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
+		/// The object takes the scene of its new parent; unparented, it keeps the scene of its last root.
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, m_parent)) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
-			bool wasActive = m_go.activeInHierarchy;
+			bool wasActive = m_go.activeInHierarchy, keep = root.m_go.m_dontDestroy;
 			if (m_parent != null) m_parent.m_children.Remove(this);
 			else
 			{
@@ -64,7 +65,7 @@ namespace UnityEngine
 			}
 			m_parent = p;
 			if (p != null) p.m_children.Add(this);
-			else { m_go.m_inScene = true; Engine.s_roots.Add(m_go); }
+			else { m_go.m_inScene = true; m_go.m_dontDestroy = keep; Engine.s_roots.Add(m_go); }
 			if (worldPositionStays)
 			{
 				position = pos;
