@@ -197,6 +197,15 @@ public class LoadRoomGUI : MonoBehaviour
         m_shareRoom.SetActive(false);
         m_deleteRoom.SetActive(false);
 
+        if (!CLOUD_SYNCED)
+        {
+            CLOUD_SYNCED = true;
+            foreach (string roomData in SteamWorkshop.singleton.GetSubscribedItems())
+            {
+                GameSave.SaveSubscribedRoom(roomData);
+            }
+        }
+
         List<string> roomsPaths = GameSave.GetWorkshopRoomsList();
         DestroyAllElements();
 

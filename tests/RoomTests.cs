@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -18,9 +19,10 @@ public class RoomTests : GameTest
 
 	public override void Dispose()
 	{
-		// the statics the pause menu changes outlive the test
+		// the statics the pause menu and the workshop tab change outlive the test
 		Localization.currentLanguage = Language.English;
 		SoundManager.mainVolume = 0f; SoundManager.musicVolume = -5f; SoundManager.sfxVolume = 0f;
+		typeof(LoadRoomGUI).GetField("CLOUD_SYNCED", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		base.Dispose();
 	}
 
@@ -125,11 +127,12 @@ public class RoomTests : GameTest
 		Assert.Contains("two mines and a dream", File.ReadAllText(Path.Combine(DataPath, "workshop", "Arena.meta.json")));
 		Assert.False(Find("Canvas/LoadRoomGUI").activeSelf);
 		Assert.Equal("open", Anim("Canvas/doors_holder/doors_mobile"));
-		// subscribed (Steam hands the item back; nothing here downloads): it shows in the workshop tab and loads
-		GameSave.SaveSubscribedRoom(item);
+		// the workshop hands it back as subscribed: the workshop tab stores it, lists it and loads it
 		OpenRoomList();
 		Click("Canvas/LoadRoomGUI/cloud");
+		Assert.True(File.Exists(DataFile("Arena.subroom")));
 		Click(RoomButton);
+		Assert.Equal("Arena", Text(Info + "name"));
 		Click(Info + "load"); Frames(8);
 		Assert.True(File.Exists(DataFile("Arena_sub.png")));
 		AssertNoErrors();

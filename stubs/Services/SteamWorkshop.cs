@@ -1,5 +1,7 @@
 // Stand-in for the Steam Workshop service (SteamWorkshop): a shared room is written to <persistentDataPath>/workshop/,
-// a local folder that stands in for the workshop, with a small metadata file beside it.
+// a local folder that stands in for the workshop, with a small metadata file beside it; the items in that folder are
+// the subscribed ones.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -30,5 +32,17 @@ public class SteamWorkshop
 		meta["tags"] = tags ?? new string[0];
 		File.WriteAllText(Path.Combine(folder, name + ".meta.json"), JsonSerializer.Serialize(meta, new JsonSerializerOptions { WriteIndented = true }));
 		Debug.Log("Workshop item saved: " + name);
+	}
+
+	/// <summary>The data of each subscribed item: every item in the workshop folder, by name.</summary>
+	public List<string> GetSubscribedItems()
+	{
+		List<string> items = new List<string>();
+		if (!Directory.Exists(Folder)) return items;
+		string[] files = Directory.GetFiles(Folder);
+		Array.Sort(files, StringComparer.Ordinal);
+		foreach (string file in files)
+			if (!file.EndsWith(".meta.json")) items.Add(File.ReadAllText(file));
+		return items;
 	}
 }
