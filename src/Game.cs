@@ -147,6 +147,7 @@ public class Game : MonoBehaviour {
         GameMode.LoadGame();
         NewRagdoll();
         HelmetManager.instance.SetHelmetShowing();
+        MusicController.PlayMenuMusic();
     }
 
     void OnDestroy()

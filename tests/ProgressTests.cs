@@ -236,6 +236,7 @@ public class ProgressTests : GameTest
 		Assert.True(Played("Music: menu_music"));
 		Click("Canvas/sandbox_lab");
 		Frames(60);
+		Assert.True(Played("Music: sandbox_menu_music"));
 		Click("Canvas/BuildingGUI_mobile/b_fireguns");
 		Assert.True(Played("UISounds: oneshot:gui_category"));
 		Place("fireguns/b_crossbow", -8.9f, 1.5f);
