@@ -176,9 +176,9 @@ public class SoundManager : MonoBehaviour
 
 	/// <summary>
 	/// Sets the source volumes from the current gains: this object's and UISounds' sources, the
-	/// looped weapon sounds, and the music.
+	/// looped weapon sounds, and the music. UISounds calls it when it starts, as it comes later.
 	/// </summary>
-	static void ApplyVolumes()
+	public static void ApplyVolumes()
 	{
 		float sfx = GetSFXGain();
 		if (_instance != null && _instance._audioSource != null)

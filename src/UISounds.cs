@@ -99,6 +99,7 @@ public class UISounds : MonoBehaviour
         _audioSource = GetComponent<AudioSource>();
         // Throws if the child "cartoonSource" is absent, which would stop the rest of Start.
         _audioSourceCartoon = transform.Find("cartoonSource").gameObject.GetComponent<AudioSource>();
+        SoundManager.ApplyVolumes();
 
     }
 	

@@ -263,10 +263,28 @@ public class ProgressTests : GameTest
 		AssertNoErrors();
 	}
 
+	[Fact]
+	public void SavedVolumesReachTheUISoundsAfterARestart()
+	{
+		Click("Canvas/story_lab");
+		Frames(30);
+		Click("Canvas/b_menu");
+		Frames(15);
+		Click("Canvas/doors_holder/doors_mobile/doorLeft/mainMenuButtons/option");
+		Set(Options + "effects", "0.1");
+		// a restart in the same data folder
+		EngineHost.Quit();
+		EngineHost.Start(Path.Combine(System.AppContext.BaseDirectory, "layout"), DataPath);
+		Frames(5);
+		Assert.Equal(0.1f, Find("UISounds").GetComponent<AudioSource>().volume, 3);
+		AssertNoErrors();
+	}
+
 	public override void Dispose()
 	{
 		base.Dispose();
 		// the volumes are statics of the game: give later tests the first-start ones
 		SoundManager.musicVolume = -5f;
+		SoundManager.sfxVolume = 0f;
 	}
 }

@@ -142,7 +142,8 @@ namespace UnityEngine
 		public static void Type(string text) { Input.QueueText(text); }
 
 		/// The object at path and its children, one line each, indented by depth:
-		/// name [inactive] pos=(x, y) text="..." sprite=NAME comps=A,B,C
+		/// name [inactive] pos=(x, y) text="..." sprite=NAME playing=CLIP volume=V comps=A,B,C
+		/// (an AudioSource's looped or playing clip, and its volume when not 1)
 		public static string Show(string path)
 		{
 			StringBuilder sb = new StringBuilder();
@@ -165,6 +166,9 @@ namespace UnityEngine
 			if (text != null) sb.Append(" text=\"").Append(text.Replace("\n", "\\n")).Append('"');
 			Sprite sp = go.GetComponent<SpriteRenderer>()?.sprite ?? go.GetComponent<Image>()?.sprite;
 			if (sp) sb.Append(" sprite=").Append(sp.name);
+			AudioSource au = go.GetComponent<AudioSource>();
+			if (au != null && au.isPlaying && au.clip != null) sb.Append(" playing=").Append(au.clip.name);
+			if (au != null && au.volume != 1f) sb.Append(" volume=").Append(au.volume.ToString("0.###", CultureInfo.InvariantCulture));
 			List<string> comps = new List<string>();
 			foreach (Component c in go.m_components) if (!(c is Transform) && !c.m_destroyed) comps.Add(c.GetType().Name);
 			if (comps.Count > 0) sb.Append(" comps=").Append(string.Join(",", comps));
