@@ -89,7 +89,10 @@ public class BuildTests : GameTest
 		Assert.True(saw.transform.Find("selection_renderer").gameObject.activeSelf);
 		Click(Panel + "b_rotationDirrection");
 		Assert.Equal(-360f, saw.GetComponent<BaseWeapon>().m_rotationSpeed);
-		Press(); Release(); Frames(2);  // picked up and moved
+		Press(); Release(); Frames(2);  // the pointer is on the button: it stays shown, and the press takes no weapon
+		Assert.True(Find(Panel + "b_rotationDirrection").activeSelf);
+		Assert.False(Grid().IsCurrObjectExist());
+		Mouse(-3, 0); Frames(6); Press(); Release(); Frames(2);  // back on the saw: picked up and moved
 		Place(4, -1);
 		Assert.Equal(new Vector3(3, 0, 0), saw.transform.position);
 		Mouse(4.5f, -1.5f); RightClick();  // sold

@@ -180,7 +180,10 @@ public class RoomTests : GameTest
 		Frames(70);
 		Click("Canvas/BuildingGUI_mobile/b_skins");
 		Click("Canvas/SkinMenu/menu/categories/skins");
+		// the pointer on a category lights its text; on an open skin it brings the hover frame, which the choice hides
+		Assert.Equal(new Color(0, 1, 0.78431374f), Find("Canvas/SkinMenu/menu/categories/skins/text").GetComponent<Text>().color);
 		Click("Canvas/SkinMenu/menu/holder/skins/1");
+		Assert.False(Find("Canvas/SkinMenu/menu/holder/skins/1/pointer").activeSelf);
 		Click("Canvas/SkinMenu/menu/ok"); Frames(2);
 		Assert.Equal(SkinEnum.Zombi, SkinManager.instance.skinType);
 		Assert.Equal("zombi_part1_0", Find("ragdoll/head").GetComponent<SpriteRenderer>().sprite.name);

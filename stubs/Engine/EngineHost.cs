@@ -43,6 +43,7 @@ namespace UnityEngine
 			Random.InitState(Random.DefaultSeed);
 			Heyzap.HZInterstitialAd.Reset();
 			Log.Clear(); Errors.Clear(); Sounds.Clear();
+			s_hovered.Clear();
 			DebugBuild = Environment.GetEnvironmentVariable("GAME_DEBUG_BUILD") == "1";
 			Engine.LoadSceneNow("base", false);
 		}
@@ -75,8 +76,38 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// Clicks the UI object at path (or its nearest parent that takes clicks): EventTrigger PointerDown, PointerUp,
-		/// then Button.onClick / EventTrigger PointerClick. False when nothing took the click (inactive, not interactable, no handler).
+		/// The UI objects the pointer is on: the one it entered and its parents, as the event system keeps them.
+		static readonly List<GameObject> s_hovered = new List<GameObject>();
+
+		/// Moves the pointer onto the UI object go (off the UI when null), as the event system does: PointerExit to the
+		/// objects it leaves, from the one it was on up, then PointerEnter to those it enters, from go up; the objects both
+		/// share get neither. The mouse position stays: the layout's UI positions are not the screen's.
+		static void MovePointer(GameObject go)
+		{
+			List<GameObject> entered = new List<GameObject>();
+			for (Transform t = go != null ? go.m_transform : null; t != null; t = t.m_parent) entered.Add(t.m_go);
+			PointerEventData data = new PointerEventData(null) { pointerEnter = s_hovered.Count > 0 ? s_hovered[0] : null };
+			foreach (GameObject g in s_hovered.ToArray())
+				if (!entered.Contains(g)) foreach (IPointerExitHandler c in Handlers<IPointerExitHandler>(g)) c.OnPointerExit(data);
+			data.pointerEnter = go;
+			foreach (GameObject g in entered)
+				if (!s_hovered.Contains(g)) foreach (IPointerEnterHandler c in Handlers<IPointerEnterHandler>(g)) c.OnPointerEnter(data);
+			s_hovered.Clear();
+			s_hovered.AddRange(entered);
+		}
+		/// The active, enabled components of go that take the event (none on a destroyed object).
+		static List<T> Handlers<T>(GameObject go)
+		{
+			List<T> list = new List<T>();
+			if (go == null) return list;
+			foreach (Component c in go.m_components.ToArray())
+				if (c is T handler && !c.m_destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled)) list.Add(handler);
+			return list;
+		}
+
+		/// Clicks the UI object at path (or its nearest parent that takes clicks): first the pointer moves onto it
+		/// (PointerExit, PointerEnter), then EventTrigger PointerDown, PointerUp, then Button.onClick / EventTrigger
+		/// PointerClick. False when nothing took the click (inactive, not interactable, no handler).
 		public static bool Click(string path)
 		{
 			GameObject go = Need(path);
@@ -84,6 +115,7 @@ namespace UnityEngine
 			while (h != null && h.GetComponent<Button>() == null && h.GetComponent<EventTrigger>() == null && h.GetComponent<Toggle>() == null)
 				h = h.m_transform.m_parent != null ? h.m_transform.m_parent.m_go : null;
 			if (h == null || !h.activeInHierarchy) return false;
+			MovePointer(go);
 			PointerEventData data = new PointerEventData(null) { pointerEnter = go, pointerPress = h, rawPointerPress = go, position = Input.mousePosition };
 			bool took = false;
 			foreach (Component c in h.m_components.ToArray())
@@ -121,9 +153,10 @@ namespace UnityEngine
 			throw new ArgumentException("no Slider, Dropdown or InputField at " + path);
 		}
 
-		/// Moves the mouse to a world point (through Camera.main).
+		/// Moves the mouse to a world point (through Camera.main), off the UI object the pointer was on.
 		public static void Mouse(float worldX, float worldY)
 		{
+			MovePointer(null);
 			Camera cam = Camera.main;
 			Input.mousePosition = cam != null ? cam.WorldToScreenPoint(new Vector3(worldX, worldY, 0f))
 				: new Vector3((worldX / (10f * 16f / 9f) + 0.5f) * Screen.width, (worldY / 10f + 0.5f) * Screen.height, 0f);
