@@ -236,6 +236,7 @@ public class ProgressTests : GameTest
 		Assert.True(Played("Music: menu_music"));
 		Click("Canvas/sandbox_lab");
 		Frames(60);
+		Assert.True(Played("Music: sandbox_menu_music"));
 		Click("Canvas/BuildingGUI_mobile/b_fireguns");
 		Assert.True(Played("UISounds: oneshot:gui_category"));
 		Place("fireguns/b_crossbow", -8.9f, 1.5f);
@@ -262,10 +263,28 @@ public class ProgressTests : GameTest
 		AssertNoErrors();
 	}
 
+	[Fact]
+	public void SavedVolumesReachTheUISoundsAfterARestart()
+	{
+		Click("Canvas/story_lab");
+		Frames(30);
+		Click("Canvas/b_menu");
+		Frames(15);
+		Click("Canvas/doors_holder/doors_mobile/doorLeft/mainMenuButtons/option");
+		Set(Options + "effects", "0.1");
+		// a restart in the same data folder
+		EngineHost.Quit();
+		EngineHost.Start(Path.Combine(System.AppContext.BaseDirectory, "layout"), DataPath);
+		Frames(5);
+		Assert.Equal(0.1f, Find("UISounds").GetComponent<AudioSource>().volume, 3);
+		AssertNoErrors();
+	}
+
 	public override void Dispose()
 	{
 		base.Dispose();
 		// the volumes are statics of the game: give later tests the first-start ones
 		SoundManager.musicVolume = -5f;
+		SoundManager.sfxVolume = 0f;
 	}
 }
