@@ -29,6 +29,33 @@ public class BaseAchievement
 	};
 
 	/// <summary>
+	/// The weapons (PlacementGrid ids) each entry of ACHIEVEMENTS_ORDER opens, by the same index;
+	/// each line names its achievement and the later ones that need its weapons. The mine is open
+	/// from the start, and every weapon of the building panel is opened by one entry.
+	/// </summary>
+	public static readonly int[][] OPENED_WEAPONS = new int[][]
+	{
+		new int[] { PlacementGrid.BLOCK, PlacementGrid.CROSSBOW },          // 128, for 33 and 103
+		new int[] { PlacementGrid.SPICKE, PlacementGrid.MINIGUN },          // 33, for 9
+		new int[] { PlacementGrid.SPRING, PlacementGrid.SPRING_L, PlacementGrid.SPRING_R }, // 131
+		new int[] { PlacementGrid.SAW, PlacementGrid.AXE },                 // 9, for 25 and 26
+		new int[] { PlacementGrid.BARREL, PlacementGrid.SHOTGUN },          // 10, for 49
+		new int[] { PlacementGrid.ROCKET, PlacementGrid.HOOK },             // 25, for 42
+		new int[] { PlacementGrid.GRANATOMET, PlacementGrid.TELEPORT },     // 49
+		new int[] { PlacementGrid.WATER_POOL, PlacementGrid.GUN },          // 42, for 69 and 70
+		new int[] { PlacementGrid.MONSTRO, PlacementGrid.THUMBTACK },       // 103, for 107, 111 and 105
+		new int[] { PlacementGrid.ICEGUN, PlacementGrid.FIREGUN },          // 69, for 70
+		new int[] { PlacementGrid.MINI_LASER, PlacementGrid.GRAVITY },      // 70, for 101
+		new int[] { PlacementGrid.STAKE, PlacementGrid.FIST },              // 101
+		new int[] { PlacementGrid.SAWGUN, PlacementGrid.LIGHTNING },        // 26
+		new int[] { PlacementGrid.BLACKHOLE, PlacementGrid.ACID },          // 107, for 30, 47, 67, 78 and 105
+		new int[] { PlacementGrid.LASER, PlacementGrid.DISCO },             // 111
+		new int[] { PlacementGrid.DEATHRAY },                               // 30
+		new int[] { PlacementGrid.ZERO_GRAVITY },                           // 47
+		new int[0], new int[0], new int[0]                                  // 67, 78, 105
+	};
+
+	/// <summary>
 	/// Progress of the session, by achievement number and a key of the achievement's choice.
 	/// </summary>
 	static Dictionary<int, Dictionary<object, float>> s_progress = new Dictionary<int, Dictionary<object, float>>();
@@ -53,8 +80,8 @@ public class BaseAchievement
 	}
 
 	/// <summary>
-	/// Completes the achievement once: it is saved, the sound plays, the bar grows, and the
-	/// sandbox opens when enough are done.
+	/// Completes the achievement once: it is saved, pays a euro and opens its weapons, the sound
+	/// plays, the bar grows, and the sandbox opens when enough are done.
 	/// </summary>
 	protected static void Complete(int number)
 	{
@@ -68,6 +95,7 @@ public class BaseAchievement
 			return;
 		}
 		GameSave.CompleteAchievement(id);
+		PlayerMoney.IncEuros(1);
 		Debug.Log("Achievement " + number + " completed");
 		UISounds.AchiveComplete();
 
@@ -76,6 +104,10 @@ public class BaseAchievement
 		if (gui != null)
 		{
 			gui.GetAchievementProgress().UpdateProgress();
+			foreach (int weapon in OPENED_WEAPONS[id])
+			{
+				gui.GetBuildingGUI().OpenWeapon(weapon);
+			}
 		}
 		if (GameSave.GetCompletedAchievementNum() >= SANDBOX_OPEN_COUNT)
 		{

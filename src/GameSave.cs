@@ -716,6 +716,13 @@ public class GameSave : MonoBehaviour
 		IN_LOAD_GAME = false;
 		GUIManager gui = GameObject.Find("Canvas").GetComponent<GUIManager>();
 		gui.GetUpgradesGUI().SetWeaponLevels(m_gameData.m_upgrades);
+		for(int i = 0; i < m_gameData.m_openedWeaponsStory.Length; ++i)
+		{
+			if(m_gameData.m_openedWeaponsStory[i])
+			{
+				gui.GetBuildingGUI().OpenWeapon(i, false);
+			}
+		}
 		gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_FIRST_ACHIEVEMENT);
 		// Story tutorial progress reveals further achievement entries at steps 3 and 7.
 		if(m_gameData.m_tutorialProgress >= 3)

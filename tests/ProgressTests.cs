@@ -34,6 +34,16 @@ public class ProgressTests : GameTest
 		Frames(2);
 	}
 
+	/// Quits, starts again in the same data folder and enters the story lab.
+	void RestartInTheStoryLab()
+	{
+		EngineHost.Quit();
+		EngineHost.Start(Path.Combine(System.AppContext.BaseDirectory, "layout"), DataPath);
+		Frames(1);
+		Click("Canvas/story_lab");
+		Frames(60);
+	}
+
 	GameData LoadSave()
 	{
 		using (FileStream f = File.OpenRead(Path.Combine(DataPath, "gameSave0182.gd")))
@@ -106,18 +116,15 @@ public class ProgressTests : GameTest
 		AssertNoErrors();
 
 		// the next start does not show it again
-		EngineHost.Quit();
-		EngineHost.Start(Path.Combine(System.AppContext.BaseDirectory, "layout"), DataPath);
-		Frames(1);
-		Click("Canvas/story_lab");
-		Frames(60);
+		RestartInTheStoryLab();
 		Assert.False(Find("Canvas/TutorialHolder").activeSelf);
 		AssertNoErrors();
 	}
 
 	[Fact]
-	public void FirstRoundCompletesAnAchievementAndTheTenthOpensTheSandbox()
+	public void AnAchievementPaysAEuroOpensWeaponsAndTheTenthOpensTheSandbox()
 	{
+		const string Block = "Canvas/BuildingGUI_mobile/other/b_block";
 		// a player who has completed nine achievements
 		GameData data = new GameData();
 		for (int i = 1; i <= 9; i++)
@@ -129,22 +136,32 @@ public class ProgressTests : GameTest
 		{
 			new BinaryFormatter().Serialize(f, data);
 		}
-		EngineHost.Quit();
-		EngineHost.Start(Path.Combine(System.AppContext.BaseDirectory, "layout"), DataPath);
-		Frames(1);
-		Click("Canvas/story_lab");
-		Frames(60);
+		RestartInTheStoryLab();
 		Transform bar = Find("Canvas/BaseGUI/total_progress").transform;
 		Assert.Equal(9f / 120f, bar.localScale.x, 4);
 		Assert.False(Find("Canvas/SandboxOpen").activeSelf);
+		Assert.False(Find(Block).GetComponent<Button>().interactable);
 		StartRound();
 		Assert.True(Logged("Achievement 128 completed"));
 		Assert.True(Played("oneshot:achive_complete"));
 		Assert.Equal(10f / 120f, bar.localScale.x, 4);
 		Assert.True(Find("Canvas/SandboxOpen").activeInHierarchy);
+		Assert.Equal(1, PlayerMoney.GetEuros());
+		// the achievement opens the block: its button takes clicks and blinks as new
+		Click("Canvas/IngameGUI/b_stop");
+		Frames(120);
+		Assert.True(Find(Block).GetComponent<Button>().interactable);
+		Assert.True(Find(Block + "/avaible").GetComponent<Animator>().GetBool("new"));
 		GameData saved = LoadSave();
 		Assert.True(saved.m_completedAchievements[0]);
 		Assert.True(saved.m_sandboxAvaible);
+		Assert.Equal(1, saved.m_euros);
+		AssertNoErrors();
+
+		// the next start opens it again, no longer as new
+		RestartInTheStoryLab();
+		Assert.True(Find(Block).GetComponent<Button>().interactable);
+		Assert.False(Find(Block + "/avaible").GetComponent<Animator>().GetBool("new"));
 		AssertNoErrors();
 	}
 
