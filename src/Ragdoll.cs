@@ -8,7 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public class Ragdoll : MonoBehaviour
 {
-	const float DROP_SPEED = 4f;
 	const float FIRE_TIME = 3f;
 	const float FROZEN_TIME = 3f;
 	const float SPIKES_TIME = 1f;
@@ -121,8 +120,6 @@ public class Ragdoll : MonoBehaviour
 			{
 				body.isKinematic = false;
 				body.gravityScale = m_gravity;
-				// The physics has no gravity: the ragdoll falls at a steady speed until a part meets the floor.
-				body.velocity = Vector2.down * DROP_SPEED;
 			}
 		}
 	}

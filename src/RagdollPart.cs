@@ -163,15 +163,6 @@ public class RagdollPart : MonoBehaviour
 		get { return m_shockTime > 0f; }
 	}
 
-	void OnCollisionEnter2D(Collision2D _collision)
-	{
-		// The physics has no solver: a wall, the floor or the roof stops the part.
-		if(_collision.gameObject.tag == "walls" && rigidbody)
-		{
-			rigidbody.velocity = Vector2.zero;
-		}
-	}
-
 	/// <summary>
 	/// The part's own body.
 	/// </summary>

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The floating specks shown while zero gravity works on the ragdoll: the particle systems under
-/// this object. Play starts them; after the round Stop ends the emission and Clear hides what is
-/// left.
+/// this object, hidden until Play shows and starts them; after the round Stop ends the emission and
+/// Clear hides what is left.
 /// </summary>
 public class ZeroGEffect : MonoBehaviour {
 
@@ -12,7 +12,7 @@ public class ZeroGEffect : MonoBehaviour {
 	void Awake()
 	{
 		DontDestroyOnLoad(gameObject);
-		m_particles = GetComponentsInChildren<ParticleSystem>();
+		m_particles = GetComponentsInChildren<ParticleSystem>(true);
 	}
 
 	public void Play()

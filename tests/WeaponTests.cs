@@ -130,30 +130,34 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The ragdoll falls into a floor teleport and comes out of its pair high on the left wall.
+	/// The ragdoll falls into a floor teleport and comes out of its pair high on the left wall, whole.
 	[Fact]
 	public void TeleportCarriesTheRagdollToItsPair()
 	{
 		Sandbox();
 		Place("other", "b_teleport", -0.75f, -4f);
 		Drop(-8.5f, 2f);
-		StartRound(40);
+		StartRound(0);
+		RagdollPart[] parts = Object.FindObjectsOfType<RagdollPart>();
+		for (int i = 0; i < 60 && parts[0].transform.position.x > -6f; i++)
+			Frames(1);
 
-		Assert.All(Object.FindObjectsOfType<RagdollPart>(), p => Assert.True(p.transform.position.x < -6f && p.transform.position.y > 2f));
+		Assert.All(parts, p => Assert.True(p.transform.position.x < -6f && p.transform.position.y > 2f));
 		AssertNoErrors();
 	}
 
-	/// A bolt shot along the floor enters the floor teleport and sticks by the one high on the right wall.
+	/// The ragdoll drops through the floor teleport to the one high on the right wall; a bolt shot at it there enters that
+	/// teleport and comes out of the floor one, into the floor.
 	[Fact]
 	public void TeleportSendsABoltToItsPair()
 	{
 		Sandbox();
 		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
-		Place("other", "b_teleport", 3f, -4f);
+		Place("other", "b_teleport", 0f, -4f);
 		Drop(8.5f, 2f);
 		StartRound(110);
 
-		Assert.Contains(Object.FindObjectsOfType<BulletStat>(), b => b.transform.position.x > 9f && b.transform.position.y > 0f);
+		Assert.Contains(Object.FindObjectsOfType<BulletStat>(), b => Mathf.Abs(b.transform.position.x) < 1f && b.transform.position.y < -4f);
 		AssertNoErrors();
 	}
 

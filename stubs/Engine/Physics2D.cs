@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: 2D physics, plain (no gravity, no solver; bodies move by velocity; colliders are boxes).
+// Stand-in for the Unity engine: 2D physics, plain (colliders are boxes; gravity; solid static and kinematic colliders; hinge joints hold their anchors).
 using System;
 using System.Collections.Generic;
 
@@ -55,18 +55,20 @@ namespace UnityEngine
 		public void MovePosition(Vector2 p) { m_hasMove = true; m_movePos = p; }
 		public void MoveRotation(float angle) { m_hasTurn = true; m_turn = angle; }
 
+		/// Moved by the physics: gravity, forces and contacts (a kinematic body only moves by its velocity).
+		internal bool dynamic { get { return simulated && !isKinematic; } }
+
 		internal void Step(float dt)
 		{
-			Vector2 p = position;
-			if (m_hasMove) { p = m_movePos; m_hasMove = false; }
+			if (m_hasMove) { position = m_movePos; m_hasMove = false; }
 			else
 			{
+				if (!isKinematic) velocity += Physics2D.gravity * (gravityScale * dt);
 				if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0f;
 				if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0f;
-				p += velocity * dt;
+				Physics2D.Shift(this, velocity * dt);
 				if (!isKinematic && drag > 0f) velocity *= 1f / (1f + drag * dt);
 			}
-			position = p;
 			if (m_hasTurn) { rotation = m_turn; m_hasTurn = false; }
 			else if (!freezeRotation && angularVelocity != 0f)
 			{
@@ -158,8 +160,37 @@ namespace UnityEngine
 	{
 		public Rigidbody2D connectedBody;
 	}
+	public class AnchoredJoint2D : Joint2D
+	{
+		public Vector2 anchor;
+		public Vector2 connectedAnchor;
+		public bool autoConfigureConnectedAnchor = true;
+		[NonSerialized] Rigidbody2D m_configuredFor;
+
+		/// Brings its body and the connected one together, so that its anchor lies on the connected anchor (which,
+		/// auto-configured, is where the anchor was when the body was connected), and gives them one velocity.
+		/// Only dynamic bodies are moved: a kinematic one leads.
+		internal void Hold(Rigidbody2D body)
+		{
+			Rigidbody2D other = connectedBody;
+			if (!isActiveAndEnabled || !other || !other.gameObject.activeInHierarchy) return;
+			if (autoConfigureConnectedAnchor && !ReferenceEquals(m_configuredFor, other))
+				connectedAnchor = other.transform.InverseTransformPoint(transform.TransformPoint(anchor));
+			m_configuredFor = other;
+			Vector2 gap = other.transform.TransformPoint(connectedAnchor) - transform.TransformPoint(anchor);
+			if (body.dynamic && other.dynamic)
+			{
+				body.velocity = other.velocity = (body.velocity + other.velocity) * 0.5f;
+				Physics2D.Shift(body, gap * 0.5f);
+				Physics2D.Shift(other, gap * -0.5f);
+			}
+			else if (body.dynamic) { body.velocity = other.velocity; Physics2D.Shift(body, gap); }
+			else if (other.dynamic) { other.velocity = body.velocity; Physics2D.Shift(other, -gap); }
+		}
+		internal override void EngineDisable() { m_configuredFor = null; }
+	}
 	public struct JointAngleLimits2D { public float min { get; set; } public float max { get; set; } }
-	public class HingeJoint2D : Joint2D
+	public class HingeJoint2D : AnchoredJoint2D
 	{
 		public JointAngleLimits2D limits;
 	}
@@ -170,32 +201,63 @@ namespace UnityEngine
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		public static bool queriesHitTriggers = true;
 
-		struct Pair { public Collider2D a, b; public bool trigger; }
-		static Dictionary<(Collider2D, Collider2D), Pair> s_contacts = new Dictionary<(Collider2D, Collider2D), Pair>();
+		/// Boxes this near each other are in contact (the engine's default contact offset); a body stopped at a wall touches it.
+		const float ContactOffset = 0.01f;
+		/// What rounding leaves between a stopped box and the solid it stopped at.
+		const float Slop = 1e-4f;
+		const int JointPasses = 4;
 
-		internal static void Reset() { s_contacts.Clear(); }
+		struct Pair { public Collider2D a, b; public bool trigger; }
+		struct Box { public Vector2 min, max; public Box(Bounds b) { min = b.min; max = b.max; } }
+		static Dictionary<(Collider2D, Collider2D), Pair> s_contacts = new Dictionary<(Collider2D, Collider2D), Pair>();
+		/// This step's solid boxes (non-trigger colliders of static objects and kinematic bodies) and each dynamic body's
+		/// non-trigger colliders.
+		static List<Box> s_solids = new List<Box>();
+		static Dictionary<Rigidbody2D, List<Collider2D>> s_own = new Dictionary<Rigidbody2D, List<Collider2D>>();
+
+		internal static void Reset() { s_contacts.Clear(); s_solids.Clear(); s_own.Clear(); }
 
 		static bool Live(Collider2D c) { return !c.m_destroyed && c.m_enabled && c.m_go.activeInHierarchy; }
+		static bool Dynamic(Rigidbody2D rb) { return rb != null && rb.dynamic; }
 
 		internal static void Step(float dt)
 		{
+			List<Rigidbody2D> moving = new List<Rigidbody2D>();
 			foreach (Rigidbody2D rb in Engine.s_bodies.ToArray())
-				if (!rb.m_destroyed && rb.simulated && rb.m_go.activeInHierarchy) rb.Step(dt);
+				if (!rb.m_destroyed && rb.simulated && rb.m_go.activeInHierarchy) moving.Add(rb);
+			// Kinematic bodies move first, so the dynamic ones meet them where they are.
+			foreach (Rigidbody2D rb in moving) if (!rb.dynamic) rb.Step(dt);
 
 			List<Collider2D> cols = new List<Collider2D>();
-			List<Bounds> boxes = new List<Bounds>();
 			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 			foreach (Collider2D c in Engine.s_colliders)
-				if (Live(c)) { cols.Add(c); boxes.Add(c.bounds); bodies.Add(c.attachedRigidbody); }
+				if (Live(c)) { cols.Add(c); bodies.Add(c.attachedRigidbody); }
+			s_solids.Clear(); s_own.Clear();
+			for (int i = 0; i < cols.Count; i++)
+			{
+				if (cols[i].isTrigger) continue;
+				if (!Dynamic(bodies[i])) { s_solids.Add(new Box(cols[i].bounds)); continue; }
+				if (!s_own.TryGetValue(bodies[i], out List<Collider2D> own)) s_own[bodies[i]] = own = new List<Collider2D>();
+				own.Add(cols[i]);
+			}
+			foreach (Rigidbody2D rb in moving) if (rb.dynamic) { PushOut(rb); rb.Step(dt); }
+			List<(AnchoredJoint2D, Rigidbody2D)> joints = new List<(AnchoredJoint2D, Rigidbody2D)>();
+			foreach (Rigidbody2D rb in moving)
+				foreach (AnchoredJoint2D joint in rb.GetComponents<AnchoredJoint2D>()) joints.Add((joint, rb));
+			for (int pass = 0; pass < JointPasses; pass++)
+				foreach (var (joint, rb) in joints) joint.Hold(rb);
 
+			List<Bounds> boxes = new List<Bounds>();
+			foreach (Collider2D c in cols) boxes.Add(c.bounds);
 			Dictionary<(Collider2D, Collider2D), Pair> now = new Dictionary<(Collider2D, Collider2D), Pair>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
-					if (bodies[i] == null && bodies[j] == null) continue;
+					// The engine's rule: a pair meets only when one of them is on a dynamic body.
+					if (!Dynamic(bodies[i]) && !Dynamic(bodies[j])) continue;
 					if (bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
 					Bounds a = boxes[i], b = boxes[j];
-					if (a.min.x >= b.max.x || b.min.x >= a.max.x || a.min.y >= b.max.y || b.min.y >= a.max.y) continue;
+					if (a.min.x - b.max.x > ContactOffset || b.min.x - a.max.x > ContactOffset || a.min.y - b.max.y > ContactOffset || b.min.y - a.max.y > ContactOffset) continue;
 					now[(cols[i], cols[j])] = new Pair { a = cols[i], b = cols[j], trigger = cols[i].isTrigger || cols[j].isTrigger };
 				}
 
@@ -206,6 +268,55 @@ namespace UnityEngine
 			foreach (Pair p in ended) Notify(p, "Exit");
 			foreach (var kv in now)
 				Notify(kv.Value, old.ContainsKey(kv.Key) ? "Stay" : "Enter");
+		}
+
+		/// Moves a body by d. A dynamic one moves an axis at a time, and each of its colliders stops at the first solid
+		/// box in its way: the body stops at the contact and loses the speed that points into the box.
+		internal static void Shift(Rigidbody2D rb, Vector2 d)
+		{
+			if (d == Vector2.zero) return;
+			if (!rb.dynamic || !s_own.TryGetValue(rb, out List<Collider2D> own)) { rb.position += d; return; }
+			List<Box> boxes = own.ConvertAll(c => new Box(c.bounds));
+			Vector2 moved = Vector2.zero, v = rb.velocity;
+			for (int axis = 0; axis < 2; axis++)
+			{
+				int across = 1 - axis;
+				float move = d[axis];
+				if (move == 0f) continue;
+				foreach (Box box in boxes)
+				{
+					Vector2 min = box.min + moved, max = box.max + moved;
+					foreach (Box s in s_solids)
+					{
+						if (min[across] >= s.max[across] - Slop || s.min[across] >= max[across] - Slop) continue;
+						if (move > 0f && max[axis] <= s.min[axis] + Slop) move = Math.Min(move, s.min[axis] - max[axis]);
+						if (move < 0f && min[axis] >= s.max[axis] - Slop) move = Math.Max(move, s.max[axis] - min[axis]);
+					}
+				}
+				if (move != d[axis] && v[axis] * d[axis] > 0f) v[axis] = 0f;
+				moved[axis] = move;
+			}
+			rb.velocity = v;
+			rb.position += moved;
+		}
+		/// A dynamic body found inside a solid box (turned or put there) is pushed out of it the shortest way.
+		static void PushOut(Rigidbody2D rb)
+		{
+			if (!s_own.TryGetValue(rb, out List<Collider2D> own)) return;
+			foreach (Collider2D c in own)
+				foreach (Box s in s_solids)
+				{
+					Box b = new Box(c.bounds);
+					float right = s.max.x - b.min.x, left = b.max.x - s.min.x, up = s.max.y - b.min.y, down = b.max.y - s.min.y;
+					float least = Math.Min(Math.Min(right, left), Math.Min(up, down));
+					if (least <= Slop) continue;
+					Vector2 push = least == right ? new Vector2(right, 0f) : least == left ? new Vector2(-left, 0f) : least == up ? new Vector2(0f, up) : new Vector2(0f, -down);
+					rb.position += push;
+					Vector2 v = rb.velocity;
+					if (v.x * push.x < 0f) v.x = 0f;
+					if (v.y * push.y < 0f) v.y = 0f;
+					rb.velocity = v;
+				}
 		}
 
 		static void Notify(Pair p, string phase)
