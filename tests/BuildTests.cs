@@ -76,6 +76,19 @@ public class BuildTests : GameTest
 		AssertNoErrors();
 	}
 
+	/// A black hole in hand over the door, where the ragdoll waits, does nothing to it.
+	[Fact]
+	public void Job02_AWeaponHeldOverTheDoorLeavesTheRagdollAlone()
+	{
+		StartLab("sandbox_lab");
+		Click(Panel + "explosives/b_blackhole");
+		Mouse(0, 1.8f);
+		Frames(60);
+
+		Assert.Equal(0f, Game.instance.GetRagdoll().GetTotalDamage());
+		AssertNoErrors();
+	}
+
 	[Fact]
 	public void Job03_EditingTheLayout()
 	{

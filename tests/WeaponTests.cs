@@ -77,10 +77,8 @@ public class WeaponTests : GameTest
 
 	/// A trap set under the door catches the falling ragdoll.
 	[Theory]
-	[InlineData("other", "b_monstro", typeof(Monstro))]
 	[InlineData("meleeweapons", "b_axe", typeof(AxeHolder))]
 	[InlineData("meleeweapons", "b_hook", typeof(BaseWeapon))]
-	[InlineData("explosives", "b_barrel", typeof(BarrelHolder))]
 	[InlineData("meleeweapons", "b_saw", typeof(Saw))]
 	[InlineData("explosives", "b_blackhole", typeof(Blackhole))]
 	[InlineData("other_2", "b_waterPool", typeof(WaterPool))]
@@ -98,16 +96,74 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The field charges a second into the round: a crossbow knocks the lying ragdoll into it.
+	/// The field charges a second into the round: a crossbow knocks the ragdoll into it, the specks show, and the bolts lift
+	/// the weightless ragdoll off the floor.
 	[Fact]
 	public void ZeroGravityFieldLiftsTheRagdoll()
 	{
 		Sandbox();
 		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
 		Place("other_2", "b_zeroGravity", 4f, -3.2f);
+		Assert.False(Find("ZeroGEffect/specks").activeSelf);
 		StartRound(300);
 
 		AssertFired(Weapon<ZeroGravity>(), "zero gravity");
+		Assert.True(Find("ZeroGEffect/specks").activeSelf);
+		Assert.All(Object.FindObjectsOfType<RagdollPart>(), p => Assert.True(p.transform.position.y > -4.3f));
+		AssertNoErrors();
+	}
+
+	/// The ragdoll drops to the floor; a crossbow, a spring under the door and the barrel's rocket throw it about, and it
+	/// stays in the room, its parts together.
+	[Fact]
+	public void HitRagdollStaysWholeInTheRoom()
+	{
+		Sandbox();
+		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
+		Place("other", "b_spring", -0.3f, -4.3f);
+		Place("explosives", "b_barrel", 4.5f, -3f);
+		BaseWeapon[] weapons = { Weapon<Crossbow>(), Weapon<BaseWeapon>(), Weapon<BarrelHolder>() };
+		StartRound(600);
+
+		Assert.All(weapons, w => AssertFired(w, w.name));
+		Vector3 body = Game.instance.GetRagdoll().GetPos();
+		Assert.All(Object.FindObjectsOfType<RagdollPart>(), p =>
+		{
+			Vector3 at = p.transform.position;
+			Assert.True(Mathf.Abs(at.x) < 9.6f && at.y > -4.55f && at.y < 4.05f && Vector3.Distance(at, body) < 1.5f, p.name + " at " + at);
+		});
+		AssertNoErrors();
+	}
+
+	/// The bug leaves its door, away from the ragdoll, jumps about the room and bites.
+	[Fact]
+	public void BugMonsterJumpsToTheRagdollAndBites()
+	{
+		Sandbox();
+		Place("other", "b_monstro", 4f, -3.5f);
+		StartRound(300);
+
+		AssertFired(Weapon<Monstro>(), "bug monster");
+		AssertNoErrors();
+	}
+
+	/// The barrel's rocket catches the part that falls on it and carries it along to the wall.
+	[Fact]
+	public void BarrelRocketCarriesTheCaughtPart()
+	{
+		Sandbox();
+		Place("explosives", "b_barrel", 0f, -3f);
+		StartRound(0);
+		Ragdoll ragdoll = Game.instance.GetRagdoll();
+		for (int i = 0; i < 90 && !ragdoll.isOnRocket; i++)
+			Frames(1);
+		Transform rocket = ragdoll.rocket.transform;
+		Rigidbody2D part = rocket.GetComponent<HingeJoint2D>().connectedBody;
+		float start = rocket.position.x;
+		Frames(45);
+
+		Assert.True(rocket.position.x > start + 3f);
+		Assert.True(Vector2.Distance(part.position, rocket.position) < 0.5f);
 		AssertNoErrors();
 	}
 
