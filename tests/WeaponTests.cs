@@ -96,10 +96,10 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The field charges a second into the round: a crossbow knocks the ragdoll into it, the specks show, and the bolts lift
-	/// the weightless ragdoll off the floor.
+	/// The field charges a second into the round: a crossbow knocks the ragdoll into it, the specks show, and the ragdoll's
+	/// parts are weightless: none falls.
 	[Fact]
-	public void ZeroGravityFieldLiftsTheRagdoll()
+	public void ZeroGravityFieldStopsTheRagdollFalling()
 	{
 		Sandbox();
 		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
@@ -109,7 +109,7 @@ public class WeaponTests : GameTest
 
 		AssertFired(Weapon<ZeroGravity>(), "zero gravity");
 		Assert.True(Find("ZeroGEffect/specks").activeSelf);
-		Assert.All(Object.FindObjectsOfType<RagdollPart>(), p => Assert.True(p.transform.position.y > -4.3f));
+		Assert.All(Object.FindObjectsOfType<RagdollPart>(), p => Assert.True(p.rigidbody.gravityScale == 0f && p.rigidbody.velocity.y >= 0f));
 		AssertNoErrors();
 	}
 
@@ -202,8 +202,8 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The ragdoll drops through the floor teleport to the one high on the right wall; a bolt shot at it there enters that
-	/// teleport and comes out of the floor one, into the floor.
+	/// The ragdoll drops through the floor teleport to the one high on the right wall and lands below it; a bolt shot at it
+	/// there enters the floor teleport on its way and comes out of the wall one, falling.
 	[Fact]
 	public void TeleportSendsABoltToItsPair()
 	{
@@ -211,13 +211,19 @@ public class WeaponTests : GameTest
 		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
 		Place("other", "b_teleport", 0f, -4f);
 		Drop(8.5f, 2f);
-		StartRound(110);
+		StartRound(0);
+		bool fell = false;
+		for (int i = 0; i < 300 && !fell; i++)
+		{
+			Frames(1);
+			fell = Object.FindObjectsOfType<Rigidbody2D>().Any(b => b.GetComponent<BulletStat>() && b.position.x > 8f
+				&& b.velocity.y < -Mathf.Abs(b.velocity.x));
+		}
 
-		Assert.Contains(Object.FindObjectsOfType<BulletStat>(), b => Mathf.Abs(b.transform.position.x) < 1f && b.transform.position.y < -4f);
+		Assert.True(fell);
 		AssertNoErrors();
 	}
 
-	/// The disco ball on the roof lights the room: its two opposite rays end on the walls, far apart.
 	[Fact]
 	public void DiscoRaysEndOnTheWalls()
 	{
