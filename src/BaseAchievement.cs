@@ -37,8 +37,8 @@ public class BaseAchievement
 	{
 		new int[] { PlacementGrid.BLOCK, PlacementGrid.CROSSBOW },          // 128, for 33 and 103
 		new int[] { PlacementGrid.SPICKE, PlacementGrid.MINIGUN },          // 33, for 9
-		new int[] { PlacementGrid.SPRING, PlacementGrid.SPRING_L, PlacementGrid.SPRING_R }, // 131
-		new int[] { PlacementGrid.SAW, PlacementGrid.AXE },                 // 9, for 25 and 26
+		new int[] { PlacementGrid.SAW, PlacementGrid.AXE },                 // 131, for 25 and 26
+		new int[] { PlacementGrid.SPRING, PlacementGrid.SPRING_L, PlacementGrid.SPRING_R }, // 9
 		new int[] { PlacementGrid.BARREL, PlacementGrid.SHOTGUN },          // 10, for 49
 		new int[] { PlacementGrid.ROCKET, PlacementGrid.HOOK },             // 25, for 42
 		new int[] { PlacementGrid.GRANATOMET, PlacementGrid.TELEPORT },     // 49
