@@ -245,6 +245,8 @@ public class Monstro : BaseWeapon {
         m_bugAnim.Play("Bug_drop");
         m_bugBody.velocity = Vector2.zero;
         m_bugBody.isKinematic = true;
+        m_bugBody.gravityScale = 1f;
+        m_bugBody.drag = 0f;
 
         m_bugBody.position = m_startBugPos;
         StartCoroutine(Hide(m_bug, 0f));

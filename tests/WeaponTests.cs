@@ -147,6 +147,24 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
+	/// A bug bitten to death in a black hole's pull leaves the pull weightless; the next round it still drops from its door
+	/// and bites.
+	[Fact]
+	public void BugMonsterBitesAgainAfterABlackHoleRound()
+	{
+		Sandbox();
+		Place("explosives", "b_blackhole", 0f, -2.4f);
+		Place("other", "b_monstro", 4f, -3.5f);
+		Place("other", "b_monstro", -4f, -3.5f);
+		StartRound(600);
+		Click("Canvas/IngameGUI/b_stop");
+		Frames(120);
+		StartRound(300);
+
+		Assert.All(Object.FindObjectsOfType<Monstro>(), m => AssertFired(m, "bug monster"));
+		AssertNoErrors();
+	}
+
 	/// The barrel's rocket catches the part that falls on it and carries it along to the wall.
 	[Fact]
 	public void BarrelRocketCarriesTheCaughtPart()
