@@ -224,13 +224,14 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays one of the clips of the type once on the source (this object's source when null).
+	/// A clip of the type, and the source that plays it (this object's source when null); null,
+	/// logged under the caller's name, when either is missing, and without a log before Awake.
 	/// </summary>
-	public static void PlaySoundWeapon(AudioSource audioSource, WeaponSoundType type, float volume = 1f, bool randomPitch = false)
+	static AudioClip GetClip(ref AudioSource audioSource, WeaponSoundType type, string caller)
 	{
 		if (_instance == null)
 		{
-			return;
+			return null;
 		}
 		if (audioSource == null)
 		{
@@ -239,7 +240,20 @@ public class SoundManager : MonoBehaviour
 		AudioClip audioClip = _instance.GetAudioClipByEnum(type);
 		if (audioSource == null || audioClip == null)
 		{
-			Debug.Log("SoundManager.PlaySoundWeapon: no source or clip for " + type);
+			Debug.Log("SoundManager." + caller + ": no source or clip for " + type);
+			return null;
+		}
+		return audioClip;
+	}
+
+	/// <summary>
+	/// Plays one of the clips of the type once on the source (this object's source when null).
+	/// </summary>
+	public static void PlaySoundWeapon(AudioSource audioSource, WeaponSoundType type, float volume = 1f, bool randomPitch = false)
+	{
+		AudioClip audioClip = GetClip(ref audioSource, type, "PlaySoundWeapon");
+		if (audioClip == null)
+		{
 			return;
 		}
 		SetPitch(audioSource, randomPitch ? Random.Range(0.9f, 1.1f) : 1f, -1f);
@@ -251,18 +265,9 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public static void SetIdleSound(AudioSource audioSource, WeaponSoundType type, float volume = 1f, bool randomPitch = true, float defaultPitch = 1f)
 	{
-		if (_instance == null)
+		AudioClip audioClip = GetClip(ref audioSource, type, "SetIdleSound");
+		if (audioClip == null)
 		{
-			return;
-		}
-		if (audioSource == null)
-		{
-			audioSource = _instance._audioSource;
-		}
-		AudioClip audioClip = _instance.GetAudioClipByEnum(type);
-		if (audioSource == null || audioClip == null)
-		{
-			Debug.Log("SoundManager.SetIdleSound: no source or clip for " + type);
 			return;
 		}
 		SetPitch(audioSource, randomPitch ? Random.Range(0.9f, 1.1f) : defaultPitch, volume);
