@@ -56,7 +56,7 @@ public class BoltCollision : MonoBehaviour {
 
             TrailOn(false);
             m_boltManager.AddAsHit(gameObject, false);
-            m_boltManager.ResetAngle(gameObject);
+            m_boltManager.ResetAngle(gameObject, -_collision.relativeVelocity);
 
 			SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.CROSSBOW_HIT_WALL, 1f, true);
         }

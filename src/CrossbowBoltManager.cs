@@ -35,18 +35,17 @@ public class CrossbowBoltManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Points a bolt that hit a wall along the way it was flying, read from its body's velocity
-	/// (the body is removed only at the end of the frame).
+	/// Points a bolt that hit a wall the way it flew into it: _velocity is its velocity before the
+	/// contact (its body's own has already lost the part into the wall).
 	/// </summary>
-	public void ResetAngle(GameObject _bolt)
+	public void ResetAngle(GameObject _bolt, Vector2 _velocity)
 	{
 		Rigidbody2D body = _bolt.GetComponent<Rigidbody2D>();
-		if (body == null || body.velocity.magnitude <= 0)
+		if (body == null || _velocity.magnitude <= 0)
 		{
 			return;
 		}
-		Vector2 velocity = body.velocity;
-		float angle = LightingSegment.GetAngle(new Vector3(velocity.x, velocity.y, 0));
+		float angle = LightingSegment.GetAngle(new Vector3(_velocity.x, _velocity.y, 0));
 		_bolt.transform.eulerAngles = new Vector3(0, 0, angle);
 		body.angularVelocity = 0;
 	}

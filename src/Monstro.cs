@@ -345,6 +345,7 @@ public class Monstro : BaseWeapon {
                 m_bugAnim.SetTrigger("dead");
                 m_particle.SetActive(true);
                 m_bugBody.isKinematic = true;
+                m_bugBody.velocity = Vector2.zero;
                 Boom();
                 WeaponSound.PlayBugAttack(_audioSource, 1);
 

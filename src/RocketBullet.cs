@@ -110,6 +110,11 @@ public class RocketBullet : MonoBehaviour {
 
 	public void SetMainRocketgun(Rocket _rocket) {
 		m_rocketgun = _rocket;
+		// A launcher mirrored on the right wall aims its barrel along its -x; the rocket it lets go
+		// of is not mirrored, so it is turned to leave along the barrel.
+		if(_rocket.transform.lossyScale.x < 0) {
+			transform.eulerAngles = new Vector3(0, 0, 180f - transform.eulerAngles.z);
+		}
 	}
 
 	/// <summary>

@@ -32,15 +32,23 @@ public class Teleport : MonoBehaviour {
 	/// </summary>
 	public Vector3 GetCenter()
 	{
+		return GetBox().center;
+	}
+
+	/// <summary>
+	/// Its trigger box (an empty one at its origin when it has none).
+	/// </summary>
+	public Bounds GetBox()
+	{
 		Collider2D[] colliders = gameObject.GetComponents<Collider2D>();
 		for (int i = 0; i < colliders.Length; i++)
 		{
 			if (colliders[i].isTrigger)
 			{
-				return colliders[i].bounds.center;
+				return colliders[i].bounds;
 			}
 		}
-		return transform.position;
+		return new Bounds(transform.position, Vector3.zero);
 	}
 
 	void OnTriggerEnter2D(Collider2D _collider)

@@ -97,15 +97,17 @@ public class TeleportManager : MonoBehaviour {
 			return;
 		}
 		m_lastTeleportTime = Time.time;
-		StartCoroutine(CarryRagdoll(_ragdoll, _from.GetCenter(), _to.GetCenter()));
+		StartCoroutine(CarryRagdoll(_ragdoll, _from.GetCenter(), _to));
 	}
 
 	/// <summary>
 	/// The carrier is made at the entry and waits a frame, so its rotation script has started;
 	/// then the parts are put on it, rotation.Teleport moves it to the exit and turns it a quarter
-	/// turn, and the parts are handed back to their own parents.
+	/// turn, and the parts are handed back to their own parents. The carrier goes as far out of the
+	/// exit, along its facing (its +x, mirrored on the right wall), as takes the turned parts clear
+	/// of the exit's box, so they come out in the room and not in the wall behind it.
 	/// </summary>
-	private IEnumerator CarryRagdoll(Ragdoll _ragdoll, Vector3 _entry, Vector3 _exit)
+	private IEnumerator CarryRagdoll(Ragdoll _ragdoll, Vector3 _entry, Teleport _to)
 	{
 		m_cube = new GameObject();
 		m_cube.name = "TeleportCube";
@@ -133,16 +135,36 @@ public class TeleportManager : MonoBehaviour {
 			}
 		}
 
-		carrier.Teleport(new Vector2(_exit.x, _exit.y), m_cube.transform.position);
+		Bounds exitBox = _to.GetBox();
+		Vector3 facing = _to.transform.TransformVector(Vector3.right).normalized;
+		// How far behind the exit's front the turned parts reach, were the carrier put on its centre.
+		float behind = float.NegativeInfinity;
+		for (int i = 0; i < parts.Count; i++)
+		{
+			// A quarter turn about the entry, as the carrier turns: (x, y) to (-y, x).
+			Bounds box = parts[i].GetComponent<Collider2D>().bounds;
+			Vector3 offset = box.center - _entry;
+			Vector3 center = exitBox.center + new Vector3(-offset.y, offset.x, 0);
+			behind = Mathf.Max(behind, Reach(exitBox.center, exitBox.extents, facing) + Reach(center, new Vector3(box.extents.y, box.extents.x, 0), -facing));
+		}
+		Vector2 exit = exitBox.center + facing * Mathf.Max(0, behind);
+		carrier.Teleport(exit, m_cube.transform.position);
 
 		float time = 0;
-		Vector2 exit = new Vector2(_exit.x, _exit.y);
 		while (time < MAX_CARRY_TIME && Vector2.Distance(cubeBody.position, exit) > 0.01f)
 		{
 			yield return null;
 			time += Time.deltaTime;
 		}
 		DestroyCube();
+	}
+
+	/// <summary>
+	/// How far a box reaches along a direction of the room's axes.
+	/// </summary>
+	private static float Reach(Vector3 _center, Vector3 _extents, Vector3 _dir)
+	{
+		return Vector3.Dot(_center, _dir) + Mathf.Abs(_dir.x) * _extents.x + Mathf.Abs(_dir.y) * _extents.y;
 	}
 
 	/// <summary>

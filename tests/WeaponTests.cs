@@ -75,6 +75,49 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
+	/// A shotgun on the left wall and a minigun on the right push the ragdoll about on the floor; it comes to rest between
+	/// them, and both spend all their ammo on it.
+	[Fact]
+	public void PushedRagdollComesToRestInReach()
+	{
+		Sandbox();
+		Place("fireguns", "b_shotgun", -8.5f, -1.5f);
+		Place("fireguns", "b_minigun", 8.5f, -1.5f);
+		StartRound(900);
+
+		Assert.All(Object.FindObjectsOfType<BaseWeapon>(), w => Assert.Equal(0, w.m_ammo));
+		Assert.All(Object.FindObjectsOfType<RagdollPart>(), p => Assert.True(Mathf.Abs(p.transform.position.x) < 1f && Mathf.Abs(p.rigidbody.velocity.x) < 0.01f, p.name + p.transform.position + p.rigidbody.velocity));
+		AssertNoErrors();
+	}
+
+	/// A rocket launcher mirrored on the right wall shoots its rockets along its barrel, at the ragdoll.
+	[Fact]
+	public void MirroredRocketLauncherHitsTheRagdoll()
+	{
+		Sandbox();
+		Place("explosives", "b_rocket", 8.5f, -1.5f);
+		float before = Health();
+		StartRound(300);
+
+		Assert.True(Health() < before);
+		AssertNoErrors();
+	}
+
+	/// The rocket throws the ragdoll about; a bolt shot at it misses and sticks in the floor pointing the way it flew.
+	[Fact]
+	public void MissedBoltSticksPointingIntoTheFloor()
+	{
+		Sandbox();
+		Place("fireguns", "b_crossbow", -8.5f, -2f);
+		Place("explosives", "b_rocket", -8.5f, -3.5f);
+		StartRound(600);
+
+		Transform[] stuck = Object.FindObjectsOfType<BoltCollision>().Where(b => b.transform.parent == null).Select(b => b.transform).ToArray();
+		Assert.NotEmpty(stuck);
+		Assert.All(stuck, b => Assert.True(b.right.y < 0f, b.position + " at " + b.eulerAngles.z));
+		AssertNoErrors();
+	}
+
 	/// A trap set under the door catches the falling ragdoll.
 	[Theory]
 	[InlineData("meleeweapons", "b_axe", typeof(AxeHolder))]
@@ -103,7 +146,7 @@ public class WeaponTests : GameTest
 	{
 		Sandbox();
 		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
-		Place("other_2", "b_zeroGravity", 4f, -3.2f);
+		Place("other_2", "b_zeroGravity", 2f, -3.2f);
 		Assert.False(Find("ZeroGEffect/specks").activeSelf);
 		StartRound(300);
 
@@ -121,7 +164,7 @@ public class WeaponTests : GameTest
 		Sandbox();
 		Place("fireguns", "b_crossbow", -8.5f, -3.5f);
 		Place("other", "b_spring", -0.3f, -4.3f);
-		Place("explosives", "b_barrel", 4.5f, -3f);
+		Place("explosives", "b_barrel", 2f, -3f);
 		BaseWeapon[] weapons = { Weapon<Crossbow>(), Weapon<BaseWeapon>(), Weapon<BarrelHolder>() };
 		StartRound(600);
 
@@ -135,7 +178,8 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The bug leaves its door, away from the ragdoll, jumps about the room and bites.
+	/// The bug leaves its door, away from the ragdoll, jumps about the room and bites; its last bite kills it, and it stays
+	/// where it burst.
 	[Fact]
 	public void BugMonsterJumpsToTheRagdollAndBites()
 	{
@@ -143,7 +187,13 @@ public class WeaponTests : GameTest
 		Place("other", "b_monstro", 4f, -3.5f);
 		StartRound(300);
 
-		AssertFired(Weapon<Monstro>(), "bug monster");
+		Monstro monster = Weapon<Monstro>();
+		AssertFired(monster, "bug monster");
+		for (int i = 0; i < 1800 && monster.m_ammo > 0; i++)
+			Frames(1);
+		Vector3 burst = monster.transform.Find("Bugs").position;
+		Frames(60);
+		Assert.Equal(burst, monster.transform.Find("Bugs").position);
 		AssertNoErrors();
 	}
 
@@ -204,19 +254,25 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The ragdoll falls into a floor teleport and comes out of its pair high on the left wall, whole.
+	/// The ragdoll falls into a floor teleport and comes out in front of its pair on the left wall, in the room and whole.
 	[Fact]
 	public void TeleportCarriesTheRagdollToItsPair()
 	{
 		Sandbox();
-		Place("other", "b_teleport", -0.75f, -4f);
-		Drop(-8.5f, 2f);
+		Place("other", "b_teleport", 0f, -3.8f);
+		Drop(-8.5f, 1f);
 		StartRound(0);
 		RagdollPart[] parts = Object.FindObjectsOfType<RagdollPart>();
 		for (int i = 0; i < 60 && parts[0].transform.position.x > -6f; i++)
 			Frames(1);
+		Frames(1);
 
-		Assert.All(parts, p => Assert.True(p.transform.position.x < -6f && p.transform.position.y > 2f));
+		Vector3 body = Game.instance.GetRagdoll().GetPos();
+		Assert.All(parts, p =>
+		{
+			Vector3 at = p.transform.position;
+			Assert.True(at.x >= -9.6f && at.x < -4f && at.y > 0f && Vector3.Distance(at, body) < 1.5f, p.name + " at " + at);
+		});
 		AssertNoErrors();
 	}
 

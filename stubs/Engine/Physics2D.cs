@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: 2D physics, plain (colliders are boxes; gravity; solid static and kinematic colliders; hinge joints hold their anchors).
+// Stand-in for the Unity engine: 2D physics, plain (colliders are boxes; gravity; solid static and kinematic colliders with friction; hinge joints hold their anchors).
 using System;
 using System.Collections.Generic;
 
@@ -208,6 +208,9 @@ namespace UnityEngine
 		/// What rounding leaves between a stopped box and the solid it stopped at.
 		const float Slop = 1e-4f;
 		const int JointPasses = 4;
+		/// The engine's default material: a body stopped at a solid loses this much of the speed it lost into it from its
+		/// speed along the contact, down to zero.
+		const float Friction = 0.4f;
 
 		struct Pair { public Collider2D a, b; public bool trigger; }
 		struct Box { public Vector2 min, max; public Box(Bounds b) { min = b.min; max = b.max; } }
@@ -216,8 +219,10 @@ namespace UnityEngine
 		/// non-trigger colliders.
 		static List<Box> s_solids = new List<Box>();
 		static Dictionary<Rigidbody2D, List<Collider2D>> s_own = new Dictionary<Rigidbody2D, List<Collider2D>>();
+		/// Each body's velocity before this step: a collision's relative velocity is the one the bodies met with.
+		static Dictionary<Rigidbody2D, Vector2> s_before = new Dictionary<Rigidbody2D, Vector2>();
 
-		internal static void Reset() { s_contacts.Clear(); s_solids.Clear(); s_own.Clear(); }
+		internal static void Reset() { s_contacts.Clear(); s_solids.Clear(); s_own.Clear(); s_before.Clear(); }
 
 		static bool Live(Collider2D c) { return !c.m_destroyed && c.m_enabled && c.m_go.activeInHierarchy; }
 		static bool Dynamic(Rigidbody2D rb) { return rb != null && rb.dynamic; }
@@ -227,6 +232,8 @@ namespace UnityEngine
 			List<Rigidbody2D> moving = new List<Rigidbody2D>();
 			foreach (Rigidbody2D rb in Engine.s_bodies.ToArray())
 				if (!rb.m_destroyed && rb.simulated && rb.m_go.activeInHierarchy) moving.Add(rb);
+			s_before.Clear();
+			foreach (Rigidbody2D rb in moving) s_before[rb] = rb.velocity;
 			// Kinematic bodies move first, so the dynamic ones meet them where they are.
 			foreach (Rigidbody2D rb in moving) if (!rb.dynamic) rb.Step(dt);
 
@@ -273,7 +280,8 @@ namespace UnityEngine
 		}
 
 		/// Moves a body by d. A dynamic one moves an axis at a time, and each of its colliders stops at the first solid
-		/// box in its way: the body stops at the contact and loses the speed that points into the box.
+		/// box in its way: the body stops at the contact, loses the speed that points into the box and, by friction, some
+		/// of its speed along it.
 		internal static void Shift(Rigidbody2D rb, Vector2 d)
 		{
 			if (d == Vector2.zero) return;
@@ -295,7 +303,11 @@ namespace UnityEngine
 						if (move < 0f && min[axis] >= s.max[axis] - Slop) move = Math.Max(move, s.max[axis] - min[axis]);
 					}
 				}
-				if (move != d[axis] && v[axis] * d[axis] > 0f) v[axis] = 0f;
+				if (move != d[axis] && v[axis] * d[axis] > 0f)
+				{
+					v[across] = Math.Sign(v[across]) * Math.Max(0f, Math.Abs(v[across]) - Friction * Math.Abs(v[axis]));
+					v[axis] = 0f;
+				}
 				moved[axis] = move;
 			}
 			rb.velocity = v;
@@ -337,8 +349,13 @@ namespace UnityEngine
 		static Collision2D MakeCollision(Collider2D self, Collider2D other)
 		{
 			Rigidbody2D rs = self.m_destroyed ? null : self.attachedRigidbody, ro = other.m_destroyed ? null : other.attachedRigidbody;
-			Vector2 vs = rs != null ? rs.velocity : Vector2.zero, vo = ro != null ? ro.velocity : Vector2.zero;
+			Vector2 vs = Before(rs), vo = Before(ro);
 			return new Collision2D { collider = other, otherCollider = self, rigidbody = ro, otherRigidbody = rs, relativeVelocity = vo - vs };
+		}
+		static Vector2 Before(Rigidbody2D rb)
+		{
+			if (rb == null) return Vector2.zero;
+			return s_before.TryGetValue(rb, out Vector2 v) ? v : rb.velocity;
 		}
 		static void Deliver(Collider2D self, string message, object arg)
 		{
