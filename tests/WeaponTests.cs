@@ -103,18 +103,24 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The rocket throws the ragdoll about; a bolt shot at it misses and sticks in the floor pointing the way it flew.
+	/// The ragdoll comes out of the left wall's teleport flying; bolts shot at it miss and stick in the roof and the right
+	/// wall, each pointing into its wall, the way it flew.
 	[Fact]
-	public void MissedBoltSticksPointingIntoTheFloor()
+	public void MissedBoltSticksPointingIntoTheWall()
 	{
 		Sandbox();
 		Place("fireguns", "b_crossbow", -8.5f, -2f);
-		Place("explosives", "b_rocket", -8.5f, -3.5f);
+		Place("other", "b_teleport", 0f, -3.8f);
+		Drop(-8.5f, 1.5f);
 		StartRound(600);
 
 		Transform[] stuck = Object.FindObjectsOfType<BoltCollision>().Where(b => b.transform.parent == null).Select(b => b.transform).ToArray();
-		Assert.NotEmpty(stuck);
-		Assert.All(stuck, b => Assert.True(b.right.y < 0f, b.position + " at " + b.eulerAngles.z));
+		Assert.Contains(stuck, b => b.position.x > 9f);
+		Assert.All(stuck, b =>
+		{
+			Vector3 into = Mathf.Abs(b.position.x) > 9f ? new Vector3(Mathf.Sign(b.position.x), 0f) : new Vector3(0f, Mathf.Sign(b.position.y));
+			Assert.True(Vector3.Dot(b.right, into) > 0.01f, b.position + " at " + b.eulerAngles.z);
+		});
 		AssertNoErrors();
 	}
 
