@@ -137,6 +137,7 @@ public class TeleportManager : MonoBehaviour {
 
 		Bounds exitBox = _to.GetBox();
 		Vector3 facing = _to.transform.TransformVector(Vector3.right).normalized;
+		float front = Reach(exitBox.center, exitBox.extents, facing);
 		// How far behind the exit's front the turned parts reach, were the carrier put on its centre.
 		float behind = float.NegativeInfinity;
 		for (int i = 0; i < parts.Count; i++)
@@ -145,7 +146,7 @@ public class TeleportManager : MonoBehaviour {
 			Bounds box = parts[i].GetComponent<Collider2D>().bounds;
 			Vector3 offset = box.center - _entry;
 			Vector3 center = exitBox.center + new Vector3(-offset.y, offset.x, 0);
-			behind = Mathf.Max(behind, Reach(exitBox.center, exitBox.extents, facing) + Reach(center, new Vector3(box.extents.y, box.extents.x, 0), -facing));
+			behind = Mathf.Max(behind, front + Reach(center, new Vector3(box.extents.y, box.extents.x, 0), -facing));
 		}
 		Vector2 exit = exitBox.center + facing * Mathf.Max(0, behind);
 		carrier.Teleport(exit, m_cube.transform.position);
