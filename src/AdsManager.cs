@@ -49,12 +49,12 @@ public class AdsManager : MonoBehaviour {
 
 	void Awake()
 	{
-		DontDestroyOnLoad(gameObject);
-
 		if(_instance != null)
 		{
 			return;
 		}
+
+		DontDestroyOnLoad(gameObject);
 
 		_instance = this;
 

@@ -385,11 +385,13 @@ public class BaseWeapon : CachedTransform {
 				needUpdateTarget = true;
 			}
 
+			// The search below starts over, so a farther live part can be taken.
 			if(needUpdateTarget)
 			{
 				m_targetId = -1;
 				m_dummy = null;
 				inFollowRadius = false;
+				distanceToTarget = 99999;
 			}
 		}
 		
@@ -398,14 +400,14 @@ public class BaseWeapon : CachedTransform {
 			//serarch new target
 			
 			int count = m_ragdollParts.Count;
-			// Linear scan for the closest part. With no parts the target stays -1 and nothing is
-			// aimed at.
+			// Linear scan for the closest live part. With no parts the target stays -1 and nothing
+			// is aimed at.
 			for(int i = 0; i < count; i++){
 				dummy = m_ragdollParts[i];
 				
 				float d = Vector2.Distance(_centerTransform.position, dummy.GetPosition());
 
-				if(d < distanceToTarget){
+				if(d < distanceToTarget && !dummy.isDead){
 					distanceToTarget = d;
 					
 					int type = dummy.GetPartType();
@@ -473,9 +475,9 @@ public class BaseWeapon : CachedTransform {
 				deltaRotation = deltaRotation2;
 			}
 			
-			// Exact zero is reached because each step is clamped to 3 degrees and the final step
-			// equals the remainder.
-			if(deltaRotation == 0)
+			// Each step is clamped to 3 degrees and the final step equals the remainder; the angle
+			// read back from the rotation may be off by a little, so near zero counts as reached.
+			if(Mathf.Abs(deltaRotation) < 0.01f)
 			{
 				ChangeState(S_HIDEN);
 				int myPlacement = m_gridElement.GetMyPlacement();

@@ -73,6 +73,8 @@ public class Blackhole : BaseWeapon {
 
     private AudioReverbZone     _reverbZone;
 
+    private RenderTexture       m_renderTexture;
+
     protected override void Start () 
     {
         base.Start();
@@ -98,6 +100,7 @@ public class Blackhole : BaseWeapon {
 
         m_blackholeMesh = transform.Find("mesh").GetComponent <BlackholeMesh>();
         m_blackholeMesh.SetTexture(rt);
+        m_renderTexture = rt;
 
         m_mesh.SetActive(false);
         m_camera.SetActive(false);
@@ -177,8 +180,13 @@ public class Blackhole : BaseWeapon {
 
                 m_currDamageDelay += Time.deltaTime;
 
+                if(m_currDisplacement > MAX_DISPLACEMENT)
+                {
+                    m_currDisplacement = MAX_DISPLACEMENT;
+                }
+
                 // During a fatality, the attack timer still advances so the state can end, but no
-                // damage or pull is applied and the distortion is neither clamped nor updated.
+                // damage or pull is applied and the distortion is not updated.
                 if(Game.state == "fatality")
                 {
                     if(m_activeTime > MAX_ACTIVE_TIME)
@@ -186,11 +194,6 @@ public class Blackhole : BaseWeapon {
                         ChangeBlackholeState(S_RELOAD);
                     }
                     return;
-                }
-
-                if(m_currDisplacement > MAX_DISPLACEMENT)
-                {
-                    m_currDisplacement = MAX_DISPLACEMENT;
                 }
 
                 // The delay starts at m_maxDamageDelay when an attack begins, so the first damage
@@ -221,11 +224,17 @@ public class Blackhole : BaseWeapon {
             case S_RELOAD:
                 StopSuck();
 
-                // The end sound only plays if an attack actually ran. A reload entered from a
-                // reset does not trigger it.
+                // The end sound only plays, and a charge is only spent, if an attack actually ran.
+                // A reload entered from a reset does neither. The charge is spent when the attack
+                // ends, not when it starts.
                 if(m_inAttack)
                 {
                     SetActiveIdleSound(false);
+                    m_attacks ++;
+                    if(m_attacks == MAX_ATTACKS)
+                    {
+                        Achievement47.Progress();
+                    }
                 }
 
                 m_inAttack          = false;
@@ -234,13 +243,7 @@ public class Blackhole : BaseWeapon {
                 m_anim.SetBool("active", false);
                 TurnOffRays();
             
-                // The charge is spent when the attack ends, not when it starts. The progressor
-                // shows the charges that remain.
-                m_attacks ++;
-                if(m_attacks == MAX_ATTACKS)
-                {
-                    Achievement47.Progress();
-                }
+                // The progressor shows the charges that remain.
 
                 m_progressor.SetVals(MAX_ATTACKS - m_attacks, MAX_ATTACKS);
             break;
@@ -317,13 +320,14 @@ public class Blackhole : BaseWeapon {
         int len           = m_bodies.Count;
         if(len > 0)
         {
-            // Removing a null shifts the list, so the element after it is skipped for this tick.
+            // Removing a null shifts the list, so the index steps back to the element after it.
             for(int i = 0; i < m_bodies.Count; i++)
             {
                 Rigidbody2D  body = m_bodies[i];
                 if(body == null)
                 {
                     RemoveRigidBody(body);          
+                    i--;
                     continue;
                 }
 
@@ -368,6 +372,7 @@ public class Blackhole : BaseWeapon {
                 if(body == null)
                 {
                     RemoveRigidBody(body);
+                    i--;
                     continue;
                 }
 
@@ -428,6 +433,15 @@ public class Blackhole : BaseWeapon {
         OnShot(_part, distance);
     }
 
+    void OnDestroy()
+    {
+        // The render texture made in Start is released with the weapon.
+        if(m_renderTexture != null)
+        {
+            m_renderTexture.Release();
+        }
+    }
+
     protected override void ResetForBuildingMode() 
     {
         m_mesh.SetActive(false);
@@ -436,11 +450,16 @@ public class Blackhole : BaseWeapon {
 
         StopSuck();
 
-        // Reload also counts as a spent charge, so m_attacks is reset to zero only after this
-        // call.
+        // A running attack ends here and spends its charge, so m_attacks is reset to zero only
+        // after this call. During a fatality the reload is skipped, but the attack ends all the same.
         if (Game.state != "fatality")
         {
             ChangeBlackholeState(S_RELOAD);
+        }
+        else
+        {
+            m_inAttack = false;
+            m_blackholeState = S_READY;
         }
 
         m_progressor.SetVals(MAX_ATTACKS, MAX_ATTACKS);

@@ -110,7 +110,7 @@ public class BoltCollision : MonoBehaviour {
 
     private void TrailOn(bool _val)
     {
-		m_trail0.enabled = _val;
+		(m_trail0.transform.parent == transform ? m_trail0 : m_trail1).enabled = _val;
     }
 
 	/// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Weapon-building panel. Init must be called before any other member, except EnableButton and
-/// SetCountWeapon, which look up the melee and "other" tabs themselves if needed.
+/// SetCountWeapon, which look up the tabs they use themselves if needed.
 /// </summary>
 public class BuildingGUI : MonoBehaviour {
     private GameObject m_clearZonesPanel;
@@ -794,6 +794,7 @@ public class BuildingGUI : MonoBehaviour {
         ShowFiregunsBlink(true);
         ShowMeleeWeaponsBlink(true);
         ShowOtherWeaponsBlink(true);
+        ShowOther2WeaponsBlink(true);
     }
     /// <summary>
     /// Only ids 12 and 32 have a button here; other ids do nothing.
@@ -836,6 +837,10 @@ public class BuildingGUI : MonoBehaviour {
         if(m_other == null)
         {
             m_other = transform.Find("other").gameObject;
+        }
+        if(m_other2 == null)
+        {
+            m_other2 = transform.Find("other_2").gameObject;
         }
         switch(_type)
         {

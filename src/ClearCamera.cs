@@ -21,8 +21,8 @@ public class ClearCamera : MonoBehaviour
 			_rt.width = _w;
 			_rt.height = _h;
 
-			m_camera.orthographicSize = _h / 200 * 1.041696f;
-			m_camera.aspect = _w / _h * 1.922024f;
+			m_camera.orthographicSize = _h / 200f * 1.041696f;
+			m_camera.aspect = (float)_w / _h * 1.922024f;
 		}
 	}
 

@@ -119,8 +119,12 @@ public class Combo : MonoBehaviour
         }
         if (m_ragdoll && m_currInitDamage > MIN_DAMAGE)
         {
+            // The hit that opens the combo is already in the opening damage.
+            if (!m_inInitDamage)
+            {
+                m_dmg += dmg;
+            }
             m_inInitDamage = false;
-            m_dmg += dmg;
             // The displayed total counts the opening damage plus every hit after the threshold,
             // truncated to a whole number; e.g. 450 opening plus 120 later gives 570.
             m_totalDamage = (int)(m_dmg + m_currInitDamage);
@@ -128,6 +132,8 @@ public class Combo : MonoBehaviour
             {
                 m_anim.SetBool("visible", true);
                 m_visible = true;
+                // The caption and its life are set now, before Update counts the life down.
+                UpdateComboText();
             }
         }
     }

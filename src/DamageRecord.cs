@@ -28,12 +28,17 @@ public class DamageRecord : MonoBehaviour
 	public void SetXPos(float X, int newMoney)
     {
         // Near the right edge the popup moves left by its width, less 12, and its pointer swaps to
-        // the other triangle. Nothing shown switches it back.
+        // the other triangle; elsewhere the default triangle shows.
         if (X > 1550)
         {
             X -= m_rectTransform.rect.width - 12.0f;
             m_tri1.SetActive(false);
             m_tri2.SetActive(true);
+        }
+        else
+        {
+            m_tri1.SetActive(true);
+            m_tri2.SetActive(false);
         }
         m_bonus.text = "+ $" + newMoney;
         m_caption.text = Localization.GetText("t_new_record", Language.NULL).ToUpper();

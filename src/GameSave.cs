@@ -476,8 +476,26 @@ public class GameSave : MonoBehaviour
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
 			FileStream file = File.Open(Application.persistentDataPath + SaveName, FileMode.Open);
-			m_gameData = bf.Deserialize(file) as GameData;
-			file.Close();
+			try
+			{
+				m_gameData = bf.Deserialize(file) as GameData;
+				loaded = true;
+			}
+			catch(SerializationException)
+			{
+				// A corrupt or partly written save is not read: a fresh game is set up below, as
+				// with no file.
+				IN_LOAD_GAME = false;
+				m_gameData = new GameData();
+			}
+			finally
+			{
+				file.Close();
+			}
+		}
+
+		if(loaded)
+		{
 			ParseData();
 			m_inExitLoadGame = true;
 			m_counter = 0;

@@ -221,11 +221,12 @@ public class GridElement : MonoBehaviour
             if (LockWeaponForMobile.IsWeaponInLockList(gameObject))
             {
                 // Creation can be skipped in CreateGoldBack (full version), so _ignoreVersion
-                // callers may reach here with none built yet.
+                // callers may reach here with none built, and then there is none to show or hide.
                 if (m_goldBack == null)
                     CreateGoldBack();
 
-                m_goldBack.SetActive(_val);
+                if (m_goldBack != null)
+                    m_goldBack.SetActive(_val);
             }
     }
 
@@ -276,8 +277,8 @@ public class GridElement : MonoBehaviour
 
     public void SetDrawRadius(bool flag)
     {                        
-        // Can be called before Start has cached the renderer.
-        if (!m_radiusRenderer)
+        // Can be called before Start has cached the renderer; a weapon may have none.
+        if (!m_radiusRenderer && transform.Find("radius_renderer"))
             m_radiusRenderer = transform.Find("radius_renderer").gameObject;
         
 		if (m_radiusRenderer)

@@ -169,8 +169,12 @@ public class HelmetManager : MonoBehaviour
 
     public void OpenHelmet( int _id )
     {
-        // Only one pop-up at a time; an unlock asked for while one is showing is dropped, and the
-        // helmet stays locked.
+        // Only one pop-up at a time; a helmet opened while one is showing is opened without its
+        // own.
+        if( !m_openHelmetsIndex.Contains( _id ) && m_openHelmetAnim != null )
+        {
+            m_openHelmetsIndex.Add( _id );
+        }
         if( !m_openHelmetsIndex.Contains( _id ) && m_openHelmetAnim == null )
         {
 
@@ -226,11 +230,17 @@ public class HelmetManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Stopping coroutines midway can leave m_openHelmetAnim set and block any further unlocks.
+    /// Stopping coroutines midway would leave the pop-up up, so it goes here, which clears the way
+    /// for the next unlock.
     /// </summary>
     public void RemoveCoroutines()
     {
         StopAllCoroutines();
+        if( m_openHelmetAnim != null )
+        {
+            GameObject.Destroy( m_openHelmetAnim.gameObject );
+            m_openHelmetAnim = null;
+        }
     }
 
     private void SetOpenHelmets()

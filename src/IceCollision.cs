@@ -66,16 +66,16 @@ public class IceCollision : MonoBehaviour
 		}
 		m_frost.transform.position = transform.TransformPoint(new Vector3(0.1f, 0, 0));
 
-		// Rotates the frost by which side of the wall's bounds the bullet is on: 180 degrees when
-		// it is left or right of the wall, 270 when above or below. If it is inside the bounds,
-		// the prefab's own rotation is kept.
+		// Rotates the frost by which side of the wall's bounds the bullet is on, so it faces away
+		// from the wall: 180 degrees when it is left of the wall, 0 when right of it, 270 when
+		// below and 90 when above. If it is inside the bounds, the prefab's own rotation is kept.
 		if (_bounds.min.x > transform.position.x)
 		{
 			m_frost.transform.eulerAngles = new Vector3(0f, 0f, 180f);
 		}
 		else if (_bounds.max.x < transform.position.x)
 		{
-			m_frost.transform.eulerAngles = new Vector3(0f, 0f, 180f);
+			m_frost.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 		}
 		else if (_bounds.min.y > transform.position.y)
 		{
@@ -83,7 +83,7 @@ public class IceCollision : MonoBehaviour
 		}
 		else if (_bounds.max.y < transform.position.y)
 		{
-			m_frost.transform.eulerAngles = new Vector3(0f, 0f, 270f);
+			m_frost.transform.eulerAngles = new Vector3(0f, 0f, 90f);
 		}
 	}
 

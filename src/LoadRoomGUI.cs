@@ -212,6 +212,7 @@ public class LoadRoomGUI : MonoBehaviour
         for (int i = 0; i < roomsPaths.Count; i++)
         {
             GameObject roomSelect = Instantiate<GameObject>(m_roomButtonPrefab, m_list.transform);
+            roomSelect.transform.localPosition = new Vector3(roomSelect.transform.localPosition.x, roomSelect.transform.localPosition.y, 0);
             roomSelect.transform.localScale = new Vector3(1, 1, 1);
             roomSelect.GetComponent<RoomSelectButton>().Init(roomsPaths[i]);
             m_elements.Add(roomSelect);
@@ -254,6 +255,12 @@ public class LoadRoomGUI : MonoBehaviour
         }
         
         m_selectedRoomImgPath = Application.persistentDataPath + "/" + name + add + ".png";
+        // The last preview's sprite and texture were made here; they go before the next.
+        if (m_roomPreview.sprite != null)
+        {
+            Destroy(m_roomPreview.sprite.texture);
+            Destroy(m_roomPreview.sprite);
+        }
         if (System.IO.File.Exists(m_selectedRoomImgPath))
         {
             Texture2D tex = null;

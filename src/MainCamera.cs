@@ -27,6 +27,7 @@ public class MainCamera : MonoBehaviour
 	private Vector3 m_shakeOffset;
 	private bool m_inShake = false;
 	private bool m_inZoom = false;
+	private bool m_wasInZoom = false;
 	private float m_shakeForce;
 	private float m_shakeTime;
 	private const float MAX_SHAKE_TIME = 0.1f;
@@ -85,6 +86,7 @@ public class MainCamera : MonoBehaviour
 		float cam_width = cam_height * m_camera.aspect;
 
 		GAME_SCALE_X = Screen.width / cam_width;
+		GAME_SCALE_Y = Screen.height / cam_height;
 		HALF_DELTA_Y = (cam_height - rt.sizeDelta.y) / 2f;
 		HALF_DELTA_X = (cam_width - rt.sizeDelta.x) / 2f;
 		REAL_WIDTH = rt.sizeDelta.x;
@@ -94,9 +96,10 @@ public class MainCamera : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		bool inZoomLocal = m_inZoom;
+		bool inZoomLocal = m_wasInZoom;
+		m_wasInZoom = m_inZoom;
 
-		// inZoomLocal is read from m_inZoom on the line above, so this condition never holds.
+		// The position is captured when the zoom starts, and the zoom's end eases back to it.
 		if (!inZoomLocal && m_inZoom && m_zoomEnded) {
 			m_preZoomPos = transform.position;
 			m_zoomEnded = false;
@@ -185,11 +188,14 @@ public class MainCamera : MonoBehaviour
 
 	public void GoToMenu ()
 	{
+		// The other scaling, if it still runs, stops, or the two would hold each other forever.
+		StopAllCoroutines ();
 		StartCoroutine (CameraScaleToMenu ());
 	}
 
 	public void GoToGame ()
 	{
+		StopAllCoroutines ();
 		StartCoroutine (CameraScaleToGame ());
 	}
 

@@ -213,8 +213,9 @@ public class Monstro : BaseWeapon {
 
         ResetJumpParameters();
 
-        // Burst parts and their start positions are appended on each play-mode entry without
-        // clearing, so the lists grow by the child count every round.
+        // Burst parts and their start positions are taken anew on each play-mode entry.
+        m_boomParts.Clear();
+        m_boomPartsStartPos.Clear();
         for(int a = 0; a < m_boom.transform.childCount; a++) {
             m_boomParts.Add(m_boom.transform.GetChild(a).gameObject.GetComponent<Rigidbody2D>());
             m_boomPartsStartPos.Add(m_boom.transform.GetChild(a).gameObject.GetComponent<Rigidbody2D>().position);
@@ -236,8 +237,8 @@ public class Monstro : BaseWeapon {
     }
 
     public override void BuildingMode() {
-        // Thaw first with zero alpha, while m_isDead may still be true from the last round, in
-        // which case StopFreez returns early.
+        // Thaw first with zero alpha; the bug is alive again first, or StopFreez would return early.
+        m_isDead = false;
         StopFreez(true);
         
         base.BuildingMode();
@@ -251,10 +252,9 @@ public class Monstro : BaseWeapon {
         m_bugBody.position = m_startBugPos;
         StartCoroutine(Hide(m_bug, 0f));
 
-        // Reset death, raycast and attack timers so the next play round starts from scratch.
-        m_isDead = false;
+        // Reset raycast and attack timers so the next play round starts as the first did.
         m_raycastOffset = 0;  
-        m_attackeOffset = 0f;
+        m_attackeOffset = m_attackDelay;
         m_particle.SetActive(false);
         for(int a = 0; a < m_boomParts.Count; a++) {
             m_boomParts[a].gameObject.SetActive(true);
@@ -290,10 +290,11 @@ public class Monstro : BaseWeapon {
             return;
         }
         m_raycastOffset -= Time.deltaTime;
-        // Throttles ground checks: 0.1 seconds between casts.
+        // Throttles ground checks: 0.1 seconds between casts, or one second after a jump.
         if(m_raycastOffset > 0) {
             return;
         }
+        m_raycastOffset = 0.1f;
         m_arrReacast = Physics2D.RaycastAll(m_bugBody.position, Vector2.down, 1.3f);
         for (int a = 0; a < m_arrReacast.Length; a++) {
             // A wall within 1.2 units below the bug starts the jump animation.
@@ -304,9 +305,6 @@ public class Monstro : BaseWeapon {
             }
         }
         m_arrReacast = null;
-        // This overwrites the one second pause set on a hit, so the check always repeats after 0.1
-        // seconds.
-        m_raycastOffset = 0.1f;
     }
 
     public void ChangeDirection() {
@@ -318,11 +316,11 @@ public class Monstro : BaseWeapon {
         m_speed /= 1.5f;
         m_direction.x *= -1;
         m_bug.transform.localScale = new Vector3(m_bug.transform.localScale.x * -1, m_bug.transform.localScale.y, m_bug.transform.localScale.z);
-        // Effect children get the new x sign so they face the same way as the flipped body.
-        m_bug.transform.Find("ice").Find("ice_sparks").localScale = new Vector3(m_bug.transform.localScale.x * 1, 1, 1); ;
-        m_bug.transform.Find("fire_2").localScale = new Vector3(m_bug.transform.localScale.x * 1, 1, 1);
-        m_bug.transform.Find("fire").localScale = new Vector3(m_bug.transform.localScale.x * 1, 1, 1);
-        m_bug.transform.Find("bug_boom").localScale = new Vector3(m_bug.transform.localScale.x * 1, 1, 1);
+        // Effect children get the opposite x sign to the flipped body, as in ResetJumpParameters.
+        m_bug.transform.Find("ice").Find("ice_sparks").localScale = new Vector3(m_bug.transform.localScale.x * -1, 1, 1); ;
+        m_bug.transform.Find("fire_2").localScale = new Vector3(m_bug.transform.localScale.x * -1, 1, 1);
+        m_bug.transform.Find("fire").localScale = new Vector3(m_bug.transform.localScale.x * -1, 1, 1);
+        m_bug.transform.Find("bug_boom").localScale = new Vector3(m_bug.transform.localScale.x * -1, 1, 1);
     }
 
     public bool IsFrozen() {
@@ -347,13 +345,13 @@ public class Monstro : BaseWeapon {
                 m_bugBody.isKinematic = true;
                 m_bugBody.velocity = Vector2.zero;
                 Boom();
-                WeaponSound.PlayBugAttack(_audioSource, 1);
+                SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.MONSTER_DIE);
 
                 
             }
             else
             {
-                SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.MONSTER_DIE);
+                WeaponSound.PlayBugAttack(_audioSource, 1);
             }
         }
     }
@@ -376,7 +374,7 @@ public class Monstro : BaseWeapon {
     private void ResetJumpParameters() {
         m_direction = m_baseDirection;
         m_bug.transform.localScale = m_baseScale;
-        // Effect children take the opposite x sign to the body here, unlike in ChangeDirection.
+        // Effect children take the opposite x sign to the body, as in ChangeDirection.
         m_bug.transform.Find("ice").Find("ice_sparks").localScale = new Vector3(m_bug.transform.localScale.x * -1, 1, 1); ;
         m_bug.transform.Find("fire_2").localScale = new Vector3(m_bug.transform.localScale.x * -1, 1, 1);
         m_bug.transform.Find("fire").localScale = new Vector3(m_bug.transform.localScale.x * -1, 1, 1);

@@ -42,7 +42,9 @@ public class PlayerMoney : MonoBehaviour {
             }
             if (m_cheatCode.Contains("killdummy"))
             {
-                GameObject.Find("FatalityManager").GetComponent<FatalityManager>().AttackRagdoll();
+                // Only a lab scene has a fatality manager.
+                if (GameObject.Find("FatalityManager"))
+                    GameObject.Find("FatalityManager").GetComponent<FatalityManager>().AttackRagdoll();
                 m_cheatCode = string.Empty;
             }
         }

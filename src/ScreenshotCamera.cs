@@ -55,6 +55,12 @@ public class ScreenshotCamera : MonoBehaviour
 		// that name.
 		File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, bytes);
 
+		// The render texture and the screenshot are made anew for each save and go with it.
+		m_cam.targetTexture = null;
+		RenderTexture.active = null;
+		rt.Release();
+		Destroy(screenShot);
+
 		m_cam.enabled = false;
 	}
 }

@@ -26,10 +26,10 @@ public class SimpleProgressor : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// With m_maxVal 0 the division yields NaN or infinity; infinity is clamped to 1, but NaN
-		// passes both checks.
+		// With m_maxVal 0 the division yields NaN or infinity; infinity is clamped to 1, and NaN
+		// counts as 0.
 		float percent = (float)m_currVal / (float)m_maxVal;
-		if (percent < 0.0f) {
+		if (percent < 0.0f || float.IsNaN(percent)) {
 			percent = 0.0f;
 		}
 		if (percent > 1.0f) {

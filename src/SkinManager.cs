@@ -112,8 +112,12 @@ public class SkinManager : MonoBehaviour
 
 	public void OpenSkin(SkinEnum _skin)
 	{
-		// Only one popup at a time, and a skin already open never shows it again.
-		if(m_openSkinAnim != null || m_openSkinIndex.IndexOf((int)_skin) >= 0)
+		// A skin already open never shows the popup again. Only one popup at a time: a skin
+		// opened while one is showing is opened without its own.
+		if(m_openSkinIndex.IndexOf((int)_skin) >= 0)
+			return;
+		m_openSkinIndex.Add((int)_skin);
+		if(m_openSkinAnim != null)
 			return;
 
 		GameObject _openSkin = (GameObject)Instantiate(m_openSkinPref);
@@ -129,8 +133,6 @@ public class SkinManager : MonoBehaviour
 		_img.transform.localScale = new Vector3(90, 90, 1);
 
 		m_openSkinAnim = _openSkin.GetComponent<Animator>();
-
-		m_openSkinIndex.Add((int)_skin);
 
 		StartCoroutine(HideOpenSkin());
 	}

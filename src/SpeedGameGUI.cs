@@ -95,11 +95,11 @@ public class SpeedGameGUI : MonoBehaviour {
 		ReserButtons();
 		m_025.interactable = false;
 		_gameSpeed = GameSpeed.SLOW_0_25;
-		_targetSpeed = 0.25f;
 		// While paused only the choice is stored; ButtonPlayClick applies it on resume.
 		if (m_isPaused) {
 			return;
 		}
+		_targetSpeed = 0.25f;
 		// Pushes the current eased value; Update then moves it on toward the new target.
 		m_game.m_timeSpeed = m_currentSpeed;
 		SoundManager.SetGameSpeed(m_currentSpeed);
@@ -109,10 +109,10 @@ public class SpeedGameGUI : MonoBehaviour {
 		ReserButtons();
 		m_05.interactable = false;
 		_gameSpeed = GameSpeed.SLOW_0_50;
-		_targetSpeed = 0.5f;
 		if (m_isPaused) {
 			return;
 		}
+		_targetSpeed = 0.5f;
 		m_game.m_timeSpeed = m_currentSpeed;
 		SoundManager.SetGameSpeed(m_currentSpeed);
 	}
@@ -121,10 +121,10 @@ public class SpeedGameGUI : MonoBehaviour {
 		ReserButtons();
 		m_1.interactable = false;
 		_gameSpeed = GameSpeed.DEFAULT;
-		_targetSpeed = 1f;
 		if (m_isPaused) {
 			return;
 		}
+		_targetSpeed = 1f;
 		m_game.m_timeSpeed = m_currentSpeed;
 		SoundManager.SetGameSpeed(m_currentSpeed);
 	}
@@ -133,10 +133,10 @@ public class SpeedGameGUI : MonoBehaviour {
 		ReserButtons();
 		m_2.interactable = false;
 		_gameSpeed = GameSpeed.FAST_2_00;
-		_targetSpeed = 2f;
 		if (m_isPaused) {
 			return;
 		}
+		_targetSpeed = 2f;
 		m_game.m_timeSpeed = m_currentSpeed;
 		SoundManager.SetGameSpeed(m_currentSpeed);
 	}

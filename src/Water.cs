@@ -268,9 +268,9 @@ public class Water : MonoBehaviour {
 
 			// The offset wraps by the rim vertex count, so indices minus the offset stay inside
 			// the ring.
-			if(m_indexOffset >= m_wavesLenght.Length-1)//1 - when rotation
+			if(m_indexOffset >= m_wavesLenght.Length)
 			{
-				m_indexOffset -= ((m_wavesLenght.Length-1));
+				m_indexOffset -= m_wavesLenght.Length;
 			}
 
 
@@ -337,7 +337,7 @@ public class Water : MonoBehaviour {
 		int offset = -m_indexOffset;
 		if (offset < 0)
 		{
-			offset += (m_wavesLenght.Length - 1);
+			offset += m_wavesLenght.Length;
 		}
 		m_wavesLenght[offset] = 1;
 
@@ -512,7 +512,7 @@ public class Water : MonoBehaviour {
 		{
 			m_borderMesh2.vertices = m_borderVertices;
 			m_borderMesh2.triangles = m_borderTriangles;
-			m_borderMesh.uv = m_borderUV;
+			m_borderMesh2.uv = m_borderUV;
 			m_borderMesh2.RecalculateBounds();
 		}
 	}	

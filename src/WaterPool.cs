@@ -295,10 +295,9 @@ public class WaterPool : BaseWeapon {
         GameObject splash =  Instantiate(m_splash) as GameObject;
         m_arrSplashes.Add(splash.GetComponent<ParticleSystem>());
         SoundManager.PlayWaterSplash(1f);
-        // The ray is cast from the body along the pool's normalised world position. Each block
-        // below snaps the hit point onto the nearest pool edge of a 3-unit square and turns the
-        // splash to face it.
-        RaycastHit2D hit = Physics2D.Raycast(_body.position, transform.position.normalized);
+        // The ray is cast from the body towards the pool. Each block below snaps the hit point
+        // onto the nearest pool edge of a 3-unit square and turns the splash to face it.
+        RaycastHit2D hit = Physics2D.Raycast(_body.position, ((Vector2)transform.position - _body.position).normalized);
         Vector3 temp = hit.point;
         if (hit.point.y > transform.position.y)
         {

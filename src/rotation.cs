@@ -30,7 +30,7 @@ public class rotation : MonoBehaviour
 		newPos = angleDifference * newPos;
 		newPos += anchorPoint;
 		m_rigidbody.MovePosition(newPos);
-		m_rigidbody.MoveRotation((angleDifference * new Vector3(0, 0, m_rigidbody.rotation)).z);
+		m_rigidbody.MoveRotation(m_rigidbody.rotation + angleDifference.eulerAngles.z);
 
 		angle += 0.1f;
 		if (angle > 360f)

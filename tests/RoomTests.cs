@@ -238,15 +238,22 @@ public class RoomTests : GameTest
 		Assert.Equal(BaseWeapon.TYPE_COUNT, GameSave.gameData.m_upgrades.Count);
 	}
 
+	/// A save the binder refuses, like a corrupt one, is read as none: the restarted game starts fresh and saves over it.
 	[Fact]
 	public void GameSave_BinderRefusesAnotherTypeInASaveOrRoomFile()
 	{
 		StartLab();
+		PlayerMoney.IncDollars(500);
 		foreach (string file in new[] { "gameSave0182.gd", "evil.room" })
 			using (FileStream f = File.Create(DataFile(file))) new BinaryFormatter().Serialize(f, new List<string> { "not game data" });
-		Assert.Throws<SerializationException>(() => GameSave.Load());
 		Assert.Throws<SerializationException>(() => GameSave.GetRoomCost(DataFile("evil.room")));
-		GameSave.SetInLoadGame(false); // the refused Load left it set, and it is static
+		EngineHost.Quit();
+		EngineHost.Start(Path.Combine(System.AppContext.BaseDirectory, "layout"), DataPath);
+		StartLab();
+		Assert.NotNull(Find("ragdoll"));
+		Assert.Equal(BaseWeapon.TYPE_COUNT, GameSave.gameData.m_upgrades.Count);
+		Assert.Equal(GameCenter.START_DOLLAR_COUNT, PlayerMoney.GetDollars());
+		AssertNoErrors();
 	}
 
 	[Fact]
