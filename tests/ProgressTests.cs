@@ -69,14 +69,15 @@ public class ProgressTests : GameTest
 		Frames(30);
 		Assert.Equal(2f, Time.timeScale, 3);
 		Key("Space");
+		// a speed chosen while pausing waits for play, which resumes at it
+		Key("Alpha1");
 		Frames(60);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(Find(Speed + "playButton").activeSelf);
 		Assert.False(Find(Speed + "pauseButton").activeSelf);
-		// play resumes at the chosen speed (2x)
 		Click(Speed + "playButton");
 		Frames(60);
-		Assert.Equal(2f, Time.timeScale, 3);
+		Assert.Equal(0.25f, Time.timeScale, 3);
 		Click(Speed + "button2");
 		Frames(30);
 		Assert.Equal(1f, Time.timeScale, 3);

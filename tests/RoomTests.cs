@@ -144,6 +144,9 @@ public class RoomTests : GameTest
 		StartLab();
 		Click("Canvas/b_menu"); Frames(15);
 		Assert.Equal("close", Anim("Canvas/doors_holder/doors_mobile"));
+		// the camera widens for the menu, and its vertical scale follows
+		Assert.Equal(Screen.height / Find("Main Camera").GetComponent<MainCamera>().GetSizeY(), MainCamera.GAME_SCALE_Y, 3);
+		Assert.True(MainCamera.GAME_SCALE_Y < 1f);
 		Click(Doors + "option"); Frames(10);
 		Assert.Equal("show", Anim(Opt.TrimEnd('/')));
 		Set(Opt + "allSound", "0.5");
@@ -177,6 +180,9 @@ public class RoomTests : GameTest
 		Assert.Equal(SkinEnum.Robot, SkinManager.instance.skinType);
 		Key("Z"); Frames(3);
 		Assert.Contains("skin_icon_zombi", Show("Canvas/open_skin(Clone)"));
+		// a skin opened while the popup shows is opened all the same
+		Key("D");
+		Assert.True(SkinManager.instance.IsSkinOpen(SkinEnum.Dummy));
 		Frames(70);
 		Click("Canvas/BuildingGUI_mobile/b_skins");
 		Click("Canvas/SkinMenu/menu/categories/skins");
@@ -214,6 +220,14 @@ public class RoomTests : GameTest
 		Assert.Equal("helmet_broken_" + open, helmet.GetComponent<SpriteRenderer>().sprite.name);
 		Frames(80);
 		Assert.True(helmet == null, "the broken helmet fades and goes");
+		// a stop while an unlock's pop-up shows takes the pop-up away, and the next unlock has its own
+		for (int i = 0; i < 30 && EngineHost.Find("Canvas/open_hat(Clone)") == null; i++)
+			Key("H");
+		Click("Canvas/IngameGUI/b_stop"); Frames(80);
+		Assert.Null(EngineHost.Find("Canvas/open_hat(Clone)"));
+		for (int i = 0; i < 30 && EngineHost.Find("Canvas/open_hat(Clone)") == null; i++)
+			Key("H");
+		Assert.NotNull(EngineHost.Find("Canvas/open_hat(Clone)"));
 		AssertNoErrors();
 	}
 

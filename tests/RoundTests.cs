@@ -70,12 +70,18 @@ public class RoundTests : GameTest
 		Assert.Equal(Game.PLAY_MODE, Game.state);
 	}
 
-	/// Two rocket launchers low on the left wall; they are for the full version, so the test's own ad gives free starts.
-	static void RocketRound()
+	/// Two rocket launchers low on the left wall, and a minigun on the right one if asked; they are for the full version, so
+	/// the test's own ad gives free starts.
+	static void RocketRound(bool withMinigun = false)
 	{
 		EnterLab("sandbox_lab");
 		Place("explosives/b_rocket", -9f, -3.5f);
 		Place("explosives/b_rocket", -9f, -1.5f);
+		if (withMinigun)
+		{
+			Click(GUI + "b_fireguns");
+			Place("fireguns/b_minigun", 9f, -3.5f);
+		}
 		Click(GUI + "b_StartGame");
 		Heyzap.HZInterstitialAd.StandInSupplyAd();
 		Click("Canvas/end_starts_dialog(Clone)/adsHolder/ads");
@@ -205,11 +211,23 @@ public class RoundTests : GameTest
 		Assert.Contains("Available items:", TextOf("Canvas/LogOutput/Text"));
 		Assert.Contains("COMBO!", TextOf("Canvas/Combo/Text"));
 		Assert.True(int.Parse(TextOf("Canvas/DamageGUI/damage_val")) > 400);
+		// the rockets' hits open the combo and count once
+		Assert.StartsWith(TextOf("Canvas/DamageGUI/damage_val") + " ", TextOf("Canvas/Combo/Text"));
 		Assert.Equal(TextOf("Canvas/DamageGUI/damage_val"), TextOf("Canvas/DamageGUI/record_val"));
 		AssertNoErrors();
 	}
 
 	// ---- rules
+
+	[Fact]
+	public void Combo_GrowsWithTheHitsAfterItOpens()
+	{
+		RocketRound(true);
+		int opened = int.Parse(TextOf("Canvas/Combo/Text").Split(' ')[0]);
+		Frames(20);
+		Assert.True(int.Parse(TextOf("Canvas/Combo/Text").Split(' ')[0]) > opened);
+		AssertNoErrors();
+	}
 
 	[Fact]
 	public void Weapon_FiresSpendsAmmoHidesWhenEmpty_AndIsBackForBuilding()
