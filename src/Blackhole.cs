@@ -244,7 +244,6 @@ public class Blackhole : BaseWeapon {
                 TurnOffRays();
             
                 // The progressor shows the charges that remain.
-
                 m_progressor.SetVals(MAX_ATTACKS - m_attacks, MAX_ATTACKS);
             break;
 
