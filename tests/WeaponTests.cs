@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -103,6 +105,21 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
+	/// A gun high on the left wall shoots the hand nearest to it dead, then spends its last shots on a live part.
+	[Fact]
+	public void GunTurnsFromADeadPartToALiveOne()
+	{
+		Sandbox();
+		Place("fireguns", "b_gun", -8.5f, 1.5f);
+		StartRound(300);
+
+		RagdollPart[] parts = Object.FindObjectsOfType<RagdollPart>();
+		Assert.Equal(0, Weapon<BaseWeapon>().m_ammo);
+		Assert.Contains(parts, p => p.isDead);
+		Assert.All(parts, p => Assert.True(p.GetHealth() >= 0f, p.name + " shot after its death: " + p.GetHealth()));
+		AssertNoErrors();
+	}
+
 	/// The ragdoll comes out of the left wall's teleport flying; bolts shot at it miss and stick in the roof and the right
 	/// wall, each pointing into its wall, the way it flew.
 	[Fact]
@@ -184,8 +201,8 @@ public class WeaponTests : GameTest
 		AssertNoErrors();
 	}
 
-	/// The bug leaves its door, away from the ragdoll, jumps about the room and bites; its last bite kills it, and it stays
-	/// where it burst.
+	/// The bug leaves its door, away from the ragdoll, jumps about the room and bites; its jump starts at most once a second,
+	/// each bite sounds as a bite, its last bite kills it with the death sound, and it stays where it burst.
 	[Fact]
 	public void BugMonsterJumpsToTheRagdollAndBites()
 	{
@@ -195,8 +212,12 @@ public class WeaponTests : GameTest
 
 		Monstro monster = Weapon<Monstro>();
 		AssertFired(monster, "bug monster");
-		for (int i = 0; i < 1800 && monster.m_ammo > 0; i++)
+		int i = 0;
+		for (; i < 1800 && monster.m_ammo > 0; i++)
 			Frames(1);
+		Assert.InRange(monster.transform.Find("Bugs/bug").GetComponent<Animator>().played.Count(a => a == "jump"), 1, (300 + i) / 30 + 1);
+		string[] bites = Enumerable.Repeat("monstro(Clone): oneshot:bug_attack", monster.m_maxAmmo - 1).Append("monstro(Clone): oneshot:monster_die").ToArray();
+		Assert.Equal(bites, EngineHost.Sounds.Where(s => s.Contains("bug_attack") || s.Contains("monster_die")));
 		Vector3 burst = monster.transform.Find("Bugs").position;
 		Frames(60);
 		Assert.Equal(burst, monster.transform.Find("Bugs").position);
@@ -218,6 +239,24 @@ public class WeaponTests : GameTest
 		StartRound(300);
 
 		Assert.All(Object.FindObjectsOfType<Monstro>(), m => AssertFired(m, "bug monster"));
+		AssertNoErrors();
+	}
+
+	/// The bug's second round takes each of its burst parts once, so each gets one push when it bursts.
+	[Fact]
+	public void BugMonsterBurstsEachPartOnceInASecondRound()
+	{
+		Sandbox();
+		Place("other", "b_monstro", 4f, -3.5f);
+		StartRound(30);
+		Click("Canvas/IngameGUI/b_stop");
+		Frames(120);
+		StartRound(30);
+
+		Monstro monster = Weapon<Monstro>();
+		Transform boom = monster.transform.Find("Bugs/boom");
+		List<Rigidbody2D> parts = (List<Rigidbody2D>)typeof(Monstro).GetField("m_boomParts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monster);
+		Assert.Equal(Enumerable.Range(0, boom.childCount).Select(c => boom.GetChild(c).GetComponent<Rigidbody2D>()), parts);
 		AssertNoErrors();
 	}
 
