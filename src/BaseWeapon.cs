@@ -495,19 +495,19 @@ public class BaseWeapon : CachedTransform {
 			}
 			else
 			{
-				float a3 = deltaRotation;
+				float rotationStep = deltaRotation;
 				// At most 3 degrees per fixed step.
-				if(a3 > 3)
+				if(rotationStep > 3)
 				{
-					a3 = 3;
+					rotationStep = 3;
 				}
-				else if(a3 < -3)
+				else if(rotationStep < -3)
 				{
-					a3 = -3;
+					rotationStep = -3;
 				}
 				m_weaponObj.transform.eulerAngles = new Vector3(0,
 				                                                0,
-				                                                m_weaponObj.transform.eulerAngles.z + a3);
+				                                                m_weaponObj.transform.eulerAngles.z + rotationStep);
 			}
 		}
 	}
@@ -635,20 +635,20 @@ public class BaseWeapon : CachedTransform {
 		// The sign of the cross product's z picks the turn direction.
 		angle = angle * Mathf.Sign(-m_cross.z) * Mathf.Sign(m_weaponObj.transform.lossyScale.x);
 		
-		float ri = 0;
+		float rotationStep = 0;
 		
 		if(Mathf.Abs(angle) > Mathf.Abs(m_rotationSpeed)){
-			ri = m_rotationSpeed * Mathf.Sign(angle);
+			rotationStep = m_rotationSpeed * Mathf.Sign(angle);
 		}else{
-			ri = angle;
+			rotationStep = angle;
 		}
 		
-		float delta = Mathf.Abs(angle - ri);
+		float delta = Mathf.Abs(angle - rotationStep);
 		
 		if(angle > 0 || angle < 0){
 			m_weaponObj.transform.eulerAngles = new Vector3(m_weaponObj.transform.eulerAngles.x,
 				                                                          m_weaponObj.transform.eulerAngles.y,
-				                                                          m_weaponObj.transform.eulerAngles.z + ri);
+				                                                          m_weaponObj.transform.eulerAngles.z + rotationStep);
 		}
 		
 		return delta;
