@@ -47,12 +47,12 @@ public class BoltCollision : MonoBehaviour {
         if(_collision.gameObject.tag == "walls")
         {
             Destroy(gameObject.GetComponent <Rigidbody2D>());
-            BoxCollider2D[] btms = gameObject.GetComponents <BoxCollider2D>();
+            BoxCollider2D[] colliders = gameObject.GetComponents <BoxCollider2D>();
 
-            for(int i=0;i<btms.Length;i++)
-                Destroy(btms[i]);
+            for(int i=0;i<colliders.Length;i++)
+                Destroy(colliders[i]);
 
-            btms = null;       
+            colliders = null;       
 
             TrailOn(false);
             m_boltManager.AddAsHit(gameObject, false);
@@ -68,11 +68,11 @@ public class BoltCollision : MonoBehaviour {
 
             Destroy(gameObject.GetComponent <Rigidbody2D>());
             
-            BoxCollider2D[] btms = gameObject.GetComponents <BoxCollider2D>();
-            for(int i=0;i<btms.Length;i++)
-                Destroy(btms[i]);
+            BoxCollider2D[] colliders = gameObject.GetComponents <BoxCollider2D>();
+            for(int i=0;i<colliders.Length;i++)
+                Destroy(colliders[i]);
             
-            btms = null;       
+            colliders = null;       
 
             TrailOn(false);
 
