@@ -375,19 +375,19 @@ public class Barrel : MonoBehaviour
 		int _countChildr = _parent.transform.childCount;
 		for (int i = 0; i < _countChildr; i++)
 		{
-			GameObject _temp = _parent.transform.GetChild(i).gameObject;
+			GameObject _child = _parent.transform.GetChild(i).gameObject;
 
 			// Particle renderers are skipped so only sprites are raised or lowered; the recursion
 			// reaches every descendant.
-			if (_temp.GetComponent<ParticleSystem>() == null)
+			if (_child.GetComponent<ParticleSystem>() == null)
 			{
-				if (_temp.GetComponent<SpriteRenderer>() != null)
+				if (_child.GetComponent<SpriteRenderer>() != null)
 				{
-					SpriteRenderer _spr = _temp.GetComponent<SpriteRenderer>();
+					SpriteRenderer _spr = _child.GetComponent<SpriteRenderer>();
 					_spr.sortingOrder += _val;
 				}
 			}
-			ChangeOrderInLayer(_temp, _val);
+			ChangeOrderInLayer(_child, _val);
 		}
 	}
 

@@ -139,10 +139,10 @@ public class BarrelHolder : BaseWeapon
 		Vector3 _dir = new Vector3(1, 0, 0);
 		for (int i = 0; i < m_ragdollParts.Count; i++)
 		{
-			Vector2 _temp = new Vector2(m_ragdollParts[i].GetPosition().x - m_rocket.transform.TransformPoint(new Vector3(1, 0, 0)).x, m_ragdollParts[i].GetPosition().y - m_rocket.transform.TransformPoint(new Vector3(1, 0, 0)).y);
-			_temp.Normalize();
-			m_ragdollParts[i].SetImpuls(_temp * m_distributedImpulse);
-			_dir = _temp;
+			Vector2 _partDir = new Vector2(m_ragdollParts[i].GetPosition().x - m_rocket.transform.TransformPoint(new Vector3(1, 0, 0)).x, m_ragdollParts[i].GetPosition().y - m_rocket.transform.TransformPoint(new Vector3(1, 0, 0)).y);
+			_partDir.Normalize();
+			m_ragdollParts[i].SetImpuls(_partDir * m_distributedImpulse);
+			_dir = _partDir;
 		}
 		_dir = transform.TransformVector(_dir);
 		GameObject.Find("DecalManager").GetComponent<DecalManager>().SpawnAllBlood(_part.transform.position, _dir, 1, true);
