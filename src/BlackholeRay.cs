@@ -129,15 +129,15 @@ public class BlackholeRay : MonoBehaviour
 
         m_particles_holder.transform.eulerAngles = new Vector3(0.0f, 0.0f, totalAngle);
 
-        Vector2 distt  = ray * dist;
-        distt.x       += transform.position.x;
-        distt.y       += transform.position.y;
+        Vector2 rayEnd  = ray * dist;
+        rayEnd.x       += transform.position.x;
+        rayEnd.y       += transform.position.y;
 
         // The art is scaled along x by the hit distance, which assumes it is one unit long at
         // scale 1.
         m_ray.transform.localScale = new Vector3(dist, m_ray.transform.localScale.y, m_ray.transform.localScale.z);
 
-        m_particles_holder.transform.position = distt;
+        m_particles_holder.transform.position = rayEnd;
     }
 
     public void ResetForPlayMode()
