@@ -91,7 +91,7 @@ public class Barrel : MonoBehaviour
 		// Directions 0 and 2 fly horizontally, so the wobble is measured on y; 1 and 3 fly
 		// vertically, so it is measured on x.
 		float _dif = 0;
-		if (m_direction == 0 || m_direction == 2)
+		if (m_direction == BarrelHolder.DIRECTION_RIGHT || m_direction == BarrelHolder.DIRECTION_LEFT)
 		{
 			_dif = m_barrelRigidbody.position.y - m_basePos.y;
 		}
@@ -104,7 +104,7 @@ public class Barrel : MonoBehaviour
 		if (Mathf.Abs(_dif) > MAX_Y_OFFSET)
 		{
 			Vector2 _vel = m_barrelRigidbody.velocity;
-			if (m_direction == 0 || m_direction == 2)
+			if (m_direction == BarrelHolder.DIRECTION_RIGHT || m_direction == BarrelHolder.DIRECTION_LEFT)
 			{
 				_vel.y *= -1;
 			}
@@ -446,16 +446,16 @@ public class Barrel : MonoBehaviour
 		m_direction = _directonType;
 		switch (_directonType)
 		{
-			case 0:
+			case BarrelHolder.DIRECTION_RIGHT:
 				gameObject.transform.eulerAngles = new Vector3(0, 0, 0);
 				break;
-			case 1:
+			case BarrelHolder.DIRECTION_UP:
 				gameObject.transform.eulerAngles = new Vector3(0, 0, 90);
 				break;
-			case 2:
+			case BarrelHolder.DIRECTION_LEFT:
 				gameObject.transform.eulerAngles = new Vector3(0, 0, 180);
 				break;
-			case 3:
+			case BarrelHolder.DIRECTION_DOWN:
 				gameObject.transform.eulerAngles = new Vector3(0, 0, 270);
 				break;
 		}

@@ -74,20 +74,20 @@ public class BarrelHolder : BaseWeapon
 		m_rocket.direction++;
 		switch (m_direction)
 		{
-			case 0:
-				m_direction = 1;
+			case DIRECTION_RIGHT:
+				m_direction = DIRECTION_UP;
 				m_rocket.directionVector = Vector2.up;
 				break;
-			case 1:
-				m_direction = 2;
+			case DIRECTION_UP:
+				m_direction = DIRECTION_LEFT;
 				m_rocket.directionVector = Vector2.left;
 				break;
-			case 2:
-				m_direction = 3;
+			case DIRECTION_LEFT:
+				m_direction = DIRECTION_DOWN;
 				m_rocket.directionVector = Vector2.down;
 				break;
-			case 3:
-				m_direction = 0;
+			case DIRECTION_DOWN:
+				m_direction = DIRECTION_RIGHT;
 				m_rocket.directionVector = Vector2.right;
 				break;
 		}
