@@ -30,7 +30,7 @@ public class Rocket : BaseWeapon {
 
 	protected SimpleProgressor m_progressor;
 
-	private RocketBulletManager m_arrBulletManager;
+	private RocketBulletManager m_bulletManager;
 
 	private List<GameObject> m_arrRocketsBullet = new List<GameObject>();
 	
@@ -62,10 +62,10 @@ public class Rocket : BaseWeapon {
 		
 		m_progressor = bazookaInside.Find("bar").Find("progressor").GetComponent<SimpleProgressor>();
 
-        m_arrBulletManager = RocketBulletManager.instance;
-        if (m_arrBulletManager == null)
+        m_bulletManager = RocketBulletManager.instance;
+        if (m_bulletManager == null)
         {
-            m_arrBulletManager = GameObject.Find("Managers").GetComponent<RocketBulletManager>();
+            m_bulletManager = GameObject.Find("Managers").GetComponent<RocketBulletManager>();
         }
 	}
 
@@ -189,7 +189,7 @@ public class Rocket : BaseWeapon {
 		
 		m_arrRocketsBullet.Add(bullet);
 
-        m_arrBulletManager.AddBullet(bullet);
+        m_bulletManager.AddBullet(bullet);
 
 		SetNextRocket();
 	}
