@@ -155,11 +155,11 @@ public class Rocket : BaseWeapon {
 		
 		// A chicken shown on this rocket at reload turns the bullet into a chicken and is then
 		// hidden.
-		var useSpeciealBullet = ((Animator)m_arrRokets[m_currentRoketIndex]).gameObject.transform.Find("rocket")
+		var useSpeciealBullet = m_arrRokets[m_currentRoketIndex].gameObject.transform.Find("rocket")
 							.Find("chicken").gameObject.activeSelf;
 		if(useSpeciealBullet)
 		{
-			((Animator)m_arrRokets[m_currentRoketIndex]).gameObject.transform.Find("rocket")
+			m_arrRokets[m_currentRoketIndex].gameObject.transform.Find("rocket")
 				.Find("chicken").gameObject.SetActive(false);
 
 			bullet.GetComponent<RocketBullet>().SetAsChicken();
@@ -175,7 +175,7 @@ public class Rocket : BaseWeapon {
 
         // The bullet is parented to place it at the muzzle offset, then unparented so it flies on
         // its own.
-        bullet.transform.SetParent(((Animator)m_arrRokets[m_currentRoketIndex]).gameObject.transform);
+        bullet.transform.SetParent(m_arrRokets[m_currentRoketIndex].gameObject.transform);
         bullet.transform.localPosition = new Vector3(0.9f, 0, 0);
         bullet.transform.localEulerAngles = Vector3.zero;
         bullet.transform.SetParent(null);
@@ -225,16 +225,16 @@ public class Rocket : BaseWeapon {
 			// About a 15% chance for each rocket to show as a chicken.
 			if(r <= 0.15f)
 			{
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.gameObject.GetComponent<SpriteRenderer>().enabled = false;
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.Find("chicken").gameObject.SetActive(true);
 			}
 			else
 			{
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.gameObject.GetComponent<SpriteRenderer>().enabled = true;
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.Find("chicken").gameObject.SetActive(false);
 			}
 		}
@@ -258,9 +258,9 @@ public class Rocket : BaseWeapon {
 		
 		for(int i = 0; i < m_arrRokets.Length; i++)
 		{
-			((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+			m_arrRokets[i].gameObject.transform.Find("rocket")
 				.gameObject.GetComponent<SpriteRenderer>().enabled = true;
-			((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+			m_arrRokets[i].gameObject.transform.Find("rocket")
 				.Find("chicken").gameObject.SetActive(false);
 		}
 	}
