@@ -19,7 +19,7 @@ public class rotation : MonoBehaviour
 	/// Orbits the body around the origin by angle degrees; angle grows 0.1 per call and wraps after
 	/// 360.
 	/// </summary>
-	void F ()
+	void Orbit ()
 	{
 		Vector2 anchorPoint = new Vector2(0, 0);
 
