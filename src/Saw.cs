@@ -97,8 +97,7 @@ public class Saw : BaseWeapon {
 
     private bool Clockwise() {
         // A negative speed counts as clockwise.
-        bool b = m_rotationSpeed < 0; 
-        return b;
+        return m_rotationSpeed < 0;
     }
 
     public override void SetProgressorColorMoreAmmo() {
