@@ -85,7 +85,7 @@ public class WaterPool : BaseWeapon {
 	{
 		for (int i = 0; i < m_fishCount; i++)
 		{
-			m_arrFish.Add(Instantiate(m_fishPref) as GameObject);
+			m_arrFish.Add(Instantiate(m_fishPref));
 			m_arrFish[m_arrFish.Count - 1].GetComponent<Fish>().index = i;
             m_arrFish[m_arrFish.Count - 1].GetComponent<Fish>().SetRenderOffset("", i, true);
 			m_arrFish[m_arrFish.Count - 1].transform.parent = transform;
@@ -292,7 +292,7 @@ public class WaterPool : BaseWeapon {
 	}
     public void CreateSplash(Rigidbody2D _body)
     {
-        GameObject splash =  Instantiate(m_splash) as GameObject;
+        GameObject splash =  Instantiate(m_splash);
         m_arrSplashes.Add(splash.GetComponent<ParticleSystem>());
         SoundManager.PlayWaterSplash(1f);
         // The ray is cast from the body towards the pool. Each block below snaps the hit point
