@@ -265,8 +265,8 @@ public class WaterPool : BaseWeapon {
 			Achievement70.TrigerFire(this.gameObject);
 		}
         float angle = UnityEngine.Random.Range(0, 360);
-        Vector3 temp = LightingSegment.SetAngle(new Vector3(1,0,0), angle);
-        m_bloodManager.SpawnMinigunBlood(_part.transform.position, temp);
+        Vector3 bloodDirection = LightingSegment.SetAngle(new Vector3(1,0,0), angle);
+        m_bloodManager.SpawnMinigunBlood(_part.transform.position, bloodDirection);
         SoundManager.PlayPiranhas(1f);
     }
 
@@ -298,14 +298,14 @@ public class WaterPool : BaseWeapon {
         // The ray is cast from the body towards the pool. Each block below snaps the hit point
         // onto the nearest pool edge of a 3-unit square and turns the splash to face it.
         RaycastHit2D hit = Physics2D.Raycast(_body.position, ((Vector2)transform.position - _body.position).normalized);
-        Vector3 temp = hit.point;
+        Vector3 splashPos = hit.point;
         if (hit.point.y > transform.position.y)
         {
             if (hit.point.x > transform.position.x)
             {
                 if (hit.point.x < transform.position.x + 3)
                 {
-                    temp.y = transform.position.y;
+                    splashPos.y = transform.position.y;
                 }
             }
         }
@@ -317,7 +317,7 @@ public class WaterPool : BaseWeapon {
                 if (hit.point.x < transform.position.x + 3)
                 {
                     splash.transform.eulerAngles = new Vector3(90, -90, -270);
-                    temp.y = transform.position.y - 3;
+                    splashPos.y = transform.position.y - 3;
                 }
             }
         }
@@ -328,7 +328,7 @@ public class WaterPool : BaseWeapon {
                 if (hit.point.y > transform.position.y - 3)
                 {
                     splash.transform.eulerAngles = new Vector3(0, -90, -270);
-                    temp.x = transform.position.x;
+                    splashPos.x = transform.position.x;
                 }
             }
         }
@@ -339,11 +339,11 @@ public class WaterPool : BaseWeapon {
                 if (hit.point.y > transform.position.y - 3)
                 {
                     splash.transform.eulerAngles = new Vector3(0, 90, 270);
-                    temp.x = transform.position.x + 3;
+                    splashPos.x = transform.position.x + 3;
                 }
             }
         }
-        splash.transform.position = temp;
+        splash.transform.position = splashPos;
     }
     private void UpdateSplash()
     {
