@@ -35,9 +35,9 @@ public class MinilaserRay : MonoBehaviour {
 
             // Attack only in state 3, then switch to state 2 so one contact gives one hit until
             // the laser returns to state 3.
-            if(m_needAttack && m_minilaser.GetState() == 3) {
+            if(m_needAttack && m_minilaser.GetState() == BaseWeapon.S_SHOT) {
                 m_minilaser.ForceAttack(m_lastPart.GetComponent<RagdollPart>(), 0);
-                m_minilaser.ChangeState(2);
+                m_minilaser.ChangeState(BaseWeapon.S_AIM);
                 Achievement101.Progress(gameObject);
             }
         }
@@ -47,7 +47,7 @@ public class MinilaserRay : MonoBehaviour {
     private void OnTriggerEnter2D(Collider2D _collision) {
         // Entries while the laser is not in state 3 are ignored, so a part already inside when the
         // state changes is not picked up.
-        if(_collision.gameObject.tag == "Player" && m_minilaser.GetState() == 3){
+        if(_collision.gameObject.tag == "Player" && m_minilaser.GetState() == BaseWeapon.S_SHOT){
             m_needAttack = true;
             m_lastPart = _collision.gameObject;
         }

@@ -44,12 +44,12 @@ public class Poison : BaseWeapon {
 
     protected override void Update () {
         // State 8 blocks both the return to state 2 and firing.
-        if(m_attackEnded.IsEnded() && m_state != 8) {            
+        if(m_attackEnded.IsEnded() && m_state != S_FATALITY_WAIT) {            
             m_attackEnded.Reset();
-            ChangeState(2);
+            ChangeState(S_AIM);
         }
 
-        if(m_triger.NeedAttack() && m_state != 8) {
+        if(m_triger.NeedAttack() && m_state != S_FATALITY_WAIT) {
             // The ammo bar is updated before the shot is spawned.
             m_progressor.SetVals(m_ammo, m_maxAmmo);
             CreateBullet();

@@ -24,7 +24,7 @@ public class SawPhysics : MonoBehaviour {
 
     private void OnCollisionEnter2D(Collision2D _collistion) {
         // Hits only count while the saw is in state 3; after a hit it moves to state 2.
-        if(m_saw.GetState() != 3) {
+        if(m_saw.GetState() != BaseWeapon.S_SHOT) {
             return;
         }
 
@@ -44,7 +44,7 @@ public class SawPhysics : MonoBehaviour {
             }
 
             m_bloodSprite.sprite = m_bloodList[bloodIndex];
-            m_saw.ChangeState(2);
+            m_saw.ChangeState(BaseWeapon.S_AIM);
 
             Vector3 hitDirrection = new Vector3(1, 0, 0);
             hitDirrection = transform.TransformVector(hitDirrection);
