@@ -110,7 +110,7 @@ public class Monstro : BaseWeapon {
         base.Update();
 
         // Nothing below runs in build mode, so freeze and fire timers pause there.
-        if (Game.state == "build")
+        if (Game.state == Game.BUILD_MODE)
         {
             return;
         }

@@ -576,7 +576,7 @@ public class Water : MonoBehaviour {
 	private void UpdateTesla()
 	{
 		// In build mode the lighting keeps its last state, and rays are not checked.
-		if(Game.state == "build")
+		if(Game.state == Game.BUILD_MODE)
 			return;
 
 		bool isOk =false;
