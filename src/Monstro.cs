@@ -424,15 +424,15 @@ public class Monstro : BaseWeapon {
     public void Teleportation(GameObject _teleport) {
         // Placement 4 passes through with no impulse; 1 pushes up, 2 right, 3 left.
         switch(_teleport.GetComponent<GridElement>().GetMyPlacement()) {
-            case 1:
+            case GridElement.PLACEMENT_FLOOR:
                 AddImpulse(new Vector2(0, 1));
                 break;
-            case 4:
+            case GridElement.PLACEMENT_CEILING:
                 break;
-            case 2:
+            case GridElement.PLACEMENT_L_WALL:
                 AddImpulse(new Vector2(2, 0));
                 break;
-            case 3:
+            case GridElement.PLACEMENT_R_WALL:
                 AddImpulse(new Vector2(-2, 0));
                 break;
         }
