@@ -15,9 +15,9 @@ public class MonstroSensor : MonoBehaviour {
         if (_collision.gameObject.tag == "walls" || 
             (_collision.gameObject.transform.parent  != null && 
              _collision.gameObject.transform.parent.gameObject.GetComponent<GridElement>() != null &&
-             (_collision.gameObject.transform.parent.gameObject.GetComponent<GridElement>().GetWeaponType() == 1 ||
-              _collision.gameObject.transform.parent.gameObject.GetComponent<GridElement>().GetWeaponType() == 2 ||
-              _collision.gameObject.transform.parent.gameObject.GetComponent<GridElement>().GetWeaponType() == 3 )))
+             (_collision.gameObject.transform.parent.gameObject.GetComponent<GridElement>().GetWeaponType() == PlacementGrid.SPRING ||
+              _collision.gameObject.transform.parent.gameObject.GetComponent<GridElement>().GetWeaponType() == PlacementGrid.SPRING_L ||
+              _collision.gameObject.transform.parent.gameObject.GetComponent<GridElement>().GetWeaponType() == PlacementGrid.SPRING_R )))
         {
 
             GameObject parentObject = _collision.gameObject.transform.parent != null ? _collision.gameObject.transform.parent.gameObject : null;
