@@ -543,7 +543,7 @@ public class Water : MonoBehaviour {
 			rdP.EnterWater();
 			// The underwater sound starts only for part type 1 while it is alive, but it stops on
 			// exit whether or not the part is alive.
-			if (rdP.GetPartType() == 1 && !rdP.isDead) {
+			if (rdP.GetPartType() == (int)RagdollParts.HEAD && !rdP.isDead) {
 				SoundManager.UnderwaterEffect(true);
 			}
 		}
@@ -563,7 +563,7 @@ public class Water : MonoBehaviour {
 			
 			RagdollPart rdP = _collider.gameObject.GetComponent<RagdollPart>();
 			rdP.ExitWater();
-			if (rdP.GetPartType() == 1) {
+			if (rdP.GetPartType() == (int)RagdollParts.HEAD) {
 				SoundManager.UnderwaterEffect(false);
 			}
 		}
