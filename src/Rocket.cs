@@ -30,7 +30,7 @@ public class Rocket : BaseWeapon {
 
 	protected SimpleProgressor m_progressor;
 
-	private RocketBulletManager m_arrBulletManager;
+	private RocketBulletManager m_bulletManager;
 
 	private List<GameObject> m_arrRocketsBullet = new List<GameObject>();
 	
@@ -62,10 +62,10 @@ public class Rocket : BaseWeapon {
 		
 		m_progressor = bazookaInside.Find("bar").Find("progressor").GetComponent<SimpleProgressor>();
 
-        m_arrBulletManager = RocketBulletManager.instance;
-        if (m_arrBulletManager == null)
+        m_bulletManager = RocketBulletManager.instance;
+        if (m_bulletManager == null)
         {
-            m_arrBulletManager = GameObject.Find("Managers").GetComponent<RocketBulletManager>();
+            m_bulletManager = GameObject.Find("Managers").GetComponent<RocketBulletManager>();
         }
 	}
 
@@ -155,11 +155,11 @@ public class Rocket : BaseWeapon {
 		
 		// A chicken shown on this rocket at reload turns the bullet into a chicken and is then
 		// hidden.
-		var useSpeciealBullet = ((Animator)m_arrRokets[m_currentRoketIndex]).gameObject.transform.Find("rocket")
+		var useSpeciealBullet = m_arrRokets[m_currentRoketIndex].gameObject.transform.Find("rocket")
 							.Find("chicken").gameObject.activeSelf;
 		if(useSpeciealBullet)
 		{
-			((Animator)m_arrRokets[m_currentRoketIndex]).gameObject.transform.Find("rocket")
+			m_arrRokets[m_currentRoketIndex].gameObject.transform.Find("rocket")
 				.Find("chicken").gameObject.SetActive(false);
 
 			bullet.GetComponent<RocketBullet>().SetAsChicken();
@@ -175,7 +175,7 @@ public class Rocket : BaseWeapon {
 
         // The bullet is parented to place it at the muzzle offset, then unparented so it flies on
         // its own.
-        bullet.transform.SetParent(((Animator)m_arrRokets[m_currentRoketIndex]).gameObject.transform);
+        bullet.transform.SetParent(m_arrRokets[m_currentRoketIndex].gameObject.transform);
         bullet.transform.localPosition = new Vector3(0.9f, 0, 0);
         bullet.transform.localEulerAngles = Vector3.zero;
         bullet.transform.SetParent(null);
@@ -189,7 +189,7 @@ public class Rocket : BaseWeapon {
 		
 		m_arrRocketsBullet.Add(bullet);
 
-        m_arrBulletManager.AddBullet(bullet);
+        m_bulletManager.AddBullet(bullet);
 
 		SetNextRocket();
 	}
@@ -225,16 +225,16 @@ public class Rocket : BaseWeapon {
 			// About a 15% chance for each rocket to show as a chicken.
 			if(r <= 0.15f)
 			{
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.gameObject.GetComponent<SpriteRenderer>().enabled = false;
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.Find("chicken").gameObject.SetActive(true);
 			}
 			else
 			{
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.gameObject.GetComponent<SpriteRenderer>().enabled = true;
-				((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+				m_arrRokets[i].gameObject.transform.Find("rocket")
 					.Find("chicken").gameObject.SetActive(false);
 			}
 		}
@@ -258,9 +258,9 @@ public class Rocket : BaseWeapon {
 		
 		for(int i = 0; i < m_arrRokets.Length; i++)
 		{
-			((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+			m_arrRokets[i].gameObject.transform.Find("rocket")
 				.gameObject.GetComponent<SpriteRenderer>().enabled = true;
-			((Animator)m_arrRokets[i]).gameObject.transform.Find("rocket")
+			m_arrRokets[i].gameObject.transform.Find("rocket")
 				.Find("chicken").gameObject.SetActive(false);
 		}
 	}
