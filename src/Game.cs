@@ -47,7 +47,7 @@ public class Game : MonoBehaviour {
     /// </summary>
     private static int m_countStartsAfterAds = 3;
 
-    private int temp;
+    private int m_fixedUpdateCount;
     public static bool needSinglePrint;
 
     public float m_timeSpeed = 1f;
@@ -168,7 +168,7 @@ public class Game : MonoBehaviour {
     void FixedUpdate()
     {
         BaseWeapon.NEED_PRINT = true;
-        temp++;
+        m_fixedUpdateCount++;
     }
 
     public void CreateRagdoll()
