@@ -300,7 +300,7 @@ public class Game : MonoBehaviour {
     public void StopPlay()
     {
         HelmetManager.instance.RemoveCoroutines();
-        StopPlayWithMode(6);
+        StopPlayWithMode(ClearScreen.NEW_RAGDOLL);
     }
 
     /// <summary>
@@ -332,7 +332,7 @@ public class Game : MonoBehaviour {
     {
         SceneManager.LoadScene("empty_scene");
         GameObject.Find("Managers").GetComponent<RocketBulletManager>().Clear();
-        m_guiManager.ShowGUI(1);
+        m_guiManager.ShowGUI(GUIManager.GUI_BUILDING);
         m_guiManager.GetBuildingGUI().ShowExplosivesBlink(false);
         m_guiManager.GetBuildingGUI().ShowFiregunsBlink(false);
         m_guiManager.GetBuildingGUI().ShowMeleeWeaponsBlink(false);
