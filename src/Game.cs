@@ -183,7 +183,7 @@ public class Game : MonoBehaviour {
         // ragdoll will get, not the current one.
         m_ragdollId++;
         // The tutorial stays open until progress reaches 8.
-        if (GameSave.GetTutorialProgress() < 8)
+        if (GameSave.GetTutorialProgress() < TutorialState.COMPLETED)
         {
             m_guiManager.CreateTutorial(true);
         }
@@ -351,13 +351,13 @@ public class Game : MonoBehaviour {
         m_damagesManager.DestroyAllDamages();
 
         // Tutorial steps 3 and 4 both move on to step 5 once a round has been cleared.
-        if (GameSave.GetTutorialProgress() == 4 || GameSave.GetTutorialProgress() == 3)
+        if (GameSave.GetTutorialProgress() == 4 || GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
             GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(5);
             GameSave.SetTutorialProgress2(5);
         }
         // Step 8 moves on to 9 only once the player has some money.
-        if (PlayerMoney.GetEuros() > 0 && GameSave.GetTutorialProgress() == 8)
+        if (PlayerMoney.GetEuros() > 0 && GameSave.GetTutorialProgress() == TutorialState.COMPLETED)
         {
             GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(9);
             GameSave.SetTutorialProgress2(9);
@@ -389,7 +389,7 @@ public class Game : MonoBehaviour {
         {
             disco.GetComponent<Disco>().TurnOff();
         }
-        if (GameSave.GetTutorialProgress() == 3)
+        if (GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
             GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(4);
             GameSave.SetTutorialProgress2(4);
