@@ -114,7 +114,7 @@ public class DamageGUI : MonoBehaviour
 
 	void Update () 
     {
-        if (Game.state == "play")
+        if (Game.state == Game.PLAY_MODE)
         {
             UpdateStats();
         }
