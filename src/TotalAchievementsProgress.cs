@@ -23,7 +23,7 @@ public class TotalAchievementsProgress : MonoBehaviour {
 	public void UpdateProgress() {
 		uint a = GameSave.GetCompletedAchievementNum();
 		// Example: 30 done gives scale 0.25; the value is not clamped above 1.
-		float p = (float)a / 120.0f;
+		float p = (float)a / BaseAchievement.STORY_ACHIEVEMENTS_COUNT;
 		transform.localScale = new Vector3(p, 1f, 1f);
 		GameSave.OpenSteamAchievement(2, a, 60u, false);
 		GameSave.OpenSteamAchievement(3, a, 120u, false);
