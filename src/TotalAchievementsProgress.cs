@@ -21,12 +21,12 @@ public class TotalAchievementsProgress : MonoBehaviour {
 	}
 
 	public void UpdateProgress() {
-		uint a = GameSave.GetCompletedAchievementNum();
+		uint completed = GameSave.GetCompletedAchievementNum();
 		// Example: 30 done gives scale 0.25; the value is not clamped above 1.
-		float p = (float)a / BaseAchievement.STORY_ACHIEVEMENTS_COUNT;
+		float p = (float)completed / BaseAchievement.STORY_ACHIEVEMENTS_COUNT;
 		transform.localScale = new Vector3(p, 1f, 1f);
-		GameSave.OpenSteamAchievement(2, a, 60u, false);
-		GameSave.OpenSteamAchievement(3, a, 120u, false);
+		GameSave.OpenSteamAchievement(2, completed, 60u, false);
+		GameSave.OpenSteamAchievement(3, completed, 120u, false);
 	}
 
 	public void Hide() {
