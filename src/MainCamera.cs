@@ -96,11 +96,11 @@ public class MainCamera : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		bool inZoomLocal = m_wasInZoom;
+		bool wasInZoom = m_wasInZoom;
 		m_wasInZoom = m_inZoom;
 
 		// The position is captured when the zoom starts, and the zoom's end eases back to it.
-		if (!inZoomLocal && m_inZoom && m_zoomEnded) {
+		if (!wasInZoom && m_inZoom && m_zoomEnded) {
 			m_preZoomPos = transform.position;
 			m_zoomEnded = false;
 		}
