@@ -103,12 +103,12 @@ public class CircleProgressor : MonoBehaviour
 		float _deg = DEGREES_OFFSET;
 		// Spread over 39 gaps so the last pair lands on the arc's end; 360 degrees gives about
 		// 9.23 per step.
-		float _d = DEGREES_TO_DRAW / (float)(DOTS_COUNT - 1);
+		float _d = DEGREES_TO_DRAW / (DOTS_COUNT - 1);
 
 		for( int i = 0; i < m_vertCount; i += 2 )
 		{
-			float _cos = Mathf.Cos(_deg / 180f * (float)Mathf.PI);
-			float _sin = Mathf.Sin(_deg / 180f * (float)Mathf.PI);
+			float _cos = Mathf.Cos(_deg / 180f * Mathf.PI);
+			float _sin = Mathf.Sin(_deg / 180f * Mathf.PI);
 
 			Vector3 _v1 = new Vector3(_cos * m_radius1, _sin* m_radius1, 0 );
 			Vector3 _v2 = new Vector3(_cos * (m_radius1 + m_radius2), _sin * (m_radius1 + m_radius2), 0);
