@@ -21,7 +21,7 @@ public class ClearPlane : MonoBehaviour
 		// material instance.
 		if (!m_mat)
 		{
-			m_mat = ((MeshRenderer)GetComponent<MeshRenderer>()).material;
+			m_mat = GetComponent<MeshRenderer>().material;
 		}
 		m_mat.SetFloat("_offset", val);
     }
