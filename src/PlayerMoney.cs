@@ -111,7 +111,7 @@ public class PlayerMoney : MonoBehaviour {
 
         // Payout is cumulative per record: e.g. 40% damage gives 1200; a later 55% gives 1650
         // total, so only 450 is paid now.
-        int totalMoneyForCurrRecordPrc = (int)((float)MONEY_FOR_DAMAGE * totalDamagePrc);
+        int totalMoneyForCurrRecordPrc = (int)(MONEY_FOR_DAMAGE * totalDamagePrc);
         int receivedMoney = totalMoneyForCurrRecordPrc - m_currDamageMoney;
         // Storing the new total keeps repeated calls at the same percentage from paying twice; a
         // lower percentage yields a negative payout.
@@ -125,7 +125,7 @@ public class PlayerMoney : MonoBehaviour {
     /// </summary>
     public static void SetCurrRecordMoneyPrc(float prc)
     {
-        m_currDamageMoney = (int)((float)MONEY_FOR_DAMAGE * prc);
+        m_currDamageMoney = (int)(MONEY_FOR_DAMAGE * prc);
     }
 
     public static void ResetMoney()
