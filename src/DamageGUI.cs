@@ -170,8 +170,7 @@ public class DamageGUI : MonoBehaviour
             m_currDamage.text = "" + (int)m_ragdoll.GetTotalDamage();
         }
         // The record total is shown even when there is no ragdoll.
-        float recordDmg = 0;
-        recordDmg = m_healthGUI.GetRecordDamage();
+        float recordDmg = m_healthGUI.GetRecordDamage();
         m_recordDamage.text = "" + (int)recordDmg;
     }
 
