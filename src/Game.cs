@@ -47,7 +47,7 @@ public class Game : MonoBehaviour {
     /// </summary>
     private static int m_countStartsAfterAds = 3;
 
-    private int temp;
+    private int m_fixedUpdateCount;
     public static bool needSinglePrint;
 
     public float m_timeSpeed = 1f;
@@ -168,7 +168,7 @@ public class Game : MonoBehaviour {
     void FixedUpdate()
     {
         BaseWeapon.NEED_PRINT = true;
-        temp++;
+        m_fixedUpdateCount++;
     }
 
     public void CreateRagdoll()
@@ -183,7 +183,7 @@ public class Game : MonoBehaviour {
         // ragdoll will get, not the current one.
         m_ragdollId++;
         // The tutorial stays open until progress reaches 8.
-        if (GameSave.GetTutorialProgress() < 8)
+        if (GameSave.GetTutorialProgress() < TutorialState.COMPLETED)
         {
             m_guiManager.CreateTutorial(true);
         }
@@ -300,7 +300,7 @@ public class Game : MonoBehaviour {
     public void StopPlay()
     {
         HelmetManager.instance.RemoveCoroutines();
-        StopPlayWithMode(6);
+        StopPlayWithMode(ClearScreen.NEW_RAGDOLL);
     }
 
     /// <summary>
@@ -332,7 +332,7 @@ public class Game : MonoBehaviour {
     {
         SceneManager.LoadScene("empty_scene");
         GameObject.Find("Managers").GetComponent<RocketBulletManager>().Clear();
-        m_guiManager.ShowGUI(1);
+        m_guiManager.ShowGUI(GUIManager.GUI_BUILDING);
         m_guiManager.GetBuildingGUI().ShowExplosivesBlink(false);
         m_guiManager.GetBuildingGUI().ShowFiregunsBlink(false);
         m_guiManager.GetBuildingGUI().ShowMeleeWeaponsBlink(false);
@@ -351,13 +351,13 @@ public class Game : MonoBehaviour {
         m_damagesManager.DestroyAllDamages();
 
         // Tutorial steps 3 and 4 both move on to step 5 once a round has been cleared.
-        if (GameSave.GetTutorialProgress() == 4 || GameSave.GetTutorialProgress() == 3)
+        if (GameSave.GetTutorialProgress() == 4 || GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
             GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(5);
             GameSave.SetTutorialProgress2(5);
         }
         // Step 8 moves on to 9 only once the player has some money.
-        if (PlayerMoney.GetEuros() > 0 && GameSave.GetTutorialProgress() == 8)
+        if (PlayerMoney.GetEuros() > 0 && GameSave.GetTutorialProgress() == TutorialState.COMPLETED)
         {
             GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(9);
             GameSave.SetTutorialProgress2(9);
@@ -389,7 +389,7 @@ public class Game : MonoBehaviour {
         {
             disco.GetComponent<Disco>().TurnOff();
         }
-        if (GameSave.GetTutorialProgress() == 3)
+        if (GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
             GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(4);
             GameSave.SetTutorialProgress2(4);
