@@ -193,18 +193,18 @@ public class HelmetManager : MonoBehaviour
 
             // Places the icon's top-left at half its scaled size, e.g. a 40x20 icon at scale 1.5
             // gives (-30, 15), then shifts it down by the back image's y offset.
-            Vector2 tempV2 = curOpenIcon.GetComponent<RectTransform>().sizeDelta;
-            Vector3 tempPV3 = tempV2;
-            tempPV3.x /= -2f;
-            tempPV3.y /= 2f;
-            tempPV3.z = 0;
+            Vector2 iconSize = curOpenIcon.GetComponent<RectTransform>().sizeDelta;
+            Vector3 iconPos = iconSize;
+            iconPos.x /= -2f;
+            iconPos.y /= 2f;
+            iconPos.z = 0;
 
-            tempPV3.x *= curOpenIcon.transform.localScale.x;
-            tempPV3.y *= curOpenIcon.transform.localScale.y;
+            iconPos.x *= curOpenIcon.transform.localScale.x;
+            iconPos.y *= curOpenIcon.transform.localScale.y;
 
-            tempPV3.y -= curOpenHat.transform.Find( "bg" ).Find( "back" ).GetComponent<RectTransform>().anchoredPosition.y;
+            iconPos.y -= curOpenHat.transform.Find( "bg" ).Find( "back" ).GetComponent<RectTransform>().anchoredPosition.y;
 
-            curOpenIcon.GetComponent<RectTransform>().anchoredPosition = tempPV3;
+            curOpenIcon.GetComponent<RectTransform>().anchoredPosition = iconPos;
 
             m_openHelmetAnim = curOpenHat.GetComponent<Animator>();
 
