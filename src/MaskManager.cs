@@ -80,13 +80,13 @@ public class MaskManager : MonoBehaviour
 		m_hideCam = true;
 	}
 	
-	private static int m_maskObject = 0;
+	private static int m_needMask = 0;
 	public static int needMask {
 		get {
-			return m_maskObject;
+			return m_needMask;
 		}
 		set {
-			m_maskObject = value;
+			m_needMask = value;
 		}
 	}
 
