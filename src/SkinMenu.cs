@@ -88,15 +88,15 @@ public class SkinMenu : MonoBehaviour
 
 	private void FillHelmets()
 	{
-		Transform m_helmets = transform.Find("menu").Find("holder").Find("helmets");
+		Transform _helmets = transform.Find("menu").Find("holder").Find("helmets");
 
-		for(int i = 0; i < m_helmets.childCount; i++)
+		for(int i = 0; i < _helmets.childCount; i++)
 		{
 			// Buttons past the helmet count get no image.
 			if(i >= HelmetManager.instance.HelmetsCount)
 				break;
 
-			Transform _button = m_helmets.GetChild(i);
+			Transform _button = _helmets.GetChild(i);
 
 			GameObject _imgObj = new GameObject();
 			_imgObj.name = "image";
