@@ -10,9 +10,9 @@ public class RoomSelectButton : MonoBehaviour {
 	Button m_button = null;
 	string m_path = null;
 
-	public void Init (string text) {
+	public void Init (string path) {
 		m_button = GetComponent<Button>();
-		m_path = text;
+		m_path = path;
 		m_text = transform.Find("text").GetComponent<Text>();
 		m_text.text = System.IO.Path.GetFileNameWithoutExtension(m_path);
 	}
