@@ -304,8 +304,6 @@ public class LoadRoomGUI : MonoBehaviour
 
         m_upgradesCheck.UpdateIconsFromLists(justOpenedWeaponsLevels, weaponLevels);
 
-        // Arguments go in as (weapons result, upgrades result) into parameters named the other
-        // way; only their combined AND matters below, so the order has no effect.
         UpdateLoadRoomButtonAvaible(cost, m_weaponsCheck.CanBeLoaded(), m_upgradesCheck.CanBeLoaded());
     }
 
@@ -382,7 +380,7 @@ public class LoadRoomGUI : MonoBehaviour
     /// current setup counts toward the price: setup 300 + wallet 200 = 500 against cost 650 gives
     /// difference -150, shown as "- $150".
     /// </summary>
-    private void UpdateLoadRoomButtonAvaible(int cost, bool upgradesCheck, bool weaponsCheck)
+    private void UpdateLoadRoomButtonAvaible(int cost, bool weaponsCheck, bool upgradesCheck)
     {
         m_loadRoomCost.SetActive(false);
         m_loadRoom.GetComponent<Button>().interactable = true;
