@@ -52,10 +52,10 @@ public class LoadRoomGUI : MonoBehaviour
     private Button m_cloudRooms;
 
     /// <summary>
-    /// Starts at -1 (no mode) until ShowLocalRooms or ShowWorkshopRooms sets 1 or 2; SelectRoom and
-    /// LoadSelectedRoom test for 2 directly.
+    /// Starts at M_NONE until ShowLocalRooms or ShowWorkshopRooms sets M_LOCAL or M_CLOUD; SelectRoom
+    /// and LoadSelectedRoom test for M_CLOUD.
     /// </summary>
-    private int m_mode = -1;
+    private int m_mode = M_NONE;
 
     private WeaponsChecker m_weaponsCheck;
     private WeaponsChecker m_upgradesCheck;
@@ -160,7 +160,7 @@ public class LoadRoomGUI : MonoBehaviour
     /// </summary>
     public void ShowLocalRooms()
     {
-        m_mode = 1;
+        m_mode = M_LOCAL;
 
         // Clears the hover state on both tab buttons before their interactable flags change.
         m_localRooms.OnPointerExit(null);
@@ -187,7 +187,7 @@ public class LoadRoomGUI : MonoBehaviour
 
     public void ShowWorkshopRooms()
     {
-        m_mode = 2;
+        m_mode = M_CLOUD;
 
         m_localRooms.OnPointerExit(null);
         m_cloudRooms.OnPointerExit(null);
@@ -249,7 +249,7 @@ public class LoadRoomGUI : MonoBehaviour
 
         // Workshop previews are saved with a "_sub" suffix, e.g. room "Arena" loads
         // "Arena_sub.png", matching the name LoadSelectedRoom gives the screenshot.
-        if (m_mode == 2)
+        if (m_mode == M_CLOUD)
         {
             add = "_" + SUB_ADD;
         }
@@ -326,7 +326,7 @@ public class LoadRoomGUI : MonoBehaviour
             GameSave.LoadRoom(m_selectedRoomPath);
             m_roomInfo.SetActive(false);
             
-            if(m_mode == 2)
+            if(m_mode == M_CLOUD)
             {
                 // Five frames before the screenshot is taken; see Update.
                 m_screenshotIn = 5;
