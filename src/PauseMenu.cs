@@ -215,7 +215,7 @@ public class PauseMenu : MonoBehaviour {
 		Destroy(GameObject.Find("ScreenshotCamera"));
 		// Mode and pools are reset after the Destroy calls, which in Unity take effect at the end
 		// of the frame.
-		GameMode.SetGameMode(100);
+		GameMode.SetGameMode(GameMode.M_MAIN_MENU);
 		PoolManager.instance.ResetAllPools();
 	}
 

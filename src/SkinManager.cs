@@ -38,7 +38,7 @@ public class SkinManager : MonoBehaviour
 		m_currentSkinType = SkinEnum.Robot;
 
 		// The open list stores skins as int enum values; this entry is open from the start.
-		m_openSkinIndex.Add(2);
+		m_openSkinIndex.Add((int)SkinEnum.Robot);
 	}
 
 	private void Update(){

@@ -63,7 +63,7 @@ public class SkinSwitcher : MonoBehaviour
 		int _damageLvl = m_part.damageLvl;
 
 		// Part type 1 is the head; emotions show only while it is undamaged.
-		if(m_part.GetPartType() == 1 && _damageLvl == 0) //head
+		if(m_part.GetPartType() == (int)BODY_PART.Head && _damageLvl == 0) //head
 		{
 			if(m_needSwitchEmotion)
 			{
