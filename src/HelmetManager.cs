@@ -178,7 +178,7 @@ public class HelmetManager : MonoBehaviour
         if( !m_openHelmetsIndex.Contains( _id ) && m_openHelmetAnim == null )
         {
 
-            GameObject curOpenHat = GameObject.Instantiate( m_openHatPref ) as GameObject;
+            GameObject curOpenHat = GameObject.Instantiate( m_openHatPref );
 
             curOpenHat.transform.position = new Vector3( 0, 2.8f, 0 );
             curOpenHat.transform.SetParent( GameObject.Find( "Canvas" ).transform );

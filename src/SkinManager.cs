@@ -120,14 +120,14 @@ public class SkinManager : MonoBehaviour
 		if(m_openSkinAnim != null)
 			return;
 
-		GameObject _openSkin = (GameObject)Instantiate(m_openSkinPref);
+		GameObject _openSkin = Instantiate(m_openSkinPref);
 		_openSkin.transform.position = new Vector3(0, 2.3f, 0);
 		_openSkin.transform.SetParent(GameObject.Find("Canvas").transform);
 		_openSkin.transform.localScale = Vector3.one;
 
 		GameObject _icon = _openSkin.transform.Find("bg").Find("icon").gameObject;
 		// Indexes the skin list by enum value, so the list order must match SkinEnum.
-		GameObject _img = (GameObject)Instantiate(m_skins[(int)_skin].skin);
+		GameObject _img = Instantiate(m_skins[(int)_skin].skin);
 		_img.transform.SetParent(_icon.transform);
 		_img.transform.localPosition = Vector3.zero;
 		_img.transform.localScale = new Vector3(90, 90, 1);
