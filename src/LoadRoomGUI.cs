@@ -52,10 +52,10 @@ public class LoadRoomGUI : MonoBehaviour
     private Button m_cloudRooms;
 
     /// <summary>
-    /// Starts at -1 (no mode) until ShowLocalRooms or ShowWorkshopRooms sets 1 or 2; SelectRoom and
-    /// LoadSelectedRoom test for 2 directly.
+    /// Starts at M_NONE until ShowLocalRooms or ShowWorkshopRooms sets M_LOCAL or M_CLOUD; SelectRoom
+    /// and LoadSelectedRoom test for M_CLOUD.
     /// </summary>
-    private int m_mode = -1;
+    private int m_mode = M_NONE;
 
     private WeaponsChecker m_weaponsCheck;
     private WeaponsChecker m_upgradesCheck;
@@ -160,7 +160,7 @@ public class LoadRoomGUI : MonoBehaviour
     /// </summary>
     public void ShowLocalRooms()
     {
-        m_mode = 1;
+        m_mode = M_LOCAL;
 
         // Clears the hover state on both tab buttons before their interactable flags change.
         m_localRooms.OnPointerExit(null);
@@ -187,7 +187,7 @@ public class LoadRoomGUI : MonoBehaviour
 
     public void ShowWorkshopRooms()
     {
-        m_mode = 2;
+        m_mode = M_CLOUD;
 
         m_localRooms.OnPointerExit(null);
         m_cloudRooms.OnPointerExit(null);
@@ -249,7 +249,7 @@ public class LoadRoomGUI : MonoBehaviour
 
         // Workshop previews are saved with a "_sub" suffix, e.g. room "Arena" loads
         // "Arena_sub.png", matching the name LoadSelectedRoom gives the screenshot.
-        if (m_mode == 2)
+        if (m_mode == M_CLOUD)
         {
             add = "_" + SUB_ADD;
         }
@@ -304,8 +304,6 @@ public class LoadRoomGUI : MonoBehaviour
 
         m_upgradesCheck.UpdateIconsFromLists(justOpenedWeaponsLevels, weaponLevels);
 
-        // Arguments go in as (weapons result, upgrades result) into parameters named the other
-        // way; only their combined AND matters below, so the order has no effect.
         UpdateLoadRoomButtonAvaible(cost, m_weaponsCheck.CanBeLoaded(), m_upgradesCheck.CanBeLoaded());
     }
 
@@ -328,7 +326,7 @@ public class LoadRoomGUI : MonoBehaviour
             GameSave.LoadRoom(m_selectedRoomPath);
             m_roomInfo.SetActive(false);
             
-            if(m_mode == 2)
+            if(m_mode == M_CLOUD)
             {
                 // Five frames before the screenshot is taken; see Update.
                 m_screenshotIn = 5;
@@ -382,7 +380,7 @@ public class LoadRoomGUI : MonoBehaviour
     /// current setup counts toward the price: setup 300 + wallet 200 = 500 against cost 650 gives
     /// difference -150, shown as "- $150".
     /// </summary>
-    private void UpdateLoadRoomButtonAvaible(int cost, bool upgradesCheck, bool weaponsCheck)
+    private void UpdateLoadRoomButtonAvaible(int cost, bool weaponsCheck, bool upgradesCheck)
     {
         m_loadRoomCost.SetActive(false);
         m_loadRoom.GetComponent<Button>().interactable = true;
