@@ -76,7 +76,7 @@ public class Barrel : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		if (Game.state == "build")
+		if (Game.state == Game.BUILD_MODE)
 			return;
 
 		UpdateExplosion();
@@ -85,7 +85,7 @@ public class Barrel : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if (Game.state == "build")
+		if (Game.state == Game.BUILD_MODE)
 			return;
 
 		// Directions 0 and 2 fly horizontally, so the wobble is measured on y; 1 and 3 fly
@@ -128,7 +128,7 @@ public class Barrel : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D _collider)
 	{
-		if (Game.state == "build")
+		if (Game.state == Game.BUILD_MODE)
 			return;
 
 		// Only a live ragdoll part that is not already on a rocket or in a death ray can be
@@ -349,7 +349,7 @@ public class Barrel : MonoBehaviour
 	/// </summary>
 	public void Go()
 	{
-		if (Game.state != "play")
+		if (Game.state != Game.PLAY_MODE)
 			return;
 
 		m_basePos = m_barrelRigidbody.position;
