@@ -1679,8 +1679,8 @@ public class PlacementGrid : MonoBehaviour
 
 			if (myBT == BLOCK_TOP && m_blockTop)
 			{
-				bool onRightPanel = CheckCursorIn(m_blockTop);
-				if (onRightPanel == true)
+				bool onTopPanel = CheckCursorIn(m_blockTop);
+				if (onTopPanel == true)
 				{
 					Vector3 panelPoint = Camera.main.WorldToScreenPoint(m_blockTop.transform.position);
 					m_screenPos.x = panelPoint.x + 50 * m_gameScale;
@@ -1694,8 +1694,8 @@ public class PlacementGrid : MonoBehaviour
 
 			if (myBB == BLOCK_BOTTOM && m_blockBottom)
 			{
-				bool onRightPanel = CheckCursorIn(m_blockBottom);
-				if (onRightPanel == true)
+				bool onBottomPanel = CheckCursorIn(m_blockBottom);
+				if (onBottomPanel == true)
 				{
 					Vector3 panelPoint = Camera.main.WorldToScreenPoint(m_blockBottom.transform.position);
 					m_screenPos.x = panelPoint.x + 50 * m_gameScale;
