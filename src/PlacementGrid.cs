@@ -531,12 +531,12 @@ public class PlacementGrid : MonoBehaviour
 				for (int i = 0; i < m_objectsBlock.Count; i++)
 				{
 					m_objectsBlock[i].GetComponent<GridElement>().SetDrawQuad(true);
-                    bool collision = CheckCollisons(m_objectsBlock[i], false, m_currObject);
-                    if(collision == false)
+                    bool canBePlaced = CheckCollisons(m_objectsBlock[i], false, m_currObject);
+                    if(canBePlaced == false)
                         canBePlacedWithBlockCollisions = false;
 
-                    collision = CheckPlacements(m_objectsBlock[i], false);
-                    if (collision == false)
+                    canBePlaced = CheckPlacements(m_objectsBlock[i], false);
+                    if (canBePlaced == false)
                         canBePlacedWithBlockCollisions = false;
                 }
 			}
