@@ -372,11 +372,11 @@ public class PlacementGrid : MonoBehaviour
 				{
                         m_rotationDirrectionB.SetActive(true);
 
-                        Vector3 v2 = Camera.main.WorldToViewportPoint(m_objectUnderMouse.transform.position);
-                        v2.x = (-0.5f + v2.x) * SCREEN_WIDTH / m_gameScale;
-                        v2.y = (-0.5f + v2.y) * SCREEN_HEIGHT / m_gameScale;
-                        v2.y -= (m_elementUnderMouse.sizeY * 5);
-                        m_rotationDirrectionB.transform.localPosition = new Vector3(v2.x, v2.y + MainCamera.mobileOffsetY * 100f, m_rotationDirrectionB.transform.localPosition.z);
+                        Vector3 buttonPos = Camera.main.WorldToViewportPoint(m_objectUnderMouse.transform.position);
+                        buttonPos.x = (-0.5f + buttonPos.x) * SCREEN_WIDTH / m_gameScale;
+                        buttonPos.y = (-0.5f + buttonPos.y) * SCREEN_HEIGHT / m_gameScale;
+                        buttonPos.y -= (m_elementUnderMouse.sizeY * 5);
+                        m_rotationDirrectionB.transform.localPosition = new Vector3(buttonPos.x, buttonPos.y + MainCamera.mobileOffsetY * 100f, m_rotationDirrectionB.transform.localPosition.z);
                     
 				}
 			}
@@ -1455,9 +1455,9 @@ public class PlacementGrid : MonoBehaviour
 		{
 			for (int i = 0; i < m_objects.Count; i++)
 			{
-				GameObject obj2 = m_objects[i];
-				GridElement e2 = obj2.GetComponent<GridElement>();
-				e2.SetDrawQuad(false);
+				GameObject placedObject = m_objects[i];
+				GridElement placedElement = placedObject.GetComponent<GridElement>();
+				placedElement.SetDrawQuad(false);
 			}
 		}
         // Weapons counter 
