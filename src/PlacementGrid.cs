@@ -393,7 +393,7 @@ public class PlacementGrid : MonoBehaviour
             // Shift axis-locking and the fast repeat click only work for objects in the centre
             // zone (placement 5).
             int myPlacement = m_currElement.GetMyPlacement();
-			if (myPlacement != 5)
+			if (myPlacement != GridElement.PLACEMENT_CENTER)
 			{
 				m_shiftDown = false;
 			}
@@ -750,13 +750,13 @@ public class PlacementGrid : MonoBehaviour
 		if (m_currElement)
 		{
 			m_currElement.SetState(2);
-			if (m_currElement.GetMyPlacement() != 6 && m_currElement.GetMyPlacement() != 7
-			 		&& m_currElement.GetMyPlacement() != 8 && m_currElement.GetMyPlacement() != 9)
+			if (m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_LEFT && m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_RIGHT
+			 		&& m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_TOP && m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_BOTTOM)
 			{
 				m_currObject.transform.parent = null;
 			}
-			if (m_currElement.GetMyPlacement() == 6 || m_currElement.GetMyPlacement() == 7
-			 		|| m_currElement.GetMyPlacement() == 8 || m_currElement.GetMyPlacement() == 9)
+			if (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_LEFT || m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_RIGHT
+			 		|| m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_TOP || m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_BOTTOM)
 			 {
 				 Achievement33.Progress();
 			 }
@@ -1320,30 +1320,30 @@ public class PlacementGrid : MonoBehaviour
                     // objects are also kept in the centre list.
                     switch (forcePlacementType)
                     {
-                        case WALLS:
+                        case GridElement.PLACEMENT_FLOOR:
                                 m_objectsFloor.Add(go);
                             break;
 
-                        case 3:
+                        case GridElement.PLACEMENT_R_WALL:
                             m_objectsRWall.Add(go);
                             break;
 
-                        case 2:
+                        case GridElement.PLACEMENT_L_WALL:
                             m_objectsLWall.Add(go);
                             break;
 
-                        case 4:
+                        case GridElement.PLACEMENT_CEILING:
                             m_objectsRoof.Add(go);
                             break;
 
-                        case 5:
+                        case GridElement.PLACEMENT_CENTER:
                                 m_objectsCenter.Add(go);
                             break;
 
-                        case 6:
-                        case 7:
-                        case 8:
-                        case 9:
+                        case GridElement.PLACEMENT_BLOCK_LEFT:
+                        case GridElement.PLACEMENT_BLOCK_RIGHT:
+                        case GridElement.PLACEMENT_BLOCK_TOP:
+                        case GridElement.PLACEMENT_BLOCK_BOTTOM:
                             m_objectsBlock.Add(go);
                             m_objectsCenter.Add(go);
                             break;
@@ -1658,7 +1658,7 @@ public class PlacementGrid : MonoBehaviour
 					// Placement codes set here are 6 left, 7 right, 8 top and 9 bottom panel.
 					// ResetCurrObject, the load switch and IsBlockZoneAvaible all test these same
 					// numbers.
-					m_currElement.SetMyPlacement(6);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_LEFT);
 					m_addedToBock = true;
 				}
 			}
@@ -1671,7 +1671,7 @@ public class PlacementGrid : MonoBehaviour
 					Vector3 panelPoint = Camera.main.WorldToScreenPoint(m_blockRight.transform.position);
 					m_screenPos.x = panelPoint.x - 20 * m_gameScale;
 					m_screenPos.y = panelPoint.y - 50 * m_gameScale;
-					m_currElement.SetMyPlacement(7);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_RIGHT);
 					obj.transform.eulerAngles = new Vector3(0, 0, 0);
 					m_addedToBock = true;
 				}
@@ -1687,7 +1687,7 @@ public class PlacementGrid : MonoBehaviour
 					m_screenPos.y = panelPoint.y - 70 * m_gameScale;
 					obj.transform.eulerAngles = new Vector3(0, 0, 90);
 					obj.transform.eulerAngles = new Vector3(0, 0, 90);
-					m_currElement.SetMyPlacement(8);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_TOP);
 					m_addedToBock = true;
 				}
 			}
@@ -1701,7 +1701,7 @@ public class PlacementGrid : MonoBehaviour
 					m_screenPos.x = panelPoint.x + 50 * m_gameScale;
 					m_screenPos.y = panelPoint.y + 20 * m_gameScale;
 					obj.transform.eulerAngles = new Vector3(0, 0, -90);
-					m_currElement.SetMyPlacement(9);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_BOTTOM);
 					m_addedToBock = true;
 				}
 			}
@@ -1737,7 +1737,7 @@ public class PlacementGrid : MonoBehaviour
 
                 m_objectsLWall.Add(obj);
 				
-				m_currElement.SetMyPlacement(2);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_L_WALL);
 				m_currElementInFixedZone = true;
 				m_needCheckVerticalBorder = true;
 				return true;
@@ -1752,7 +1752,7 @@ public class PlacementGrid : MonoBehaviour
 
                 m_objectsRWall.Add(obj);
 
-				m_currElement.SetMyPlacement(3);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_R_WALL);
 				m_currElementInFixedZone = true;
 				m_needCheckVerticalBorder = true;
 				return true;
@@ -1768,9 +1768,9 @@ public class PlacementGrid : MonoBehaviour
 				obj.transform.eulerAngles = new Vector3(0, 0, 90);
 
                 m_objectsFloor.Add(obj);
-				// The floor stores placement code WALLS (1). The load switch in CreateObject maps
+				// The floor stores placement code PLACEMENT_FLOOR (1). The load switch in CreateObject maps
 				// code 1 to the floor list, so the two must change together.
-				m_currElement.SetMyPlacement(WALLS);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_FLOOR);
 				m_currElementInFixedZone = true;
 				m_needCheckHorizontalBorder = true;
 				return true;
@@ -1787,7 +1787,7 @@ public class PlacementGrid : MonoBehaviour
 
                 m_objectsRoof.Add(obj);
 				
-				m_currElement.SetMyPlacement(4);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_CEILING);
 				m_currElementInFixedZone = true;
 				m_needCheckHorizontalBorder = true;
 				return true;
@@ -1817,7 +1817,7 @@ public class PlacementGrid : MonoBehaviour
 						m_objectsCenter.Add(obj);
 					}
 					
-					m_currElement.SetMyPlacement(5);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_CENTER);
 					return true;
 				}
 			}
@@ -2079,19 +2079,19 @@ public class PlacementGrid : MonoBehaviour
 			{
 				// A block side is offered only while no mounted object uses it. The top and bottom
 				// sides also need block level 2.
-				if (IsBlockZoneAvaible(6) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_LEFT) == true)
 				{
 					m_blockLeft.SetActive((m_placementMode & BLOCK_LEFT) > 0);
 				}
-				if (IsBlockZoneAvaible(7) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_RIGHT) == true)
 				{
 					m_blockRight.SetActive((m_placementMode & BLOCK_RIGHT) > 0);
 				}
-				if (IsBlockZoneAvaible(8) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_TOP) == true)
 				{
 					m_blockTop.SetActive((m_placementMode & BLOCK_TOP) > 0 && m_block.GetComponent<Block>().GetLevel() == 2);
 				}
-				if (IsBlockZoneAvaible(9) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_BOTTOM) == true)
 				{
 					m_blockBottom.SetActive((m_placementMode & BLOCK_BOTTOM) > 0 && m_block.GetComponent<Block>().GetLevel() == 2);
 				}
