@@ -749,7 +749,7 @@ public class PlacementGrid : MonoBehaviour
 
 		if (m_currElement)
 		{
-			m_currElement.SetState(2);
+			m_currElement.SetState(GridElement.BUILDING_IDLE);
 			if (m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_LEFT && m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_RIGHT
 			 		&& m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_TOP && m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_BOTTOM)
 			{
@@ -1508,7 +1508,7 @@ public class PlacementGrid : MonoBehaviour
 
         if (doSelect == true)
         {
-            m_currElement.SetState(1);
+            m_currElement.SetState(GridElement.BUILDING_MOVING);
             DeleteObjectFromLists(obj, true);
             SetZonesVisible(true);
 
@@ -1526,7 +1526,7 @@ public class PlacementGrid : MonoBehaviour
         }
         else
         {
-            m_currElement.SetState(2);
+            m_currElement.SetState(GridElement.BUILDING_IDLE);
             m_currObject = null;
             m_currElement = null;
 		}
