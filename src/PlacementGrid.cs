@@ -1891,7 +1891,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearFloor()
 	{
-		m_clearScreen.Clear(2);
+		m_clearScreen.Clear(ClearScreen.CLEAR_FLOOR);
 	}
 
 	public void DoClearFloor(bool silent = false)
@@ -1901,7 +1901,7 @@ public class PlacementGrid : MonoBehaviour
 
     public void ClearCeiling()
 	{
-		m_clearScreen.Clear(3);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ROOF);
 	}
 
 	public void DoClearCeiling(bool silent = false)
@@ -1911,7 +1911,7 @@ public class PlacementGrid : MonoBehaviour
 
     public void ClearCenter()
 	{
-		m_clearScreen.Clear(4);
+		m_clearScreen.Clear(ClearScreen.CLEAR_CENTER);
 	}
 
 	public void DoClearCenter(bool silent = false)
@@ -1931,7 +1931,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearWalls()
 	{
-		m_clearScreen.Clear(5);
+		m_clearScreen.Clear(ClearScreen.CLEAR_WALLS);
 	}
 
 	public void DoClearWalls(bool silent = false)
@@ -1942,7 +1942,7 @@ public class PlacementGrid : MonoBehaviour
 
     public void ClearAll()
 	{
-		m_clearScreen.Clear(1);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ALL);
 	}
 
     /// <summary>
