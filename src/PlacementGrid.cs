@@ -375,7 +375,7 @@ public class PlacementGrid : MonoBehaviour
                         Vector3 buttonPos = Camera.main.WorldToViewportPoint(m_objectUnderMouse.transform.position);
                         buttonPos.x = (-0.5f + buttonPos.x) * SCREEN_WIDTH / m_gameScale;
                         buttonPos.y = (-0.5f + buttonPos.y) * SCREEN_HEIGHT / m_gameScale;
-                        buttonPos.y -= (m_elementUnderMouse.sizeY * 5);
+                        buttonPos.y -= (m_elementUnderMouse.sizeY * CELL_SIZE);
                         m_rotationDirrectionB.transform.localPosition = new Vector3(buttonPos.x, buttonPos.y + MainCamera.mobileOffsetY * 100f, m_rotationDirrectionB.transform.localPosition.z);
                     
 				}
