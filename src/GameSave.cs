@@ -743,11 +743,11 @@ public class GameSave : MonoBehaviour
 		}
 		gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_FIRST_ACHIEVEMENT);
 		// Story tutorial progress reveals further achievement entries at steps 3 and 7.
-		if(m_gameData.m_tutorialProgress >= 3)
+		if(m_gameData.m_tutorialProgress >= TutorialState.READY_TO_LAUNCH_WEAPONS)
 		{
 			gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_HALF);
 		}
-		if(m_gameData.m_tutorialProgress >= 7)
+		if(m_gameData.m_tutorialProgress >= TutorialState.ACHIEVEMENTS_INFO)
 		{
 			gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_TUTORIAL_COMPLETED);
 		}

@@ -1086,7 +1086,7 @@ public class PlacementGrid : MonoBehaviour
 					m_placementMode = FLOOR;
                     if (GameSave.GetTutorialProgress() == 1)
                     {
-                        Game.instance.guiManager.SetTutorialStage2(2);
+                        Game.instance.guiManager.SetTutorialStage2(TutorialState.MINE_PLACED);
                     }
                 break;
 
@@ -1375,7 +1375,7 @@ public class PlacementGrid : MonoBehaviour
 		}
         GridElement e = obj.GetComponentInParent<GridElement>();
 
-        if (GameSave.GetTutorialProgress() == 1 || GameSave.GetTutorialProgress() == 3)
+        if (GameSave.GetTutorialProgress() == 1 || GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
             if (e.GetWeaponType() == MINE)
             {
