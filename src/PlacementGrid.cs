@@ -1841,8 +1841,7 @@ public class PlacementGrid : MonoBehaviour
 			// Horizontal borders also use sizeY, because floor and roof objects are turned ±90°,
 			// so their height lies along screen X.
 			cellFix = (m_currElement.sizeY * CELL_SIZE / 2 + 40) * m_gameScale;
-			float tmpFix = cellFix + X_CHECK_POS_1;
-			deltaFix = tmpFix;
+			deltaFix = cellFix + X_CHECK_POS_1;
 			if (m_screenPos.x < deltaFix)
 			{
 				m_screenPos.x = deltaFix;
