@@ -460,8 +460,8 @@ public class GameSave : MonoBehaviour
 		Debug.Log(Application.persistentDataPath + SaveName);
 		// The JSON and its UTF-8 bytes are built but never used after this point.
 		string json = JsonUtility.ToJson(m_gameData);
-		byte[] str = new byte[System.Text.Encoding.UTF8.GetByteCount(json)];
-		System.Text.Encoding.UTF8.GetBytes(json, 0, json.Length, str, 0);
+		byte[] jsonBytes = new byte[System.Text.Encoding.UTF8.GetByteCount(json)];
+		System.Text.Encoding.UTF8.GetBytes(json, 0, json.Length, jsonBytes, 0);
 	}
 
 	public static void Load()
