@@ -193,8 +193,8 @@ public class GridElement : MonoBehaviour
 	public void SetupQuad ()
 	{
 		// Grid units to quad scale: sizeX 40 gives 40 / 100 * 5 = 2.
-		float scaleX = (float)sizeX / 100f * 5f;
-		float scaleY = (float)sizeY / 100f * 5f;
+		float scaleX = sizeX / 100f * 5f;
+		float scaleY = sizeY / 100f * 5f;
 		m_quad.transform.localScale = new Vector3 (scaleX, scaleY, 1f);
 	}
 
