@@ -16,12 +16,12 @@ public class BuildingGUI : MonoBehaviour {
     /// Both arrays are indexed by weapon id, so every WeaponButton.m_weaponId under the tabs must
     /// be in 0..38.
     /// </summary>
-    private bool[] m_gunsOpened = new bool[39];
+    private bool[] m_gunsOpened = new bool[BaseWeapon.TYPE_COUNT];
     /// <summary>
     /// Set when a weapon goes from locked to unlocked. It is cleared only through
     /// DontBlinkAsNewAnymore.
     /// </summary>
-    private bool[] m_gunsNeedToBlink = new bool[39];
+    private bool[] m_gunsNeedToBlink = new bool[BaseWeapon.TYPE_COUNT];
 
     private bool m_inited = false;
     private bool m_showForMobile = false;
@@ -81,7 +81,7 @@ public class BuildingGUI : MonoBehaviour {
 
         // This reset runs after the first ShowExplosives, so that first call sees only the array
         // defaults.
-        for(int i = 0; i < 39; i++)
+        for(int i = 0; i < BaseWeapon.TYPE_COUNT; i++)
         {
             m_gunsOpened[i] = false;
             m_gunsNeedToBlink[i] = false;
@@ -236,7 +236,7 @@ public class BuildingGUI : MonoBehaviour {
     /// </summary>
     public void OpenAllWeapons()
     {
-        for (int i = 0; i < 39; i++)
+        for (int i = 0; i < BaseWeapon.TYPE_COUNT; i++)
         {
             m_gunsOpened[i] = true;
         }
