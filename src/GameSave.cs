@@ -769,7 +769,7 @@ public class GameSave : MonoBehaviour
 		IN_LOAD_GAME = false;
 		GUIManager gui = GameObject.Find("Canvas").GetComponent<GUIManager>();
 		gui.GetUpgradesGUI().SetWeaponLevelsToMax();
-		gui.GetBaseGUI().SetVisibleAchievements(0);
+		gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_BEGINNING);
 		gui.GetBaseGUI().ShowSendboxLabel();
 		gui.GetHealthGUI().SetRecordDamage(m_gameData.m_damageRecordSandbox, false, true);
 		gui.GetHealthGUI().HideWeaponsBar();
