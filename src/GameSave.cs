@@ -460,8 +460,8 @@ public class GameSave : MonoBehaviour
 		Debug.Log(Application.persistentDataPath + SaveName);
 		// The JSON and its UTF-8 bytes are built but never used after this point.
 		string json = JsonUtility.ToJson(m_gameData);
-		byte[] str = new byte[System.Text.Encoding.UTF8.GetByteCount(json)];
-		System.Text.Encoding.UTF8.GetBytes(json, 0, json.Length, str, 0);
+		byte[] jsonBytes = new byte[System.Text.Encoding.UTF8.GetByteCount(json)];
+		System.Text.Encoding.UTF8.GetBytes(json, 0, json.Length, jsonBytes, 0);
 	}
 
 	public static void Load()
@@ -743,11 +743,11 @@ public class GameSave : MonoBehaviour
 		}
 		gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_FIRST_ACHIEVEMENT);
 		// Story tutorial progress reveals further achievement entries at steps 3 and 7.
-		if(m_gameData.m_tutorialProgress >= 3)
+		if(m_gameData.m_tutorialProgress >= TutorialState.READY_TO_LAUNCH_WEAPONS)
 		{
 			gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_HALF);
 		}
-		if(m_gameData.m_tutorialProgress >= 7)
+		if(m_gameData.m_tutorialProgress >= TutorialState.ACHIEVEMENTS_INFO)
 		{
 			gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_TUTORIAL_COMPLETED);
 		}
@@ -769,7 +769,7 @@ public class GameSave : MonoBehaviour
 		IN_LOAD_GAME = false;
 		GUIManager gui = GameObject.Find("Canvas").GetComponent<GUIManager>();
 		gui.GetUpgradesGUI().SetWeaponLevelsToMax();
-		gui.GetBaseGUI().SetVisibleAchievements(0);
+		gui.GetBaseGUI().SetVisibleAchievements(GameSave.A_BEGINNING);
 		gui.GetBaseGUI().ShowSendboxLabel();
 		gui.GetHealthGUI().SetRecordDamage(m_gameData.m_damageRecordSandbox, false, true);
 		gui.GetHealthGUI().HideWeaponsBar();

@@ -372,11 +372,11 @@ public class PlacementGrid : MonoBehaviour
 				{
                         m_rotationDirrectionB.SetActive(true);
 
-                        Vector3 v2 = Camera.main.WorldToViewportPoint(m_objectUnderMouse.transform.position);
-                        v2.x = (-0.5f + v2.x) * SCREEN_WIDTH / m_gameScale;
-                        v2.y = (-0.5f + v2.y) * SCREEN_HEIGHT / m_gameScale;
-                        v2.y -= (m_elementUnderMouse.sizeY * 5);
-                        m_rotationDirrectionB.transform.localPosition = new Vector3(v2.x, v2.y + MainCamera.mobileOffsetY * 100f, m_rotationDirrectionB.transform.localPosition.z);
+                        Vector3 buttonPos = Camera.main.WorldToViewportPoint(m_objectUnderMouse.transform.position);
+                        buttonPos.x = (-0.5f + buttonPos.x) * SCREEN_WIDTH / m_gameScale;
+                        buttonPos.y = (-0.5f + buttonPos.y) * SCREEN_HEIGHT / m_gameScale;
+                        buttonPos.y -= (m_elementUnderMouse.sizeY * CELL_SIZE);
+                        m_rotationDirrectionB.transform.localPosition = new Vector3(buttonPos.x, buttonPos.y + MainCamera.mobileOffsetY * 100f, m_rotationDirrectionB.transform.localPosition.z);
                     
 				}
 			}
@@ -393,7 +393,7 @@ public class PlacementGrid : MonoBehaviour
             // Shift axis-locking and the fast repeat click only work for objects in the centre
             // zone (placement 5).
             int myPlacement = m_currElement.GetMyPlacement();
-			if (myPlacement != 5)
+			if (myPlacement != GridElement.PLACEMENT_CENTER)
 			{
 				m_shiftDown = false;
 			}
@@ -531,12 +531,12 @@ public class PlacementGrid : MonoBehaviour
 				for (int i = 0; i < m_objectsBlock.Count; i++)
 				{
 					m_objectsBlock[i].GetComponent<GridElement>().SetDrawQuad(true);
-                    bool collision = CheckCollisons(m_objectsBlock[i], false, m_currObject);
-                    if(collision == false)
+                    bool canBePlaced = CheckCollisons(m_objectsBlock[i], false, m_currObject);
+                    if(canBePlaced == false)
                         canBePlacedWithBlockCollisions = false;
 
-                    collision = CheckPlacements(m_objectsBlock[i], false);
-                    if (collision == false)
+                    canBePlaced = CheckPlacements(m_objectsBlock[i], false);
+                    if (canBePlaced == false)
                         canBePlacedWithBlockCollisions = false;
                 }
 			}
@@ -749,14 +749,14 @@ public class PlacementGrid : MonoBehaviour
 
 		if (m_currElement)
 		{
-			m_currElement.SetState(2);
-			if (m_currElement.GetMyPlacement() != 6 && m_currElement.GetMyPlacement() != 7
-			 		&& m_currElement.GetMyPlacement() != 8 && m_currElement.GetMyPlacement() != 9)
+			m_currElement.SetState(GridElement.BUILDING_IDLE);
+			if (m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_LEFT && m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_RIGHT
+			 		&& m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_TOP && m_currElement.GetMyPlacement() != GridElement.PLACEMENT_BLOCK_BOTTOM)
 			{
 				m_currObject.transform.parent = null;
 			}
-			if (m_currElement.GetMyPlacement() == 6 || m_currElement.GetMyPlacement() == 7
-			 		|| m_currElement.GetMyPlacement() == 8 || m_currElement.GetMyPlacement() == 9)
+			if (m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_LEFT || m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_RIGHT
+			 		|| m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_TOP || m_currElement.GetMyPlacement() == GridElement.PLACEMENT_BLOCK_BOTTOM)
 			 {
 				 Achievement33.Progress();
 			 }
@@ -1086,7 +1086,7 @@ public class PlacementGrid : MonoBehaviour
 					m_placementMode = FLOOR;
                     if (GameSave.GetTutorialProgress() == 1)
                     {
-                        Game.instance.guiManager.SetTutorialStage2(2);
+                        Game.instance.guiManager.SetTutorialStage2(TutorialState.MINE_PLACED);
                     }
                 break;
 
@@ -1320,30 +1320,30 @@ public class PlacementGrid : MonoBehaviour
                     // objects are also kept in the centre list.
                     switch (forcePlacementType)
                     {
-                        case WALLS:
+                        case GridElement.PLACEMENT_FLOOR:
                                 m_objectsFloor.Add(go);
                             break;
 
-                        case 3:
+                        case GridElement.PLACEMENT_R_WALL:
                             m_objectsRWall.Add(go);
                             break;
 
-                        case 2:
+                        case GridElement.PLACEMENT_L_WALL:
                             m_objectsLWall.Add(go);
                             break;
 
-                        case 4:
+                        case GridElement.PLACEMENT_CEILING:
                             m_objectsRoof.Add(go);
                             break;
 
-                        case 5:
+                        case GridElement.PLACEMENT_CENTER:
                                 m_objectsCenter.Add(go);
                             break;
 
-                        case 6:
-                        case 7:
-                        case 8:
-                        case 9:
+                        case GridElement.PLACEMENT_BLOCK_LEFT:
+                        case GridElement.PLACEMENT_BLOCK_RIGHT:
+                        case GridElement.PLACEMENT_BLOCK_TOP:
+                        case GridElement.PLACEMENT_BLOCK_BOTTOM:
                             m_objectsBlock.Add(go);
                             m_objectsCenter.Add(go);
                             break;
@@ -1375,7 +1375,7 @@ public class PlacementGrid : MonoBehaviour
 		}
         GridElement e = obj.GetComponentInParent<GridElement>();
 
-        if (GameSave.GetTutorialProgress() == 1 || GameSave.GetTutorialProgress() == 3)
+        if (GameSave.GetTutorialProgress() == 1 || GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
             if (e.GetWeaponType() == MINE)
             {
@@ -1455,9 +1455,9 @@ public class PlacementGrid : MonoBehaviour
 		{
 			for (int i = 0; i < m_objects.Count; i++)
 			{
-				GameObject obj2 = m_objects[i];
-				GridElement e2 = obj2.GetComponent<GridElement>();
-				e2.SetDrawQuad(false);
+				GameObject placedObject = m_objects[i];
+				GridElement placedElement = placedObject.GetComponent<GridElement>();
+				placedElement.SetDrawQuad(false);
 			}
 		}
         // Weapons counter 
@@ -1508,7 +1508,7 @@ public class PlacementGrid : MonoBehaviour
 
         if (doSelect == true)
         {
-            m_currElement.SetState(1);
+            m_currElement.SetState(GridElement.BUILDING_MOVING);
             DeleteObjectFromLists(obj, true);
             SetZonesVisible(true);
 
@@ -1526,7 +1526,7 @@ public class PlacementGrid : MonoBehaviour
         }
         else
         {
-            m_currElement.SetState(2);
+            m_currElement.SetState(GridElement.BUILDING_IDLE);
             m_currObject = null;
             m_currElement = null;
 		}
@@ -1658,7 +1658,7 @@ public class PlacementGrid : MonoBehaviour
 					// Placement codes set here are 6 left, 7 right, 8 top and 9 bottom panel.
 					// ResetCurrObject, the load switch and IsBlockZoneAvaible all test these same
 					// numbers.
-					m_currElement.SetMyPlacement(6);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_LEFT);
 					m_addedToBock = true;
 				}
 			}
@@ -1671,7 +1671,7 @@ public class PlacementGrid : MonoBehaviour
 					Vector3 panelPoint = Camera.main.WorldToScreenPoint(m_blockRight.transform.position);
 					m_screenPos.x = panelPoint.x - 20 * m_gameScale;
 					m_screenPos.y = panelPoint.y - 50 * m_gameScale;
-					m_currElement.SetMyPlacement(7);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_RIGHT);
 					obj.transform.eulerAngles = new Vector3(0, 0, 0);
 					m_addedToBock = true;
 				}
@@ -1679,29 +1679,29 @@ public class PlacementGrid : MonoBehaviour
 
 			if (myBT == BLOCK_TOP && m_blockTop)
 			{
-				bool onRightPanel = CheckCursorIn(m_blockTop);
-				if (onRightPanel == true)
+				bool onTopPanel = CheckCursorIn(m_blockTop);
+				if (onTopPanel == true)
 				{
 					Vector3 panelPoint = Camera.main.WorldToScreenPoint(m_blockTop.transform.position);
 					m_screenPos.x = panelPoint.x + 50 * m_gameScale;
 					m_screenPos.y = panelPoint.y - 70 * m_gameScale;
 					obj.transform.eulerAngles = new Vector3(0, 0, 90);
 					obj.transform.eulerAngles = new Vector3(0, 0, 90);
-					m_currElement.SetMyPlacement(8);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_TOP);
 					m_addedToBock = true;
 				}
 			}
 
 			if (myBB == BLOCK_BOTTOM && m_blockBottom)
 			{
-				bool onRightPanel = CheckCursorIn(m_blockBottom);
-				if (onRightPanel == true)
+				bool onBottomPanel = CheckCursorIn(m_blockBottom);
+				if (onBottomPanel == true)
 				{
 					Vector3 panelPoint = Camera.main.WorldToScreenPoint(m_blockBottom.transform.position);
 					m_screenPos.x = panelPoint.x + 50 * m_gameScale;
 					m_screenPos.y = panelPoint.y + 20 * m_gameScale;
 					obj.transform.eulerAngles = new Vector3(0, 0, -90);
-					m_currElement.SetMyPlacement(9);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_BLOCK_BOTTOM);
 					m_addedToBock = true;
 				}
 			}
@@ -1737,7 +1737,7 @@ public class PlacementGrid : MonoBehaviour
 
                 m_objectsLWall.Add(obj);
 				
-				m_currElement.SetMyPlacement(2);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_L_WALL);
 				m_currElementInFixedZone = true;
 				m_needCheckVerticalBorder = true;
 				return true;
@@ -1752,7 +1752,7 @@ public class PlacementGrid : MonoBehaviour
 
                 m_objectsRWall.Add(obj);
 
-				m_currElement.SetMyPlacement(3);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_R_WALL);
 				m_currElementInFixedZone = true;
 				m_needCheckVerticalBorder = true;
 				return true;
@@ -1768,9 +1768,9 @@ public class PlacementGrid : MonoBehaviour
 				obj.transform.eulerAngles = new Vector3(0, 0, 90);
 
                 m_objectsFloor.Add(obj);
-				// The floor stores placement code WALLS (1). The load switch in CreateObject maps
+				// The floor stores placement code PLACEMENT_FLOOR (1). The load switch in CreateObject maps
 				// code 1 to the floor list, so the two must change together.
-				m_currElement.SetMyPlacement(WALLS);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_FLOOR);
 				m_currElementInFixedZone = true;
 				m_needCheckHorizontalBorder = true;
 				return true;
@@ -1787,7 +1787,7 @@ public class PlacementGrid : MonoBehaviour
 
                 m_objectsRoof.Add(obj);
 				
-				m_currElement.SetMyPlacement(4);
+				m_currElement.SetMyPlacement(GridElement.PLACEMENT_CEILING);
 				m_currElementInFixedZone = true;
 				m_needCheckHorizontalBorder = true;
 				return true;
@@ -1817,7 +1817,7 @@ public class PlacementGrid : MonoBehaviour
 						m_objectsCenter.Add(obj);
 					}
 					
-					m_currElement.SetMyPlacement(5);
+					m_currElement.SetMyPlacement(GridElement.PLACEMENT_CENTER);
 					return true;
 				}
 			}
@@ -1841,8 +1841,7 @@ public class PlacementGrid : MonoBehaviour
 			// Horizontal borders also use sizeY, because floor and roof objects are turned ±90°,
 			// so their height lies along screen X.
 			cellFix = (m_currElement.sizeY * CELL_SIZE / 2 + 40) * m_gameScale;
-			float tmpFix = cellFix + X_CHECK_POS_1;
-			deltaFix = tmpFix;
+			deltaFix = cellFix + X_CHECK_POS_1;
 			if (m_screenPos.x < deltaFix)
 			{
 				m_screenPos.x = deltaFix;
@@ -1891,7 +1890,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearFloor()
 	{
-		m_clearScreen.Clear(2);
+		m_clearScreen.Clear(ClearScreen.CLEAR_FLOOR);
 	}
 
 	public void DoClearFloor(bool silent = false)
@@ -1901,7 +1900,7 @@ public class PlacementGrid : MonoBehaviour
 
     public void ClearCeiling()
 	{
-		m_clearScreen.Clear(3);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ROOF);
 	}
 
 	public void DoClearCeiling(bool silent = false)
@@ -1911,7 +1910,7 @@ public class PlacementGrid : MonoBehaviour
 
     public void ClearCenter()
 	{
-		m_clearScreen.Clear(4);
+		m_clearScreen.Clear(ClearScreen.CLEAR_CENTER);
 	}
 
 	public void DoClearCenter(bool silent = false)
@@ -1931,7 +1930,7 @@ public class PlacementGrid : MonoBehaviour
 
 	public void ClearWalls()
 	{
-		m_clearScreen.Clear(5);
+		m_clearScreen.Clear(ClearScreen.CLEAR_WALLS);
 	}
 
 	public void DoClearWalls(bool silent = false)
@@ -1942,7 +1941,7 @@ public class PlacementGrid : MonoBehaviour
 
     public void ClearAll()
 	{
-		m_clearScreen.Clear(1);
+		m_clearScreen.Clear(ClearScreen.CLEAR_ALL);
 	}
 
     /// <summary>
@@ -2079,19 +2078,19 @@ public class PlacementGrid : MonoBehaviour
 			{
 				// A block side is offered only while no mounted object uses it. The top and bottom
 				// sides also need block level 2.
-				if (IsBlockZoneAvaible(6) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_LEFT) == true)
 				{
 					m_blockLeft.SetActive((m_placementMode & BLOCK_LEFT) > 0);
 				}
-				if (IsBlockZoneAvaible(7) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_RIGHT) == true)
 				{
 					m_blockRight.SetActive((m_placementMode & BLOCK_RIGHT) > 0);
 				}
-				if (IsBlockZoneAvaible(8) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_TOP) == true)
 				{
 					m_blockTop.SetActive((m_placementMode & BLOCK_TOP) > 0 && m_block.GetComponent<Block>().GetLevel() == 2);
 				}
-				if (IsBlockZoneAvaible(9) == true)
+				if (IsBlockZoneAvaible(GridElement.PLACEMENT_BLOCK_BOTTOM) == true)
 				{
 					m_blockBottom.SetActive((m_placementMode & BLOCK_BOTTOM) > 0 && m_block.GetComponent<Block>().GetLevel() == 2);
 				}
