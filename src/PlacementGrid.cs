@@ -320,7 +320,7 @@ public class PlacementGrid : MonoBehaviour
 		}
 
         // During play only the block check above runs. All build input is ignored.
-        if (Game.state == "play")
+        if (Game.state == Game.PLAY_MODE)
 		{
 			return;
 		}
