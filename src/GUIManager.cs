@@ -164,7 +164,7 @@ public class GUIManager : MonoBehaviour
 		m_tutorialHolder.SetActive(_show);
 		if(_show)
 		{
-			SetTutorialStage2(GameSave.GetTutorialProgress());
+			SetTutorialStage(GameSave.GetTutorialProgress());
 		}
 	}
 
@@ -174,7 +174,7 @@ public class GUIManager : MonoBehaviour
 	/// shows the start button; before it the start button is hidden. Steps on reveal more
 	/// achievements, as GameSave.LoadLabStory does. From COMPLETED on the holder is hidden.
 	/// </summary>
-	public void SetTutorialStage2(int _stage)
+	public void SetTutorialStage(int _stage)
 	{
 		FindPanels();
 		if(GameMode.GetInSandbox())
@@ -184,7 +184,7 @@ public class GUIManager : MonoBehaviour
 		if(_stage == TutorialState.MINE_PLACED)
 		{
 			_stage = TutorialState.READY_TO_LAUNCH_WEAPONS;
-			GameSave.SetTutorialProgress2(_stage);
+			GameSave.SetTutorialProgress(_stage);
 			m_buildingGUI.ShowStartGame();
 		}
 		else if(_stage < TutorialState.READY_TO_LAUNCH_WEAPONS)
@@ -220,8 +220,8 @@ public class GUIManager : MonoBehaviour
 	public void NextTutorialStage()
 	{
 		int stage = GameSave.GetTutorialProgress() + 1;
-		GameSave.SetTutorialProgress2(stage);
-		SetTutorialStage2(stage);
+		GameSave.SetTutorialProgress(stage);
+		SetTutorialStage(stage);
 		GameSave.Save();
 	}
 

@@ -353,14 +353,14 @@ public class Game : MonoBehaviour {
         // Tutorial steps 3 and 4 both move on to step 5 once a round has been cleared.
         if (GameSave.GetTutorialProgress() == 4 || GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
-            GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(5);
-            GameSave.SetTutorialProgress2(5);
+            GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage(5);
+            GameSave.SetTutorialProgress(5);
         }
         // Step 8 moves on to 9 only once the player has some money.
         if (PlayerMoney.GetEuros() > 0 && GameSave.GetTutorialProgress() == TutorialState.COMPLETED)
         {
-            GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(9);
-            GameSave.SetTutorialProgress2(9);
+            GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage(9);
+            GameSave.SetTutorialProgress(9);
         }
 
         // Sandbox and story layouts are saved to separate slots.
@@ -391,8 +391,8 @@ public class Game : MonoBehaviour {
         }
         if (GameSave.GetTutorialProgress() == TutorialState.READY_TO_LAUNCH_WEAPONS)
         {
-            GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(4);
-            GameSave.SetTutorialProgress2(4);
+            GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage(4);
+            GameSave.SetTutorialProgress(4);
         }
     }
 

@@ -366,7 +366,7 @@ public class GameSave : MonoBehaviour
 		return m_gameData.m_tutorialProgress;
 	}
 
-	public static void SetTutorialProgress2(int val)
+	public static void SetTutorialProgress(int val)
 	{
 		m_gameData.m_tutorialProgress = val;
 	}

@@ -17,7 +17,7 @@ public class PlaceMineTutorialButton : MonoBehaviour
 
 	public void ClickF()
 	{
-		GameSave.SetTutorialProgress2(1);
-		GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(1);
+		GameSave.SetTutorialProgress(1);
+		GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage(1);
 	}
 }

@@ -1086,7 +1086,7 @@ public class PlacementGrid : MonoBehaviour
 					m_placementMode = FLOOR;
                     if (GameSave.GetTutorialProgress() == 1)
                     {
-                        Game.instance.guiManager.SetTutorialStage2(TutorialState.MINE_PLACED);
+                        Game.instance.guiManager.SetTutorialStage(TutorialState.MINE_PLACED);
                     }
                 break;
 
@@ -1379,8 +1379,8 @@ public class PlacementGrid : MonoBehaviour
         {
             if (e.GetWeaponType() == MINE)
             {
-                Game.instance.guiManager.SetTutorialStage2(1);
-                GameSave.SetTutorialProgress2(1);
+                Game.instance.guiManager.SetTutorialStage(1);
+                GameSave.SetTutorialProgress(1);
             }
 
         }

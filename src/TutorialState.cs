@@ -1,6 +1,6 @@
 /// <summary>
-/// Tutorial steps as stored by GameSave.SetTutorialProgress2 and shown by
-/// GUIManager.SetTutorialStage2. Plain ints, since the callers compare them with the saved int.
+/// Tutorial steps as stored by GameSave.SetTutorialProgress and shown by
+/// GUIManager.SetTutorialStage. Plain ints, since the callers compare them with the saved int.
 /// The steps without a name here are set by number: 0 the first message and the place-mine
 /// button, 1 the mine to place, 4 the first round ended, 5 and 6 messages read with the next
 /// button, 9 reached after a round once the player has a euro for upgrades.

@@ -238,7 +238,7 @@ public class RoomTests : GameTest
 	{
 		PlayerMoney.IncDollars(500);
 		GameSave.UpdateLabStoryDamageRecord(4321);
-		GameSave.SetTutorialProgress2(5);
+		GameSave.SetTutorialProgress(5);
 		GameSave.OpenStoryWeapon(7);
 		int dollars = PlayerMoney.GetDollars();
 		GameSave.Save();
