@@ -1082,7 +1082,7 @@ public class PlacementGrid : MonoBehaviour
 			{
 
 				case MINE:
-					go = GameObject.Instantiate(mine_pefabMobile, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(mine_pefabMobile, pos, rotation);
 					m_placementMode = FLOOR;
                     if (GameSave.GetTutorialProgress() == 1)
                     {
@@ -1091,47 +1091,47 @@ public class PlacementGrid : MonoBehaviour
                 break;
 
 				case SPRING:
-					go = GameObject.Instantiate(spring_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(spring_pefab, pos, rotation);
 					m_placementMode = FLOOR;
 				break;
 
 				case SPRING_L:
-					go = GameObject.Instantiate(spring_l_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(spring_l_pefab, pos, rotation);
 					m_placementMode = FLOOR;
 				break;
 
 				case SPRING_R:
-					go = GameObject.Instantiate(spring_r_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(spring_r_pefab, pos, rotation);
 					m_placementMode = FLOOR;
 				break;
 
 				case CROSSBOW:
-					go = GameObject.Instantiate(crossbow_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(crossbow_pefab, pos, rotation);
 					m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
 				case MINIGUN:
-					go = GameObject.Instantiate(minigan_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(minigan_pefab, pos, rotation);
 					m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
 				case GUN:
-					go = GameObject.Instantiate(gun_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(gun_pefab, pos, rotation);
 					m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
 				case AXE:
-					go = GameObject.Instantiate(axe_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(axe_pefab, pos, rotation);
 					m_placementMode = CENTER;
 				break;
 
 				case SAW:
-					go = GameObject.Instantiate(saw_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(saw_pefab, pos, rotation);
 					m_placementMode = CENTER;
 				break;
 
 				case GRAVITY:
-					go = GameObject.Instantiate(gravitygun_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(gravitygun_pefab, pos, rotation);
 					m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
@@ -1147,121 +1147,121 @@ public class PlacementGrid : MonoBehaviour
 				break;
 
 				case BLOCK:
-					go = GameObject.Instantiate(block_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(block_pefab, pos, rotation);
 					m_placementMode = CENTER;
 				break;
 
 				case LIGHTNING:
-					go = GameObject.Instantiate(lightning_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(lightning_pefab, pos, rotation);
 				LightningManager.AddLightnings(go.gameObject);
 					m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
 				case HOOK:
-					go = GameObject.Instantiate(hook_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(hook_pefab, pos, rotation);
 					m_placementMode = CENTER;
 				break;
 
 				case FIREGUN:
-					go = GameObject.Instantiate(firegun_prefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(firegun_prefab, pos, rotation);
 					m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
 				case ROCKET:
-					go = GameObject.Instantiate(rocket_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(rocket_pefab, pos, rotation);
 					m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
 				case STAKE:
-					go = GameObject.Instantiate(stake_pefab, pos, rotation) as GameObject;
+					go = GameObject.Instantiate(stake_pefab, pos, rotation);
 					m_placementMode = WALLS | ROOF;
 				break;
 
                  case BARREL:
-                    go = GameObject.Instantiate(barrel_pefab, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(barrel_pefab, pos, rotation);
                     m_placementMode = CENTER;
 				break;
 
                  case SHOTGUN:
-                    go = GameObject.Instantiate(shotgun_prefub, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(shotgun_prefub, pos, rotation);
                     m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
                 case THUMBTACK:
-                    go = GameObject.Instantiate(thumbtack_prefub, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(thumbtack_prefub, pos, rotation);
                     m_placementMode = CENTER;
 				break;
 
                 case WATER_POOL:
-                    go = GameObject.Instantiate(waterPool_prefub, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(waterPool_prefub, pos, rotation);
                     m_placementMode = CENTER;
 				break;
 
                 case FIST:
-                    go = GameObject.Instantiate(fist_prefub, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(fist_prefub, pos, rotation);
                     m_placementMode = WALLS | FLOOR | ROOF;
 				break;
 
                 case DISCO:
-                    go = GameObject.Instantiate(disco_prefub, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(disco_prefub, pos, rotation);
                     m_placementMode = ROOF | BLOCK_BOTTOM;
 				break;
 
                 case SAWGUN:
-                    go = GameObject.Instantiate(sawgun_prefub, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(sawgun_prefub, pos, rotation);
                     m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
 				break;
 
                 case DEATHRAY:
-                    go = GameObject.Instantiate(deathRay_prefub, pos, rotation) as GameObject;
+                    go = GameObject.Instantiate(deathRay_prefub, pos, rotation);
                     m_placementMode = WALLS;
                     break;
 
                 case SPICKE:
                     {
-                        go = GameObject.Instantiate(spicke_prefub, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(spicke_prefub, pos, rotation);
                         m_placementMode = ROOF;
                     }
                     break;
 
                 case BLACKHOLE:
                     {
-                        go = GameObject.Instantiate(blackhole_prefub, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(blackhole_prefub, pos, rotation);
                         m_placementMode = CENTER;
                     }
                     break;
 
                 case LASER:
                     {
-                        go = GameObject.Instantiate(laserweapon_prefub, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(laserweapon_prefub, pos, rotation);
                         m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
                     }
                     break;
 
                 case ZERO_GRAVITY:
                     {
-                        go = GameObject.Instantiate(zerogravity_prefab, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(zerogravity_prefab, pos, rotation);
                         m_placementMode = CENTER;
                     }
                     break;
 
                 case GRANATOMET:
                     {
-                        go = GameObject.Instantiate(granatomet_prefab, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(granatomet_prefab, pos, rotation);
                         m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
                     }
                     break;
 
                 case ACID:
                     {
-                        go = GameObject.Instantiate(acid_prefab, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(acid_prefab, pos, rotation);
                         m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
                     }
                     break;
 
                 case MONSTRO:
                     {
-                        go = GameObject.Instantiate(monstro_prefab, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(monstro_prefab, pos, rotation);
                         m_placementMode = CENTER;
                         _monstroList.Add(go.GetComponent<Monstro>());
                     }
@@ -1269,14 +1269,14 @@ public class PlacementGrid : MonoBehaviour
 
                 case ICEGUN:
                     {
-                        go = GameObject.Instantiate(icegun_prefab, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(icegun_prefab, pos, rotation);
                         m_placementMode = CENTER;
                     }
                     break;
 
                 case MINI_LASER:
                     {
-                        go = GameObject.Instantiate(minilaser_prefab, pos, rotation) as GameObject;
+                        go = GameObject.Instantiate(minilaser_prefab, pos, rotation);
                         MiniLaserManager.AddLaser(go.gameObject);
                         m_placementMode = WALLS | BLOCK_LEFT | BLOCK_RIGHT | BLOCK_TOP | BLOCK_BOTTOM;
                     }
