@@ -154,7 +154,7 @@ public class CircleProgressor : MonoBehaviour
 
     public void SetBarColorMoreAmmo()
     {
-        color = SimpleProgressor.myRed;
+        color = SimpleProgressor.myYellow;
     }
 
 	public void SetGreenBarColor()

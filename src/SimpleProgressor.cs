@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SimpleProgressor : MonoBehaviour {
 	public static Color myGreen = new Color(0.0f, 1.0f, 0.298f, 1.0f);
-	public static Color myRed = new Color(1.0f, 0.91f, 0.25f, 1.0f);
+	public static Color myYellow = new Color(1.0f, 0.91f, 0.25f, 1.0f);
 	public int m_currVal;
 	public int m_maxVal;
 
@@ -53,7 +53,7 @@ public class SimpleProgressor : MonoBehaviour {
 	}
 
 	public void SetBarColorMoreAmmo() {
-		m_barSprite.color = myRed;
+		m_barSprite.color = myYellow;
 	}
 
 	public void SetGreenBarColor() {
