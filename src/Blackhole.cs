@@ -187,7 +187,7 @@ public class Blackhole : BaseWeapon {
 
                 // During a fatality, the attack timer still advances so the state can end, but no
                 // damage or pull is applied and the distortion is not updated.
-                if(Game.state == "fatality")
+                if(Game.state == Game.FATALITY_MODE)
                 {
                     if(m_activeTime > MAX_ACTIVE_TIME)
                     {
@@ -451,7 +451,7 @@ public class Blackhole : BaseWeapon {
 
         // A running attack ends here and spends its charge, so m_attacks is reset to zero only
         // after this call. During a fatality the reload is skipped, but the attack ends all the same.
-        if (Game.state != "fatality")
+        if (Game.state != Game.FATALITY_MODE)
         {
             ChangeBlackholeState(S_RELOAD);
         }
@@ -467,7 +467,7 @@ public class Blackhole : BaseWeapon {
         SetActiveIdleSound(false);
 
         // During a fatality, the animation keeps its fatality layer.
-        if(Game.state != "fatality") //Fix for Entering building when FATALITY 
+        if(Game.state != Game.FATALITY_MODE) //Fix for Entering building when FATALITY 
         {
             if ( m_anim.gameObject.layer != LayerMask.NameToLayer("Default"))
             {
