@@ -499,7 +499,6 @@ public class GameSave : MonoBehaviour
 			ParseData();
 			m_inExitLoadGame = true;
 			m_counter = 0;
-			loaded = true;
 
 			// Unlocks run at most once per session, guarded by m_brokenAchievementsUnlocked, and
 			// only when the loaded story record is above 70.
